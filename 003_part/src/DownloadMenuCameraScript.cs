@@ -1,0 +1,95 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using System.Collections;
+
+[Serializable]
+public class DownloadMenuCameraScript : MonoBehaviour
+{
+	public WWW download;
+
+	public AssetBundle assetBundle;
+
+	public string err;
+
+	public virtual void Start()
+	{
+		// When the bundles are already ready, startGame runs at once and OnGUI draws nothing.
+		if (BundleManager.singleton.ready())
+		{
+			startGame();
+		}
+	}
+
+	public virtual void startGame()
+	{
+	}
+
+	public virtual void OnGUI()
+	{
+		if (BundleManager.singleton.ready())
+		{
+			return;
+		}
+		// The download button shows only while no download exists; the check is repeated inside so
+		// that a press cannot start a second one.
+		if (RuntimeServices.EqualityOperator(BundleManager.singleton.download, null) && GUI.Button(new Rect(0.25f * (float)Screen.width, 0.3f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), "Download additional content."))
+		{
+			if (RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
+			{
+				StartCoroutine_Auto(StartDownload());
+			}
+		}
+		else
+		{
+			// Once a download exists the screen shows its progress with a STOP button, or a Play
+			// button when ready; a non-empty error shows as its own button.
+			if (!RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
+			{
+				if (BundleManager.singleton.ready())
+				{
+					if (GUI.Button(new Rect(0.25f * (float)Screen.width, 0.3f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), "Play!"))
+					{
+					}
+				}
+				else
+				{
+					displayProgress();
+				}
+			}
+			if (err != null && !(err == string.Empty) && GUI.Button(new Rect(0.5f * (float)Screen.width, 0.7f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), err))
+			{
+			}
+		}
+	}
+
+	public virtual void displayProgress()
+	{
+		float num = 0f;
+		if (!RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
+		{
+			num = BundleManager.singleton.download.progress;
+		}
+		// Progress is shown as the raw value from the download, not a percentage.
+		GUI.Button(new Rect(0.25f * (float)Screen.width, 0.3f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), RuntimeServices.op_Addition("Progress: ", num));
+		if (GUI.Button(new Rect(0.25f * (float)Screen.width, 0.6f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), "STOP"))
+		{
+			BundleManager.singleton.stopDownload();
+		}
+	}
+
+	public virtual IEnumerator StartDownload()
+	{
+		yield return BundleManager.singleton.StartCoroutine_Auto(BundleManager.singleton.InitBundles());
+		// An error from InitBundles is copied here so OnGUI can show it.
+		if (BundleManager.singleton.err != null)
+		{
+			err = BundleManager.singleton.err;
+			yield break;
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

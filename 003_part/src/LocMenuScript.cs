@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LocMenuScript : MonoBehaviour
+{
+	public lvlmanagerscript lvlManagerScript;
+
+	public GameObject[] worldObjArr;
+
+	public Vector3 center = Vector3.zero;
+
+	public Vector3 offset = new Vector3(18f, 0f, 0f);
+
+	public float activeScale = 16f;
+
+	public float backScale = 12f;
+
+	public int currIndex = 1;
+
+	public virtual void OnGUI()
+	{
+		drawLocMenu();
+	}
+
+	public virtual void drawLoading()
+	{
+	}
+
+	public virtual void drawLocMenu()
+	{
+		setLoc(1);
+	}
+
+	public virtual void setLoc(int index)
+	{
+		int length = worldObjArr.Length;
+		Vector3 vector = center - offset;
+		// With index 1, the element before index sits one offset left of center, index sits at
+		// center, and the rest follow to the right, wrapping around the array.
+		for (int i = -1; i < length - 1; i++)
+		{
+			// Adding length keeps the modulo non-negative when i is -1.
+			int num = (i + index + length) % length;
+			worldObjArr[num].transform.position = vector + offset * (i + 1);
+			if (num == index)
+			{
+				worldObjArr[num].transform.localScale = new Vector3(1f, 1f, 1f) * activeScale;
+			}
+			else
+			{
+				worldObjArr[num].transform.localScale = new Vector3(1f, 1f, 1f) * backScale;
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+		lvlManagerScript = (lvlmanagerscript)((Component)this).GetComponent("lvlmanagerscript");
+	}
+}
