@@ -38,6 +38,47 @@ static class Scenes
 		return go;
 	}
 
+	// Lays out a gizmo (renderer, material, box collider) for each of the component's unassigned
+	// GameObject fields, far off screen; a test moves the ones it taps into view.
+	public static void Gizmos(Component c)
+	{
+		foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+		{
+			if (f.FieldType != typeof(GameObject) || f.GetValue(c) != null) continue;
+			GameObject gizmo = Box(f.Name, new Vector3(1000 + 20 * gizmoCount++, 1000, 0), Vector3.one, false);
+			gizmo.renderer.sharedMaterial = new Material();
+			f.SetValue(c, gizmo);
+		}
+	}
+	static int gizmoCount;
+
+	// A menu scene: the main camera with the game state, the level manager, the sound box and the
+	// screen's scripts (their gizmos laid out), the gesture handlers and the bundle manager.
+	public static GameObject Menu(params Type[] scripts)
+	{
+		Make("BundleManager", typeof(BundleManager));
+		Make("GestureHandler_Click", typeof(GestureHandler_Click_Script));
+		Make("GestureHandler_Swipe", typeof(GestureHandler_Swipe_Script));
+		GameObject cam = Camera(10, typeof(gameStateStore), typeof(LvlManagerSharpScript), typeof(SoundBoxSharpScript), typeof(MenuState));
+		foreach (Type t in scripts)
+		{
+			Component c = cam.AddComponent(t);
+			Host.GiveBlankArt(c);
+			Gizmos(c);
+		}
+		return cam;
+	}
+
+	public static Vector2 OnScreen(GameObject go)
+	{
+		return UnityEngine.Camera.main.WorldToScreenPoint(go.transform.position);
+	}
+
+	public static void Place(GameObject go, float x, float y)
+	{
+		go.transform.position = new Vector3(x, y, 0);
+	}
+
 	public static GameObject Prefab(string name, params Type[] components)
 	{
 		return Host.MakeAsset(Make(name, components));

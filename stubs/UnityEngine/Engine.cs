@@ -30,6 +30,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			foreach (GameObject go in objects) MarkDestroyed(go);
 			objects.Clear();
 			coroutines.Clear();
 			destroyQueue.Clear();

@@ -82,6 +82,7 @@ namespace UnityEngine
 			public bool button;
 		}
 		internal static readonly List<Drawn> drawn = new List<Drawn>();
+		public static Color color = Color.white;
 
 		static void Draw(Rect rect, string text, Texture image, bool button)
 		{

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The C# name of SoundBox, under which the menus look it up.
+/// </summary>
+public class SoundBoxSharpScript : SoundBox {
+}
