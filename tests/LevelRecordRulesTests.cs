@@ -8,7 +8,7 @@ public class LevelRecordRulesTests
 	static lvlmanagerscript Manager()
 	{
 		Host.Reset();
-		Scenes.Camera(10, typeof(gameStateStore));
+		Layout.Camera(10, typeof(gameStateStore));
 		GameObject hero = new GameObject("Player");
 		lvlmanagerscript manager = hero.AddComponent<lvlmanagerscript>();
 		Host.Frame();

@@ -17,7 +17,7 @@ public class LevelTests
 	{
 		StartLevel(1, 21, () =>
 		{
-			Scenes.Camera(10, typeof(gameStateStore), typeof(camerascript), typeof(gamescreengui));
+			Layout.Camera(10, typeof(gameStateStore), typeof(camerascript), typeof(gamescreengui));
 			Scenes.Level(new Vector3(0, 4, 0), new Vector3(40, 30, 1));
 			Scenes.LevelObject("Goal", Vector3.zero, new Vector3(2, 2, 1), true, typeof(goalscript));
 		});

@@ -8,7 +8,7 @@ public class ScoreRulesTests
 	static LvlManagerSharpScript Manager()
 	{
 		Host.Reset();
-		GameObject cam = Scenes.Camera(10, typeof(gameStateStore));
+		GameObject cam = Layout.Camera(10, typeof(gameStateStore));
 		LvlManagerSharpScript manager = cam.AddComponent<LvlManagerSharpScript>();
 		Host.Frame();
 		return manager;
