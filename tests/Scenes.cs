@@ -33,7 +33,7 @@ static class Scenes
 		GameObject hero = Layout.Make("Player", typeof(AudioSource));
 		hero.tag = "Player";
 		hero.transform.position = heroAt;
-		hero.AddComponent<SphereCollider>().radius = 0.5f;
+		hero.AddComponent<SphereCollider>().radius = 0.4f;
 		Layout.Make("TouchTrigger", typeof(BoxCollider), typeof(touchscript), typeof(AudioSource)).transform.localScale = boxSize;
 		foreach (string n in heroChildren) Child(hero, n, typeof(Renderer));
 		foreach (string n in heroParts) Child(hero, n, typeof(Renderer), typeof(MeshFilter));

@@ -273,7 +273,7 @@ namespace UnityEngine
 					Collider a = all[i], b = all[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
 					if (a.gameObject == b.gameObject) continue;
-					if (!bounds[i].Intersects(bounds[j])) continue;
+					if (!Overlap(bounds[i], bounds[j])) continue;
 					long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
 					now.Add(key);
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
@@ -293,6 +293,13 @@ namespace UnityEngine
 			foreach (var p in enter) TriggerMessage("OnTriggerEnter", p);
 			foreach (var p in stay) TriggerMessage("OnTriggerStay", p);
 			foreach (var p in exit) TriggerMessage("OnTriggerExit", p);
+		}
+
+		// Colliders that only touch do not overlap.
+		static bool Overlap(Bounds a, Bounds b)
+		{
+			Vector3 a0 = a.min, a1 = a.max, b0 = b.min, b1 = b.max;
+			return a0.x < b1.x && a1.x > b0.x && a0.y < b1.y && a1.y > b0.y && a0.z < b1.z && a1.z > b0.z;
 		}
 
 		static void TriggerMessage(string message, KeyValuePair<Collider, Collider> pair)
