@@ -112,4 +112,151 @@ public class ObjectTests
 		Assert.True(physics.getPlayerV().y > 0);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ASliderCarriesTheHeroDownItsSlope()
+	{
+		GameObject slider = Reach(typeof(sliderscript), Vector3.zero, new Vector3(10, 0.5f, 1), new Vector3(0, 3, 0), Vector3.zero,
+			o =>
+			{
+				o.transform.eulerAngles = new Vector3(0, 180, 20);
+				o.GetComponent<sliderscript>().handDistance = 0.75f;
+			});
+		Host.Run(0.6f);
+		Assert.Equal(slider, physics.getActiveObject());
+		Vector3 along = new Vector3(Mathf.Cos(20 * Mathf.PI / 180), -Mathf.Sin(20 * Mathf.PI / 180), 0) * 4;
+		Assert.Equal(along.x, physics.getPlayerV().x, 1);
+		Assert.Equal(along.y, physics.getPlayerV().y, 1);
+		float x = hero.transform.position.x;
+		Host.Run(0.5f);
+		Assert.InRange(hero.transform.position.x - x, 1.7f, 2f);
+		NoErrors();
+	}
+
+	[Fact]
+	public void AMeltingBlockHoldsTheHeroUntilItHasMelted()
+	{
+		GameObject melt = Reach(typeof(meltscript), Vector3.zero, new Vector3(4, 1, 1), new Vector3(0, 3, 0), Vector3.zero,
+			o =>
+			{
+				meltscript m = o.GetComponent<meltscript>();
+				m.texArr = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+				m.collisionBlowPrefab = Blow();
+				Layout.Make("MeltingPs");
+			});
+		meltscript script = melt.GetComponent<meltscript>();
+		Host.Run(0.6f);
+		Assert.Equal(melt, physics.getActiveObject());
+		Assert.True(GameObject.Find("MeltingPs") != null);
+		Host.Run(0.5f);
+		Assert.InRange(System.Array.IndexOf(script.texArr, melt.renderer.material.mainTexture), 1, 3);
+		Host.Run(1);
+		Assert.True(script.melted);
+		Assert.False(melt.renderer.enabled);
+		Assert.True(hero.transform.position.y < 0);
+	}
+
+	[Fact]
+	public void AnElevatorCarriesTheHeroThatLandsOnIt()
+	{
+		GameObject elevator = Reach(typeof(wallscript), Vector3.zero, new Vector3(4, 1, 1), new Vector3(0, 3, 0), Vector3.zero,
+			o => o.AddComponent<ElevatorScript>().finish = new Vector3(8, 0, 0));
+		Host.Run(0.6f);
+		Assert.Equal(elevator, physics.getActiveObject());
+		float offset = hero.transform.position.x - elevator.transform.position.x;
+		Host.Run(1);
+		Assert.True(elevator.transform.position.x > 3);
+		Assert.Equal(elevator.transform.position.x + offset, hero.transform.position.x, 2);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ABubbleCarriesTheHeroAndPopsWhenItShoots()
+	{
+		GameObject bubble = Reach(typeof(bubblescript), new Vector3(0, 0, 0), new Vector3(2, 2, 1), new Vector3(0, 3, 0), Vector3.zero,
+			o => o.GetComponent<bubblescript>().finish = new Vector3(0, 10, 0));
+		Host.Run(0.5f);
+		Assert.Equal(bubble, physics.getActiveObject());
+		Assert.Equal(bubble.transform.position.y, hero.transform.position.y, 0.1);
+		physics.shoot(new Vector3(1, 0, 0));
+		Assert.Equal(new Vector3(30, 0, 0), physics.getPlayerV());
+		Assert.True(bubble.GetComponent<bubblescript>().blowed);
+		Host.Run(0.3f);
+		Assert.True(bubble == null);
+		NoErrors();
+	}
+
+	[Fact]
+	public void WaterSlowsTheHeroAndGivesSpeedBackWhenItLeaves()
+	{
+		GameObject water = Reach(typeof(waterscript), new Vector3(0, -3, 0), new Vector3(10, 4, 1), new Vector3(0, 3, 0), Vector3.zero,
+			o =>
+			{
+				o.AddComponent<MeshFilter>();
+				o.AddComponent<MakeWaterScript>().waterBgPrefab = Scenes.Prefab("WaterBg", typeof(MeshFilter)).transform;
+				o.GetComponent<waterscript>().player = GameObject.FindWithTag("Player");
+			});
+		float before = 0;
+		for (int i = 0; i < 30 && physics.getActiveObject() == null; i++)
+		{
+			before = physics.getPlayerV().y;
+			Host.Frame();
+		}
+		Assert.Equal(water, physics.getActiveObject());
+		Assert.InRange(physics.getPlayerV().y, before / 5 - 0.5f, before / 5 + 0.5f);
+		Assert.True(hero.transform.Find("WaterTail").gameObject.active);
+
+		physics.shoot(new Vector3(0, 1, 0));
+		Assert.Equal(new Vector3(0, 12, 0), physics.getPlayerV());
+		for (int i = 0; i < 50 && physics.getActiveObject() != null; i++) Host.Frame();
+		Assert.Null(physics.getActiveObject());
+		Assert.True(physics.getPlayerV().y > 12);
+		NoErrors();
+	}
+
+	[Fact]
+	public void APortalSendsTheHeroToItsTargetAlongItsFlight()
+	{
+		GameObject exit = null;
+		Reach(typeof(portalscript), Vector3.zero, new Vector3(2, 2, 1), new Vector3(-4, 1, 0), new Vector3(20, 0, 0),
+			o =>
+			{
+				Scenes.Child(o, "PortalPS");
+				exit = Layout.Make("Exit");
+				exit.transform.position = new Vector3(10, 5, 0);
+				o.GetComponent<portalscript>().target = exit;
+				o.GetComponent<portalscript>().player = GameObject.FindWithTag("Player");
+			});
+		Host.Run(0.5f);
+		Assert.True(hero.transform.position.x > 11);
+		Assert.InRange(hero.transform.position.y, -3, 5);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ALeverSwitchesTheGateAndThePortalItIsLinkedTo()
+	{
+		GameObject gate = null, portal = null;
+		GameObject lever = Reach(typeof(leverscript), Vector3.zero, new Vector3(2, 2, 1), new Vector3(0, 3, 0), Vector3.zero,
+			o =>
+			{
+				Scenes.Child(o, "LeverOn");
+				Scenes.Child(o, "LeverOff");
+				gate = Scenes.LevelObject("Gate", new Vector3(10, 0, 0), Vector3.one, true, typeof(gatescript));
+				Scenes.Child(gate, "GateGrate");
+				portal = Scenes.LevelObject("Portal", new Vector3(-10, 0, 0), Vector3.one, true, typeof(portalscript));
+				Scenes.Child(portal, "PortalPS");
+				portal.GetComponent<portalscript>().player = GameObject.FindWithTag("Player");
+				o.GetComponent<leverscript>().targetArray = new GameObject[] { gate, portal };
+			});
+		Host.Frame();
+		Assert.True(gate.transform.Find("GateGrate").gameObject.active);
+		Host.Run(0.6f);
+		Assert.True(lever.GetComponent<leverscript>().on);
+		Assert.True(lever.transform.Find("LeverOn").gameObject.active);
+		Assert.True(gate.GetComponent<gatescript>().opened);
+		Assert.False(gate.transform.Find("GateGrate").gameObject.active);
+		Assert.False(portal.GetComponent<portalscript>().on);
+		NoErrors();
+	}
 }
