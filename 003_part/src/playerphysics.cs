@@ -98,6 +98,7 @@ public class playerphysics : MonoBehaviour
 		float timeFromLastUpdate = Time.time - lastGizmoUpdateTime;
 		if (timeFromLastUpdate <= recordGizmoRate)
 			return ;
+		lastGizmoUpdateTime = Time.time;
 		if ((((!dead) 
 					&& (!neverDead))))
 		{
