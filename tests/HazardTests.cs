@@ -10,29 +10,11 @@ public class HazardTests
 	static playerphysics physics;
 	static gameStateStore state;
 
-	// The hero flying along y = 0 with no gravity, from x = -10, through the given objects.
 	static void Fly(float speed, Action layout)
 	{
-		Host.Reset();
-		PlayerPrefs.SetInt("CurrentLocId", 1);
-		PlayerPrefs.SetInt("CurrentLvlId", 2);
-		Host.Scene("lvl", () =>
-		{
-			Layout.Camera(10, typeof(gameStateStore), typeof(camerascript), typeof(gamescreengui));
-			hero = Scenes.Level(new Vector3(-10, 0, 0), new Vector3(60, 40, 1));
-			hero.GetComponent<playerphysics>().playerG = Vector3.zero;
-			layout();
-		});
-		Host.LoadLevel("lvl");
+		hero = Scenes.Flight(speed, layout);
 		physics = hero.GetComponent<playerphysics>();
 		state = Camera.main.GetComponent<gameStateStore>();
-		physics.setPlayerV(new Vector3(speed, 0, 0));
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds / Host.FrameTime && !done(); i++) Host.Frame();
-		Assert.True(done());
 	}
 
 	[Fact]
@@ -49,14 +31,14 @@ public class HazardTests
 			lever.GetComponent<leverscript>().targetArray = new GameObject[] { gate };
 			Scenes.LevelObject("Mine", new Vector3(10, 0, 0), new Vector3(1, 2, 1), true, typeof(minescript));
 		});
-		RunUntil(() => physics.isDead(), 5);
+		Scenes.RunUntil(() => physics.isDead(), 5);
 		Assert.True(gate.GetComponent<gatescript>().opened);
 		Assert.InRange(state.getLvlTime(), 3.5f, 4f);
 
 		// One point a second was recorded, so the replay walks back over a few of them, newest
 		// first, and ends well within a second.
 		List<float> replay = new List<float>();
-		RunUntil(() =>
+		Scenes.RunUntil(() =>
 		{
 			replay.Add(hero.transform.position.x);
 			return !physics.isDead();
@@ -80,18 +62,18 @@ public class HazardTests
 			Scenes.LevelObject("Fire", new Vector3(-5, 0, 0), new Vector3(1, 2, 1), true, typeof(firescript)).GetComponent<firescript>().burnTimeLimit = 1;
 			Scenes.LevelObject("FireDown", new Vector3(0, 0, 0), new Vector3(1, 2, 1), true, typeof(firedownscript));
 		});
-		RunUntil(() => physics.isBurning, 1);
+		Scenes.RunUntil(() => physics.isBurning, 1);
 		Assert.True(hero.transform.Find("FireTail").gameObject.active);
-		RunUntil(() => !physics.isBurning, 1);
+		Scenes.RunUntil(() => !physics.isBurning, 1);
 		Host.Run(1);
 		Assert.False(physics.isDead());
 
 		Fly(10, () =>
 			Scenes.LevelObject("Fire", new Vector3(-5, 0, 0), new Vector3(1, 2, 1), true, typeof(firescript)).GetComponent<firescript>().burnTimeLimit = 1);
-		RunUntil(() => physics.isBurning, 1);
+		Scenes.RunUntil(() => physics.isBurning, 1);
 		Host.Run(0.9f);
 		Assert.False(physics.isDead());
-		RunUntil(() => physics.isDead(), 0.3f);
+		Scenes.RunUntil(() => physics.isDead(), 0.3f);
 		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 	}
 
@@ -108,7 +90,7 @@ public class HazardTests
 		Fly(-40, () => { });
 		Host.Run(0.5f);
 		Assert.False(physics.isDead());
-		RunUntil(() => physics.isDead(), 0.2f);
+		Scenes.RunUntil(() => physics.isDead(), 0.2f);
 		Assert.True(hero.transform.position.x < -31);
 	}
 }

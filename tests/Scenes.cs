@@ -57,4 +57,30 @@ static class Scenes
 	{
 		return Layout.Box(name, position, scale, trigger, typeof(activeobjectinterface), script, typeof(AudioSource));
 	}
+
+	// A level with the hero flying along y = 0 with no gravity, from x = -10, through the objects
+	// that the layout adds.
+	public static GameObject Flight(float speed, Action layout)
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("CurrentLocId", 1);
+		PlayerPrefs.SetInt("CurrentLvlId", 2);
+		GameObject hero = null;
+		Host.Scene("lvl", () =>
+		{
+			Layout.Camera(10, typeof(gameStateStore), typeof(camerascript), typeof(gamescreengui));
+			hero = Level(new Vector3(-10, 0, 0), new Vector3(60, 40, 1));
+			hero.GetComponent<playerphysics>().playerG = Vector3.zero;
+			layout();
+		});
+		Host.LoadLevel("lvl");
+		hero.GetComponent<playerphysics>().setPlayerV(new Vector3(speed, 0, 0));
+		return hero;
+	}
+
+	public static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds / Host.FrameTime && !done(); i++) Host.Frame();
+		Assert.True(done());
+	}
 }
