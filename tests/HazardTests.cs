@@ -93,4 +93,21 @@ public class HazardTests
 		Scenes.RunUntil(() => physics.isDead(), 0.2f);
 		Assert.True(hero.transform.position.x < -31);
 	}
+
+	[Fact]
+	public void AMovingSawKillsTheHeroItReaches()
+	{
+		GameObject saw = null;
+		Fly(0, () =>
+		{
+			saw = Scenes.LevelObject("Saw", new Vector3(-4, 0, 0), new Vector3(1, 2, 1), true, typeof(minescript));
+			SawMoovingScript moving = saw.AddComponent<SawMoovingScript>();
+			moving.useMoovingScript = true;
+			moving.stop = false;
+			moving.start = saw.transform.position;
+			moving.finish = new Vector3(-14, 0, 0);
+		});
+		Scenes.RunUntil(() => physics.isDead(), 2);
+		Assert.True(saw.transform.position.x < -4);
+	}
 }

@@ -259,4 +259,20 @@ public class ObjectTests
 		Assert.False(portal.GetComponent<portalscript>().on);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ASpinningSphereBouncesTheHeroBackAtHalfSpeed()
+	{
+		Reach(typeof(spinspherescript), Vector3.zero, new Vector3(2, 2, 1), new Vector3(0, 4, 0), Vector3.zero,
+			o => o.GetComponent<spinspherescript>().collisionBlowPrefab = Blow());
+		float fastestUp = 0;
+		for (int i = 0; i < 40; i++)
+		{
+			Host.Frame();
+			fastestUp = Mathf.Max(fastestUp, physics.getPlayerV().y);
+		}
+		// Falling about 2.5 units gives about 14; half of it comes back.
+		Assert.InRange(fastestUp, 6f, 8f);
+		NoErrors();
+	}
 }
