@@ -60,11 +60,11 @@ static class Scenes
 
 	// A level with the hero flying along y = 0 with no gravity, from x = -10, through the objects
 	// that the layout adds.
-	public static GameObject Flight(float speed, Action layout)
+	public static GameObject Flight(float speed, Action layout, int lvl = 2)
 	{
 		Host.Reset();
 		PlayerPrefs.SetInt("CurrentLocId", 1);
-		PlayerPrefs.SetInt("CurrentLvlId", 2);
+		PlayerPrefs.SetInt("CurrentLvlId", lvl);
 		GameObject hero = null;
 		Host.Scene("lvl", () =>
 		{
@@ -82,5 +82,31 @@ static class Scenes
 	{
 		for (int i = 0; i < seconds / Host.FrameTime && !done(); i++) Host.Frame();
 		Assert.True(done());
+	}
+
+	static readonly string[] menuChildren = { "RestartButton", "RestartButtonText", "CheckPointButton", "CheckPointButtonText", "MenuButton",
+		"MenuButtonText", "RestartButtonComplete", "MenuButtonComplete", "NextLvlButton", "BG", "BgBox", "BgBoxComplete", "SoundButton", "MusicButton" };
+
+	// The in-game menu on the main camera of a level, with the level manager and the sound box
+	// beside it, its buttons as children of the camera (named as its Start looks them up) and the
+	// other gizmos through its fields.
+	public static InGameMenuScript InGameMenu()
+	{
+		GameObject cam = GameObject.FindWithTag("MainCamera");
+		foreach (Type t in new[] { typeof(LvlManagerSharpScript), typeof(SoundBoxSharpScript), typeof(InGameMenuScript) })
+		{
+			Component c = cam.AddComponent(t);
+			Host.GiveBlankArt(c);
+			Layout.Gizmos(c);
+		}
+		for (int i = 0; i < menuChildren.Length; i++)
+		{
+			GameObject child = Layout.Box(menuChildren[i], Vector3.zero, Vector3.one, false);
+			child.transform.parent = cam.transform;
+			child.transform.localPosition = i < 9 ? new Vector3(-12 + 3 * (i % 3), 3 - 3 * (i / 3), 10) : new Vector3(10, -8, 20);
+		}
+		InGameMenuScript menu = cam.GetComponent<InGameMenuScript>();
+		menu.killGizmoPrefab = Prefab("KillGizmo", typeof(KillGizmoScript)).transform;
+		return menu;
 	}
 }

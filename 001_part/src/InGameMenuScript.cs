@@ -476,6 +476,7 @@ public class InGameMenuScript : MonoBehaviour
 				{
 					Play();
 					stateStore.setPause(!stateStore.isPaused());
+					ghostMenu = false;
 				}
 				if (!stateStore.isPaused())
 				{
@@ -507,6 +508,7 @@ public class InGameMenuScript : MonoBehaviour
 				{
 					Play();
 					stateStore.setPause(!stateStore.isPaused());
+					ghostMenu = false;
 				}
 				if (!stateStore.isPaused())
 				{
