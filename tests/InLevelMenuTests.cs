@@ -83,4 +83,190 @@ public class InLevelMenuTests
 		Assert.True(state.isPaused());
 		Shows("Best time: --");
 	}
+
+	// The level with a goal just ahead of the hero, run until the goal completes it.
+	static void Complete(int lvl, Action layout = null)
+	{
+		hero = Scenes.Flight(10, () =>
+		{
+			menu = Scenes.InGameMenu();
+			Scenes.LevelObject("Goal", new Vector3(-7, 0, 0), new Vector3(1, 2, 1), true, typeof(goalscript));
+			if (layout != null) layout();
+		}, lvl);
+		state = Camera.main.GetComponent<gameStateStore>();
+		Scenes.RunUntil(() => state.isComplete(), 1);
+		Host.Frame();
+	}
+
+	static string Text(string start) { return Host.Texts().Find(t => t.StartsWith(start)); }
+
+	static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }
+
+	// Where InGameMenuScript puts its ghost menu and social menu buttons.
+	static void PlaceOnScreen(string field, float x, float y)
+	{
+		Vector3 world = Camera.main.ScreenToWorldPoint(new Vector3(x, y, 10));
+		Gizmo(field).transform.position = new Vector3(world.x, world.y, 0);
+	}
+
+	[Fact]
+	public void TheCompleteScreenShowsTheBonusesAndScoresAndItsButtonsLoadTheirLevels()
+	{
+		Complete(2);
+		Shows("Level 1-2");
+		Assert.Matches(@"^Time bonus: \d+ \(\.\d\d sec\)$", Text("Time bonus: "));
+		Assert.Equal("Star bonus & finish: 200 (0/0)", Text("Star bonus & finish"));
+		string scores = Text("Scores: ").Substring(8);
+		Assert.Equal("Best result: " + scores, Text("Best result: "));
+		Assert.Equal(menu.GetComponent<LvlManagerSharpScript>().getLvlScores(1, 2).ToString(), scores);
+		Tap("nextCompleteGizmo");
+		Assert.Equal("lvl_1_1_3", Application.loadedLevelName);
+
+		Complete(2);
+		Tap("restartCompleteGizmo");
+		Assert.Equal("lvl_1_1_2", Application.loadedLevelName);
+		Complete(2);
+		Tap("menuCompleteGizmo");
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void GhostModeSpendsAPointAndPointsOrMoneyBuyMore()
+	{
+		Level(2);
+		PlaceOnScreen("turnGhostModeOnButtonGizmo", 480, 300);
+		PlaceOnScreen("getGhostButtonGizmo", 200, 150);
+		PlaceOnScreen("getGhostx5ButtonGizmo", 400, 150);
+		PlaceOnScreen("getGhostForMoneyButtonGizmo", 600, 150);
+		PlaceOnScreen("getGhostForMoneyx5ButtonGizmo", 800, 150);
+		Tap("ghostMenuButtonGizmo");
+		Tap("turnGhostModeOnButtonGizmo");
+		Assert.True(gameStateStore.ghostMode);
+		Assert.False(state.isPaused());
+		Assert.Equal(0, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
+
+		Tap("ghostMenuButtonGizmo");
+		Tap("turnGhostModeOnButtonGizmo");
+		Shows("You're in ghost mode already!");
+		gameStateStore.ghostMode = false;
+		Tap("turnGhostModeOnButtonGizmo");
+		Shows("You need at least 1 ghost point");
+
+		Tap("getGhostButtonGizmo");
+		Shows("You need 2 points");
+		TorlafenBinding.coins = 5;
+		Tap("getGhostButtonGizmo");
+		Assert.Equal(3, TorlafenBinding.coins);
+		Shows("1 ghost point added!");
+		Tap("getGhostx5ButtonGizmo");
+		Shows("You need 10 points");
+		TorlafenBinding.coins = 0;
+
+		Tap("getGhostForMoneyButtonGizmo");
+		Shows("Purchase failed.");
+		Assert.Equal(1, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
+		GooglePlayIABWrapper.singleton.payNextPurchase();
+		Tap("getGhostForMoneyx5ButtonGizmo");
+		Shows("5 ghost points added!");
+		Assert.Equal(6, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
+
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Host.Frame();
+		Shows("No internet connection.");
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+	}
+
+	// The social menu's buttons, as showSocialMenu lays them out: Facebook, Twitter, Continue.
+	static void TapSocial(int row)
+	{
+		float size = WorldButton.worldSize2ScrSize(3f);
+		float x = 0.5f * Screen.width - size - 0.5f * WorldButton.worldSize2ScrSize(1f);
+		float y = 0.33f * Screen.height + (row == 2 ? 3f * size - 0.3f * WorldButton.worldSize2ScrSize(5f) : row * (size + WorldButton.worldSize2ScrSize(1f)));
+		TapGui(row == 2 ? 0.5f * Screen.width : x + size, y + 0.5f * size);
+	}
+
+	[Fact]
+	public void TheSocialBonusGivesOneGhostPointOnlyToASignedInPost()
+	{
+		Facebook.signedIn = false;
+		TwitterManager.signedIn = false;
+		Complete(2, () => PlayerPrefs.SetInt("socfinishnum", LvlManagerSharpScript.firstSocialBonus));
+		Shows("You've won a bonus!");
+		TapSocial(0);
+		TapSocial(1);
+		Assert.Equal(1, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, 1));
+		Facebook.signedIn = true;
+		TwitterManager.signedIn = true;
+		TapSocial(0);
+		TapSocial(0);
+		Assert.Equal(2, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
+		Assert.Contains(" +1", Host.Texts());
+		Assert.Contains("Thanks!", Host.Texts());
+		TapSocial(1);
+		Assert.Equal(3, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
+		Facebook.signedIn = false;
+		TwitterManager.signedIn = false;
+		TapSocial(2);
+		Shows("Time bonus: ");
+	}
+
+	[Fact]
+	public void TheSocialOfferAndTheBannerComeAfterTheirCountsOfCompletions()
+	{
+		Complete(2, () => PlayerPrefs.SetInt("socfinishnum", LvlManagerSharpScript.firstSocialBonus - 1));
+		Assert.Null(Text("You've won a bonus!"));
+		Assert.Equal(LvlManagerSharpScript.firstSocialBonus, PlayerPrefs.GetInt("socfinishnum", 0));
+		Assert.Equal(1, PlayerPrefs.GetInt("alfabannerfinishnum", 0));
+
+		Complete(2, () =>
+		{
+			PlayerPrefs.SetInt("socfirstbonus", 1);
+			PlayerPrefs.SetInt("socfinishnum", LvlManagerSharpScript.secondSocialBonus);
+			PlayerPrefs.SetInt("alfabannerfinishnum", 6);
+		});
+		Shows("You've won a bonus!");
+		Assert.Equal(0, PlayerPrefs.GetInt("socfinishnum", -1));
+		Assert.Equal(1, PlayerPrefs.GetInt("alfabannerfirst", 0));
+		Assert.True(ACAndroidAPI.bannerLoaded);
+
+		ACAndroidAPI.bannerLoaded = false;
+		Complete(2, () =>
+		{
+			PlayerPrefs.SetInt("alfabannerfirst", 1);
+			PlayerPrefs.SetInt("alfabannerfinishnum", 3);
+		});
+		Assert.False(ACAndroidAPI.bannerLoaded);
+		Assert.Equal(4, PlayerPrefs.GetInt("alfabannerfinishnum", 0));
+	}
+
+	[Fact]
+	public void OnLevelFiveTheFreePointsBannerComesBeforeTheCompleteScreen()
+	{
+		FreeCoinsbannerScript banner = null;
+		Complete(5, () =>
+		{
+			GameObject b = Layout.Make("Banner", typeof(FreeCoinsbannerScript));
+			banner = b.GetComponent<FreeCoinsbannerScript>();
+			Layout.Gizmos(banner);
+			Layout.Place(banner.laterButtonGizmo, -14, 0);
+			Layout.Place(banner.getButtonGizmo, -6, 0);
+		});
+		Shows("Later");
+		Shows("Store");
+		Assert.Null(Text("Time bonus"));
+		Host.Tap(Layout.OnScreen(banner.laterButtonGizmo));
+		Assert.True(state.freePointsBannerClicked);
+		Host.Frame();
+		Shows("Time bonus");
+
+		Complete(5, () =>
+		{
+			GameObject b = Layout.Make("Banner", typeof(FreeCoinsbannerScript));
+			banner = b.GetComponent<FreeCoinsbannerScript>();
+			Layout.Gizmos(banner);
+			Layout.Place(banner.getButtonGizmo, -6, 0);
+		});
+		Host.Tap(Layout.OnScreen(banner.getButtonGizmo));
+		Assert.Equal("store", Application.loadedLevelName);
+	}
 }
