@@ -3,13 +3,14 @@ using Xunit;
 
 public class MenuTests
 {
-	// The start's scenes, from the menu on.
-	static MainMenuSharpScript MainMenu()
+	// The start's scenes, from the menu on, with the persistent managers of the splash screen.
+	static MainMenuSharpScript MainMenu(MenuState.StateEnum state = MenuState.StateEnum.MainMenu)
 	{
 		Host.Reset();
-		MenuState.currentState = MenuState.StateEnum.MainMenu;
+		MenuState.currentState = state;
 		Program.RegisterScenes();
 		Layout.Make("BundleManager", typeof(BundleManager));
+		Layout.Make("MusicBox", typeof(MusicBoxSharpScript), typeof(AudioSource));
 		Host.LoadLevel("Menu");
 		Host.Frame();
 		return Program.mainMenu;
@@ -19,6 +20,7 @@ public class MenuTests
 	public void TheSplashScreenLoadsTheMenuAfterThreeSeconds()
 	{
 		Host.Reset();
+		MenuState.currentState = MenuState.StateEnum.MainMenu;
 		Program.RegisterScenes();
 		Host.LoadLevel("Splash");
 		Host.Run(2.9f);
@@ -46,5 +48,27 @@ public class MenuTests
 		Host.Tap(Layout.OnScreen(menu.leaderboardGizmo));
 		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
 		Assert.Equal("OptionsMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheMainMenuButtonsLoadTheirScreensOnlyWhileTheMainMenuIsShown()
+	{
+		MainMenuSharpScript menu = MainMenu();
+		MusicBoxSharpScript music = MusicBoxSharpScript.getSingleton();
+		Assert.Same(music.menuMusic, music.audio.clip);
+		Assert.True(music.audio.isPlaying);
+		Host.Tap(Layout.OnScreen(menu.exitGizmo));
+		Assert.Equal("CreditsMenu", Application.loadedLevelName);
+		menu = MainMenu();
+		Host.Tap(Layout.OnScreen(menu.gcGizmo));
+		Assert.Equal("ScoresMenu", Application.loadedLevelName);
+		menu = MainMenu();
+		Host.Tap(Layout.OnScreen(menu.storeButtonGizmo));
+		Assert.Equal("store_googleplay", Application.loadedLevelName);
+
+		menu = MainMenu(MenuState.StateEnum.LocMenu);
+		Assert.False(menu.leaderboardGizmo.renderer.enabled);
+		Host.Tap(Layout.OnScreen(menu.leaderboardGizmo));
+		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 }
