@@ -28,13 +28,14 @@ static class Scenes
 
 	// The hero, tagged Player, with its scripts, tails, faces, hands and eyes, and the level box
 	// "TouchTrigger" that the touch script raycasts and the kill borders measure.
-	public static GameObject Level(Vector3 heroAt, Vector3 boxSize)
+	public static GameObject Level(Vector3 heroAt, Vector3 boxSize, Type touchScript = null)
 	{
 		GameObject hero = Layout.Make("Player", typeof(AudioSource));
 		hero.tag = "Player";
 		hero.transform.position = heroAt;
 		hero.AddComponent<SphereCollider>().radius = 0.4f;
-		Layout.Make("TouchTrigger", typeof(BoxCollider), typeof(touchscript), typeof(AudioSource)).transform.localScale = boxSize;
+		GameObject box = Layout.Make("TouchTrigger", typeof(BoxCollider), touchScript ?? typeof(touchscript), typeof(AudioSource));
+		box.transform.localScale = boxSize;
 		foreach (string n in heroChildren) Child(hero, n, typeof(Renderer));
 		foreach (string n in heroParts) Child(hero, n, typeof(Renderer), typeof(MeshFilter));
 		playerphysics physics = hero.AddComponent<playerphysics>();
@@ -43,11 +44,8 @@ static class Scenes
 		hero.AddComponent<playerrender>();
 		Host.GiveBlankArt(hero.AddComponent<playeraudio>());
 		hero.AddComponent<lvlmanagerscript>();
-		touchscript touch = GameObject.Find("TouchTrigger").GetComponent<touchscript>();
-		touch.arrowPrefab = Prefab("Arrow", typeof(Renderer)).transform;
-		touch.maxSize = 20;
-		touch.minSize = 5;
-		touch.defaultSize = 10;
+		Component touch = box.GetComponent(touchScript ?? typeof(touchscript));
+		touch.GetType().GetField("arrowPrefab").SetValue(touch, Prefab("Arrow", typeof(Renderer)).transform);
 		return hero;
 	}
 
