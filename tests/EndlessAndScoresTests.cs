@@ -136,3 +136,111 @@ public class EndlessAndScoresTests
 		}
 	}
 }
+
+public class ScoresAndCreditsTests
+{
+	static GameObject cam;
+
+	// The scores menu: the world, total and star game buttons, the back button, and the level
+	// grids built from the range prefab.
+	static void ScoresMenu(Action saved)
+	{
+		Host.Reset();
+		ScoresMenuState.currentState = ScoresMenuState.StateEnum.MainMenu;
+		Host.Scene("ScoresMenu", () =>
+		{
+			saved();
+			string[] names = { "ScoresButton_World1", "ScoresButton_World2", "ScoresButton_World3", "MainMenuBackButton" };
+			for (int i = 0; i < names.Length; i++) Layout.Box(names[i], new Vector3(8 * i - 12, 4, 0), new Vector3(3, 2, 1), false);
+			GameObject tile = Scenes.Prefab("LvlTile", typeof(LvlScoresButtonScript));
+			tile.AddComponent<Renderer>().sharedMaterial = new Material();
+			GameObject range = Scenes.Prefab("Range", typeof(LvlScoresRangeSetter), typeof(LvlManagerSharpScript));
+			range.GetComponent<LvlScoresRangeSetter>().lvlButtonPrefab = tile.transform;
+			range.GetComponent<LvlScoresRangeSetter>().texLvlArr = new Texture[50];
+			Host.GiveBlankArt(range.GetComponent<LvlScoresRangeSetter>());
+			cam = Layout.Menu(typeof(ScoresMenuSharpScript), typeof(LvlScoresMenuSharpScript));
+			cam.GetComponent<LvlScoresMenuSharpScript>().rangePrefab = range.transform;
+			Layout.Place(cam.GetComponent<ScoresMenuSharpScript>().totalscoresButtonGizmo, 0, -2);
+			Layout.Place(cam.GetComponent<ScoresMenuSharpScript>().stargameButtonGizmo, 0, -6);
+		});
+		Host.LoadLevel("ScoresMenu");
+		Host.Frame();
+	}
+
+	static LvlScoresRangeSetter[] Grid(string field)
+	{
+		GameObject[] pages = (GameObject[])typeof(LvlScoresMenuSharpScript).GetField(field).GetValue(cam.GetComponent<LvlScoresMenuSharpScript>());
+		return Array.ConvertAll(pages, p => p.GetComponent<LvlScoresRangeSetter>());
+	}
+
+	[Fact]
+	public void TheScoresMenuReportsTheChosenRatingAndOpensItsLeaderboard()
+	{
+		ScoresMenu(() =>
+		{
+			PlayerPrefs.SetFloat("lvl_2_2_3_TimeRecord", 20.5f);
+			PlayerPrefs.SetInt("StarGameRecord", 300);
+		});
+		Assert.Contains("Time ratings", Host.Texts());
+		GameCenter.IsAuthenticated = true;
+		GameCenter.reports.Clear();
+		Host.Tap(Layout.OnScreen(GameObject.Find("ScoresButton_World2")));
+		Assert.Equal(LvlManagerSharpScript.world2OFName, OpenFeint.lastDashboard);
+		Host.Tap(Layout.OnScreen(cam.GetComponent<ScoresMenuSharpScript>().totalscoresButtonGizmo));
+		Assert.Equal(LvlManagerSharpScript.totalScoresOFName, OpenFeint.lastDashboard);
+		Host.Tap(Layout.OnScreen(cam.GetComponent<ScoresMenuSharpScript>().stargameButtonGizmo));
+		Assert.Equal(LvlManagerSharpScript.starGameOFName, OpenFeint.lastDashboard);
+		GameCenter.IsAuthenticated = false;
+		Assert.Equal(new[] { LvlManagerSharpScript.world2LBName, LvlManagerSharpScript.totalScoresLBName, LvlManagerSharpScript.starGameLBName },
+			GameCenter.reports.ConvertAll(r => r.Key).ToArray());
+		Assert.Equal(2050, GameCenter.reports[0].Value);
+		Assert.Equal(300, GameCenter.reports[2].Value);
+		Host.Tap(Layout.OnScreen(GameObject.Find("MainMenuBackButton")));
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheLevelGridsHaveTheirPagesAndSwipeToTilesShowingBestTimes()
+	{
+		ScoresMenu(() =>
+		{
+			PlayerPrefs.SetInt("CurrentLocId", 2);
+			PlayerPrefs.SetFloat("lvl_2_2_13_TimeRecord", 20.5f);
+			PlayerPrefs.SetFloat("lvl_2_2_14_TimeRecord", -5);
+		});
+		Assert.Equal(new[] { 1, 11, 21 }, Array.ConvertAll(Grid("gridLoc1"), r => r.firstLvlIndex));
+		Assert.Equal(new[] { 2, 2, 1 }, Array.ConvertAll(Grid("gridLoc1"), r => r.rows));
+		Assert.Equal(new[] { 1, 11, 21, 31, 41 }, Array.ConvertAll(Grid("gridLoc3"), r => r.firstLvlIndex));
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLocId", 0));
+
+		// Nothing in the menu opens the grids; the state is set as the screen that shows them would.
+		ScoresMenuState.currentState = ScoresMenuState.StateEnum.LvlMenu;
+		Host.Frame();
+		GameObject page2 = Grid("gridLoc2")[1].gameObject;
+		Assert.True(page2.transform.position.x > 15);
+		Host.Press(new Vector2(700, 15));
+		Host.Frame();
+		Host.Drag(new Vector2(400, 15));
+		Host.Frame();
+		Host.Release(new Vector2(400, 15));
+		Host.Run(2);
+		Assert.Equal(0f, page2.transform.position.x, 1);
+		Assert.Contains("20.50", Host.Texts());
+		Assert.Contains("--", Host.Texts());
+		Assert.DoesNotContain("-5.00", Host.Texts());
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+	}
+
+	[Fact]
+	public void TheCreditsShowTheirNamesAndBackReturnsToTheMenu()
+	{
+		Host.Reset();
+		Host.Scene("CreditsMenu", () => cam = Layout.Menu(typeof(CreditsMenuCameraScript)));
+		Host.LoadLevel("CreditsMenu");
+		Host.Frame();
+		Assert.Contains("Producer", Host.Texts());
+		Assert.Contains("Music and Sound Effects", Host.Texts());
+		Host.Tap(Layout.OnScreen(cam.GetComponent<CreditsMenuCameraScript>().backButtonGizmo));
+		Assert.Equal("Menu", Application.loadedLevelName);
+	}
+}
