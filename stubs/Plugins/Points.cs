@@ -19,11 +19,11 @@ public static class TorlafenBinding {
 	}
 }
 
+// The same points balance under the other SDK name that the store's item list reads.
 public static class AlfaBinding {
-	public static int coins;
 	public static bool bannerStopped;
 
-	public static int _AlfaGetCoinsNum() { return coins; }
+	public static int _AlfaGetCoinsNum() { return TorlafenBinding.coins; }
 	public static void _AlfaStopBanner(bool stop) { bannerStopped = stop; }
 }
 

@@ -209,17 +209,25 @@ namespace UnityEngine
 			co.lastFrame = frame;
 			try
 			{
-				if (!co.routine.MoveNext()) { co.done = true; return; }
+				if (!co.routine.MoveNext()) { Finish(co); return; }
 			}
 			catch (Exception e)
 			{
-				co.done = true;
 				Debug.LogException(e, "coroutine of " + co.owner.GetType().Name);
+				Finish(co);
 				return;
 			}
 			co.waitFor = co.routine.Current;
 			WaitForSeconds w = co.waitFor as WaitForSeconds;
 			if (w != null) co.resumeAt = time + w.seconds;
+		}
+
+		// As in Unity, a coroutine waiting for this one goes on in the same frame.
+		static void Finish(Coroutine co)
+		{
+			co.done = true;
+			foreach (Coroutine waiting in coroutines.ToArray())
+				if (!waiting.done && waiting.waitFor == co) Advance(waiting);
 		}
 
 		static bool Ready(Coroutine co)
