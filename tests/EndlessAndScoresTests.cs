@@ -93,7 +93,7 @@ public class EndlessAndScoresTests
 		Host.Frame();
 		int collected = state.getCollectedStarNum();
 		Assert.True(collected == 1 || collected == 5);
-		Assert.Equal(star.transform.position.z, -90f);
+		Assert.Equal(-90f, star.transform.position.z);
 		Shows("Scores: " + collected * 10);
 
 		state.collectedStarsNum = 1000;

@@ -71,4 +71,33 @@ public class MenuTests
 		Host.Tap(Layout.OnScreen(menu.leaderboardGizmo));
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}
+
+	[Fact]
+	public void TheMainMenuSharesOnlyWhenSignedIn()
+	{
+		Facebook.signedIn = false;
+		Facebook.lastPost = null;
+		TwitterManager.signedIn = false;
+		TwitterManager.lastTweet = null;
+		MainMenuSharpScript menu = MainMenu();
+		Layout.Place(menu.fbGizmo, -10, -8);
+		Layout.Place(menu.twGizmo, 10, -8);
+		Host.Tap(Layout.OnScreen(menu.fbGizmo));
+		Host.Tap(Layout.OnScreen(menu.twGizmo));
+		Assert.Null(Facebook.lastPost);
+		Assert.DoesNotContain("Tweet", Host.Texts());
+
+		Facebook.signedIn = true;
+		TwitterManager.signedIn = true;
+		Host.Tap(Layout.OnScreen(menu.fbGizmo));
+		Assert.Equal(LvlManagerSharpScript.freeAppUrl, Facebook.lastPost);
+		Host.Tap(Layout.OnScreen(menu.twGizmo));
+		Assert.Contains("Tweet", Host.Texts());
+		Assert.Contains(Host.Texts(), t => t.EndsWith(LvlManagerSharpScript.shortLinkOnFreeVersion + " "));
+		Host.Tap(new Vector2(0.75f * Screen.width, 0.45f * Screen.height));
+		Facebook.signedIn = false;
+		TwitterManager.signedIn = false;
+		Assert.StartsWith("I'm playing", TwitterManager.lastTweet);
+		Assert.DoesNotContain("Tweet", Host.Texts());
+	}
 }

@@ -109,7 +109,7 @@ public class SceneryTests
 	[Fact]
 	public void TheCameraAndItsFollowersTrackTheHero()
 	{
-		GameObject follower = null, parallax = null, preloaded = null;
+		GameObject follower = null, parallax = null;
 		Level(() =>
 		{
 			follower = Layout.Make("Follower", typeof(followPlayerScript));
