@@ -275,4 +275,30 @@ public class ObjectTests
 		Assert.InRange(fastestUp, 6f, 8f);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ASpinningSpearGripsTheHeroCarriesItRoundAndFlingsItOnTheShot()
+	{
+		GameObject spear = Reach(typeof(spinspearscript), Vector3.zero, new Vector3(4, 1, 1), new Vector3(0, 3, 0), Vector3.zero,
+			o =>
+			{
+				GameObject spin = Layout.Make("Spin", typeof(spinscript));
+				o.transform.parent = spin.transform;
+				o.AddComponent<RotateScript>().localRotation = true;
+				o.GetComponent<spinspearscript>().collisionBlowPrefab = Blow();
+				Scenes.Child(o, "SpearEnd").transform.localPosition = new Vector3(0.5f, 0, 0);
+			});
+		Host.Run(0.5f);
+		Assert.Equal(spear, physics.getActiveObject());
+		Assert.True(spear.GetComponent<spinspearscript>().gripped);
+		Vector3 before = hero.transform.position;
+		Host.Run(0.25f);
+		Assert.True((hero.transform.position - before).magnitude > 1);
+		Assert.InRange(hero.transform.position.magnitude, 0.5f, 4f);
+
+		physics.shoot(Vector3.zero);
+		Assert.Null(physics.getActiveObject());
+		Assert.Equal(30f, physics.getPlayerV().magnitude, 2);
+		NoErrors();
+	}
 }
