@@ -117,21 +117,46 @@ public class StoreTests
 
 public class BuyWorldAndDownloadTests
 {
-	[Fact]
-	public void TheBuyWorldTwoScreenOpensTheFullGameLinkAndGoesBack()
+	static BuyPack2CameraScript BuyWorldTwo()
 	{
 		Host.Reset();
+		TorlafenBinding.coins = 0;
 		GameObject cam = null;
 		Host.Scene("buy", () => cam = Layout.Menu(typeof(BuyPack2CameraScript)));
 		Host.LoadLevel("buy");
 		BuyPack2CameraScript screen = cam.GetComponent<BuyPack2CameraScript>();
 		Layout.Place(screen.getFullButtonGizmo, 0, 0);
+		Layout.Place(screen.buyButtonGizmo, 0, 4);
+		Layout.Place(screen.coinsButtonGizmo, 0, -4);
+		Layout.Place(screen.buyButtonErrorFieldGizmo, 0, -8);
 		Host.Frame();
+		return screen;
+	}
+
+	[Fact]
+	public void TheBuyWorldTwoScreenSellsForPointsSendsMoneyToTheStoreOrOpensTheFullGame()
+	{
+		BuyPack2CameraScript screen = BuyWorldTwo();
 		Assert.Contains("Get full game", Host.Texts());
+		Host.Tap(Layout.OnScreen(screen.coinsButtonGizmo));
+		Assert.Contains("You need 2 coins to open 2nd world.", Host.Texts());
+		TorlafenBinding.coins = 3;
+		Host.Tap(Layout.OnScreen(screen.coinsButtonGizmo));
+		Assert.Contains("2nd world is opened now!", Host.Texts());
+		Assert.Equal(1, PlayerPrefs.GetInt("world2opened", 0));
+		Assert.Equal(1, TorlafenBinding.coins);
+		Host.Tap(Layout.OnScreen(screen.coinsButtonGizmo));
+		Assert.Contains("World 2 is opened already!", Host.Texts());
 		Host.Tap(Layout.OnScreen(screen.getFullButtonGizmo));
 		Assert.Equal(LvlManagerSharpScript.fullAppUrl, Application.lastOpenedUrl);
 		Host.Tap(Layout.OnScreen(screen.backButtonGizmo));
 		Assert.Equal("Menu", Application.loadedLevelName);
+
+		screen = BuyWorldTwo();
+		StoreItemList.itemIndex = 2;
+		Host.Tap(Layout.OnScreen(screen.buyButtonGizmo));
+		Assert.Equal("store_googleplay", Application.loadedLevelName);
+		Assert.Equal(0, StoreItemList.itemIndex);
 	}
 
 	static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }

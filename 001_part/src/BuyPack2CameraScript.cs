@@ -228,11 +228,25 @@ public class BuyPack2CameraScript : MonoBehaviour
 
     private void coinsButtonFunc()
     {
+        if (PlayerPrefs.GetInt("world2opened", 0) == 1)
+        {
+            errText = "World 2 is opened already!";
+            return;
+        }
+        if (TorlafenBinding._TorlafenGetCoinsNum() < 2)
+        {
+            errText = "You need 2 coins to open 2nd world.";
+            return;
+        }
+        buyPackForCoins();
     }
 
 
     private void buyPackForCoins()
     {
+        PlayerPrefs.SetInt("world2opened", 1);
+        TorlafenBinding._TorlafenMinusCoins(2);
+        errText = "2nd world is opened now!";
     }
 
     void OnEnable()
@@ -243,8 +257,26 @@ public class BuyPack2CameraScript : MonoBehaviour
     {
     }
 
+    // Buying for money goes through the store screen of the platform, with world 2 as its offer,
+    // as the world carousel's world 2 tile does.
     private void tryToBuy()
     {
+        StoreItemList.itemIndex = 0;
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            Application.LoadLevel("store");
+        }
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            if (LvlManagerSharpScript.android_store_code == 1)
+            {
+                Application.LoadLevel("store_amazone");
+            }
+            if (LvlManagerSharpScript.android_store_code == 2)
+            {
+                Application.LoadLevel("store_googleplay");
+            }
+        }
     }
 
     /// <summary>
