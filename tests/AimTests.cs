@@ -92,9 +92,9 @@ public class AimTests
 	public void TwoFingersPanTheCameraAndLiftingThemRecentresIt()
 	{
 		RestOnWall();
-		Host.SetTouches(new Touch(0, new Vector2(400, 300), TouchPhase.Moved), new Touch(1, new Vector2(600, 300), TouchPhase.Moved));
+		Host.SetTouches(new Touch(new Vector2(400, 300), TouchPhase.Moved), new Touch(new Vector2(600, 300), TouchPhase.Moved));
 		Host.Frame();
-		Host.SetTouches(new Touch(0, new Vector2(380, 300), TouchPhase.Moved), new Touch(1, new Vector2(600, 300), TouchPhase.Moved));
+		Host.SetTouches(new Touch(new Vector2(380, 300), TouchPhase.Moved), new Touch(new Vector2(600, 300), TouchPhase.Moved));
 		Host.Frame();
 		Host.Frame();
 		Assert.Equal(hero.transform.position.x + 2, Camera.main.transform.position.x, 3);

@@ -278,12 +278,10 @@ namespace UnityEngine
 		{
 			if (propertyName == "_MainTex") mainTextureScale = scale; else Texture(propertyName)[1] = scale;
 		}
-		public Vector2 GetTextureOffset(string propertyName) { return propertyName == "_MainTex" ? mainTextureOffset : Texture(propertyName)[0]; }
-		public Vector2 GetTextureScale(string propertyName) { return propertyName == "_MainTex" ? mainTextureScale : Texture(propertyName)[1]; }
 		Vector2[] Texture(string propertyName)
 		{
 			Vector2[] v;
-			if (!textures.TryGetValue(propertyName, out v)) textures[propertyName] = v = new Vector2[] { Vector2.zero, new Vector2(1, 1) };
+			if (!textures.TryGetValue(propertyName, out v)) textures[propertyName] = v = new Vector2[] { new Vector2(0, 0), new Vector2(1, 1) };
 			return v;
 		}
 	}

@@ -16,8 +16,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
 		internal static Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		internal static HashSet<long> touching = new HashSet<long>();
-		internal static Dictionary<long, KeyValuePair<Collider, Collider>> touchingPairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
+		internal static Dictionary<long, KeyValuePair<Collider, Collider>> touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 		internal static List<Event> events = new List<Event>();
 		internal static string pendingLevel;
 		internal static AsyncOperation pendingOperation;
@@ -36,7 +35,6 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			builders.Clear();
 			touching.Clear();
-			touchingPairs.Clear();
 			events.Clear();
 			pendingLevel = null;
 			pendingOperation = null;
@@ -251,12 +249,6 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in coroutines)
-				if (co.owner == (Object)owner) co.done = true;
-		}
-
 		static void Triggers()
 		{
 			List<Collider> all = new List<Collider>();
@@ -271,9 +263,7 @@ namespace UnityEngine
 			}
 			Bounds[] bounds = new Bounds[all.Count];
 			for (int i = 0; i < all.Count; i++) bounds[i] = all[i].bounds;
-			HashSet<long> now = new HashSet<long>();
-			List<KeyValuePair<Collider, Collider>> enter = new List<KeyValuePair<Collider, Collider>>();
-			List<KeyValuePair<Collider, Collider>> stay = new List<KeyValuePair<Collider, Collider>>();
+			Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < all.Count; i++)
 			{
 				for (int j = i + 1; j < all.Count; j++)
@@ -283,20 +273,16 @@ namespace UnityEngine
 					if (a.gameObject == b.gameObject) continue;
 					if (!Overlap(bounds[i], bounds[j])) continue;
 					long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
-					now.Add(key);
-					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
-					if (touching.Contains(key)) stay.Add(pair); else enter.Add(pair);
-					touchingPairs[key] = pair;
+					now[key] = new KeyValuePair<Collider, Collider>(a, b);
 				}
 			}
+			List<KeyValuePair<Collider, Collider>> enter = new List<KeyValuePair<Collider, Collider>>();
+			List<KeyValuePair<Collider, Collider>> stay = new List<KeyValuePair<Collider, Collider>>();
 			List<KeyValuePair<Collider, Collider>> exit = new List<KeyValuePair<Collider, Collider>>();
-			foreach (long key in touching)
-			{
-				if (now.Contains(key)) continue;
-				KeyValuePair<Collider, Collider> pair = touchingPairs[key];
-				touchingPairs.Remove(key);
-				if (!pair.Key.destroyed && !pair.Value.destroyed) exit.Add(pair);
-			}
+			foreach (var pair in now)
+				(touching.ContainsKey(pair.Key) ? stay : enter).Add(pair.Value);
+			foreach (var pair in touching)
+				if (!now.ContainsKey(pair.Key) && !pair.Value.Key.destroyed && !pair.Value.Value.destroyed) exit.Add(pair.Value);
 			touching = now;
 			foreach (var p in enter) TriggerMessage("OnTriggerEnter", p);
 			foreach (var p in stay) TriggerMessage("OnTriggerStay", p);

@@ -116,7 +116,7 @@ namespace UnityEngine
 			Event e = Event.current;
 			if (e != null && (e.type == EventType.MouseDown || e.type == EventType.MouseDrag) && position.Contains(e.mousePosition))
 			{
-				float f = Mathf.Clamp01((e.mousePosition.x - position.x) / position.width);
+				float f = Mathf.Clamp((e.mousePosition.x - position.x) / position.width, 0, 1);
 				value = leftValue + f * (rightValue - leftValue);
 			}
 			return value;

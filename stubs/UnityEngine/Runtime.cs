@@ -54,8 +54,6 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float time { get { return (float)Engine.time; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.realTime; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
 	public static class Screen
@@ -74,31 +72,19 @@ namespace UnityEngine
 			object v;
 			return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			object v;
 			return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
 		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static string GetString(string key, string defaultValue)
-		{
-			object v;
-			return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-		}
-		public static void SetString(string key, string value) { values[key] = value; }
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Debug
 	{
-		public static bool quiet;
-		public static void Log(object message) { if (!quiet) Console.WriteLine(message); }
-		public static void LogWarning(object message) { if (!quiet) Console.WriteLine(message); }
+		public static void Log(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine(message); }
 		internal static void LogException(Exception e, string where)
 		{
@@ -113,10 +99,8 @@ namespace UnityEngine
 	{
 		Vector2 touchPosition;
 		TouchPhase touchPhase;
-		int finger;
 		// Host API: a touch the host puts on the screen (screen coordinates, y up).
-		public Touch(int fingerId, Vector2 position, TouchPhase phase) { finger = fingerId; touchPosition = position; touchPhase = phase; }
-		public int fingerId { get { return finger; } }
+		public Touch(Vector2 position, TouchPhase phase) { touchPosition = position; touchPhase = phase; }
 		public Vector2 position { get { return touchPosition; } }
 		public TouchPhase phase { get { return touchPhase; } }
 	}
@@ -125,7 +109,6 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		public static Touch[] touches = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
 	}
 
 	internal static class Png
