@@ -120,6 +120,14 @@ public class EndlessAndScoresTests
 		Host.Tap(Layout.OnScreen(Camera.main.transform.Find("MenuButtonEndless").gameObject));
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+
+		Endless();
+		Host.Tap(Layout.OnScreen(menu.info_startButtonGizmo));
+		state.collectedStarsNum = 3;
+		Host.Tap(Layout.OnScreen(Camera.main.transform.Find("PlayPauseButton").gameObject));
+		Host.Tap(Layout.OnScreen(Camera.main.transform.Find("RestartButtonEndless").gameObject));
+		Assert.Equal(30, PlayerPrefs.GetInt("StarGameRecord", 0));
+		Assert.Equal("endless", Application.loadedLevelName);
 	}
 
 	[Fact]
