@@ -58,7 +58,7 @@ public class AimTests
 		Assert.Equal(28 * aim.magnitude / 5, shot.magnitude, 2);
 		Assert.Equal(aim.normalized.x, shot.normalized.x, 3);
 		Assert.False(touch.jumpPointArr[3].active);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 
 	[Fact]

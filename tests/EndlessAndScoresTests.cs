@@ -62,10 +62,6 @@ public class EndlessAndScoresTests
 		Host.Frame();
 	}
 
-	static void Shows(string text)
-	{
-		Assert.True(Host.Texts().Exists(t => t.Contains(text)), text + " not in: " + string.Join(" | ", Host.Texts()));
-	}
 
 	[Fact]
 	public void TheStarGameBuildsBlocksAheadCountsStarsAddsGhostsAndKeepsTheRecord()
@@ -75,7 +71,7 @@ public class EndlessAndScoresTests
 		Host.Tap(Layout.OnScreen(menu.info_startButtonGizmo));
 		Assert.True(InEndlessGameMenuScript.started);
 		Assert.False(state.isPaused());
-		Shows("Start!");
+		Scenes.Shows("Start!");
 		Assert.Equal(15f, constructor.blocks[3].transform.position.y);
 		int stars = constructor.starArr.length;
 
@@ -94,13 +90,13 @@ public class EndlessAndScoresTests
 		int collected = state.getCollectedStarNum();
 		Assert.True(collected == 1 || collected == 5);
 		Assert.Equal(-90f, star.transform.position.z);
-		Shows("Scores: " + collected * 10);
+		Scenes.Shows("Scores: " + collected * 10);
 
 		state.collectedStarsNum = 1000;
 		Host.Frame();
 		Host.Frame();
 		Assert.Equal(2, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, 1));
-		Shows("Ghost point achieved!");
+		Scenes.Shows("Ghost point achieved!");
 
 		GameCenter.IsAuthenticated = true;
 		GameCenter.reports.Clear();
@@ -115,11 +111,11 @@ public class EndlessAndScoresTests
 
 		Host.Tap(Layout.OnScreen(Camera.main.transform.Find("PlayPauseButton").gameObject));
 		Assert.True(state.isPaused());
-		Shows("Star Game");
-		Shows("Record: 10000");
+		Scenes.Shows("Star Game");
+		Scenes.Shows("Record: 10000");
 		Host.Tap(Layout.OnScreen(Camera.main.transform.Find("MenuButtonEndless").gameObject));
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 
 		Endless();
 		Host.Tap(Layout.OnScreen(menu.info_startButtonGizmo));
@@ -236,7 +232,7 @@ public class ScoresAndCreditsTests
 		Assert.Contains("20.50", Host.Texts());
 		Assert.Contains("--", Host.Texts());
 		Assert.DoesNotContain("-5.00", Host.Texts());
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 
 	[Fact]

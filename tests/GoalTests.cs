@@ -43,6 +43,6 @@ public class GoalTests
 		state.setPause(false);
 		Host.Run(0.5f);
 		Assert.False(state.isComplete());
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 }

@@ -74,7 +74,7 @@ public class HazardTests
 		Host.Run(0.9f);
 		Assert.False(physics.isDead());
 		Scenes.RunUntil(() => physics.isDead(), 0.3f);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 
 	[Fact]

@@ -29,10 +29,6 @@ public class InLevelMenuTests
 
 	static void Tap(string field) { Host.Tap(Layout.OnScreen(Gizmo(field))); }
 
-	static void Shows(string text)
-	{
-		Assert.True(Host.Texts().Exists(t => t.Contains(text)), text + " not in: " + string.Join(" | ", Host.Texts()));
-	}
 
 	[Fact]
 	public void ThePauseMenuPausesShowsTheLevelAndItsButtonsRestartGoToTheCheckpointOrTheMenu()
@@ -42,10 +38,10 @@ public class InLevelMenuTests
 		Tap("playButtonGizmo");
 		Assert.True(state.isPaused());
 		Assert.Equal(0f, Time.timeScale);
-		Shows("Level 1-2");
-		Shows("Best time: 12.50");
-		Shows("Current time:");
-		Shows("Stars: 0/0");
+		Scenes.Shows("Level 1-2");
+		Scenes.Shows("Best time: 12.50");
+		Scenes.Shows("Current time:");
+		Scenes.Shows("Stars: 0/0");
 		Tap("playButtonGizmo");
 		Assert.False(state.isPaused());
 		Assert.Equal(1f, Time.timeScale);
@@ -66,7 +62,7 @@ public class InLevelMenuTests
 		Level(2);
 		Tap("playButtonGizmo");
 		Tap("restartButtonGizmo");
-		Shows("Loading...");
+		Scenes.Shows("Loading...");
 		Assert.Equal("lvl_1_1_2", Application.loadedLevelName);
 	}
 
@@ -76,12 +72,12 @@ public class InLevelMenuTests
 		Level(5);
 		Tap("ghostMenuButtonGizmo");
 		Assert.True(state.isPaused());
-		Shows("You can fly");
+		Scenes.Shows("You can fly");
 		Tap("ghostMenuButtonGizmo");
 		Assert.False(state.isPaused());
 		Tap("playButtonGizmo");
 		Assert.True(state.isPaused());
-		Shows("Best time: --");
+		Scenes.Shows("Best time: --");
 	}
 
 	// The level with a goal just ahead of the hero, run until the goal completes it.
@@ -113,7 +109,7 @@ public class InLevelMenuTests
 	public void TheCompleteScreenShowsTheBonusesAndScoresAndItsButtonsLoadTheirLevels()
 	{
 		Complete(2);
-		Shows("Level 1-2");
+		Scenes.Shows("Level 1-2");
 		Assert.Matches(@"^Time bonus: \d+ \(\.\d\d sec\)$", Text("Time bonus: "));
 		Assert.Equal("Star bonus & finish: 200 (0/0)", Text("Star bonus & finish"));
 		string scores = Text("Scores: ").Substring(8);
@@ -147,33 +143,33 @@ public class InLevelMenuTests
 
 		Tap("ghostMenuButtonGizmo");
 		Tap("turnGhostModeOnButtonGizmo");
-		Shows("You're in ghost mode already!");
+		Scenes.Shows("You're in ghost mode already!");
 		gameStateStore.ghostMode = false;
 		Tap("turnGhostModeOnButtonGizmo");
-		Shows("You need at least 1 ghost point");
+		Scenes.Shows("You need at least 1 ghost point");
 
 		Tap("getGhostButtonGizmo");
-		Shows("You need 2 points");
+		Scenes.Shows("You need 2 points");
 		TorlafenBinding.coins = 5;
 		Tap("getGhostButtonGizmo");
 		Assert.Equal(3, TorlafenBinding.coins);
-		Shows("1 ghost point added!");
+		Scenes.Shows("1 ghost point added!");
 		Tap("getGhostx5ButtonGizmo");
-		Shows("You need 10 points");
+		Scenes.Shows("You need 10 points");
 		TorlafenBinding.coins = 0;
 
 		Tap("getGhostForMoneyButtonGizmo");
-		Shows("Purchase failed.");
+		Scenes.Shows("Purchase failed.");
 		Assert.Equal(1, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
 		GooglePlayIABWrapper.singleton.payNextPurchase();
 		Tap("getGhostForMoneyx5ButtonGizmo");
-		Shows("5 ghost points added!");
+		Scenes.Shows("5 ghost points added!");
 		Assert.Equal(6, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
 
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Host.Frame();
-		Shows("No internet connection.");
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.Shows("No internet connection.");
+		Scenes.NoErrors();
 	}
 
 	// The social menu's buttons, as showSocialMenu lays them out: Facebook, Twitter, Continue.
@@ -191,7 +187,7 @@ public class InLevelMenuTests
 		Facebook.signedIn = false;
 		TwitterManager.signedIn = false;
 		Complete(2, () => PlayerPrefs.SetInt("socfinishnum", LvlManagerSharpScript.firstSocialBonus));
-		Shows("You've won a bonus!");
+		Scenes.Shows("You've won a bonus!");
 		TapSocial(0);
 		TapSocial(1);
 		Assert.Equal(1, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, 1));
@@ -207,7 +203,7 @@ public class InLevelMenuTests
 		Facebook.signedIn = false;
 		TwitterManager.signedIn = false;
 		TapSocial(2);
-		Shows("Time bonus: ");
+		Scenes.Shows("Time bonus: ");
 	}
 
 	[Fact]
@@ -224,7 +220,7 @@ public class InLevelMenuTests
 			PlayerPrefs.SetInt("socfinishnum", LvlManagerSharpScript.secondSocialBonus);
 			PlayerPrefs.SetInt("alfabannerfinishnum", 6);
 		});
-		Shows("You've won a bonus!");
+		Scenes.Shows("You've won a bonus!");
 		Assert.Equal(0, PlayerPrefs.GetInt("socfinishnum", -1));
 		Assert.Equal(1, PlayerPrefs.GetInt("alfabannerfirst", 0));
 		Assert.True(ACAndroidAPI.bannerLoaded);
@@ -251,13 +247,13 @@ public class InLevelMenuTests
 			Layout.Place(banner.laterButtonGizmo, -14, 0);
 			Layout.Place(banner.getButtonGizmo, -6, 0);
 		});
-		Shows("Later");
-		Shows("Store");
+		Scenes.Shows("Later");
+		Scenes.Shows("Store");
 		Assert.Null(Text("Time bonus"));
 		Host.Tap(Layout.OnScreen(banner.laterButtonGizmo));
 		Assert.True(state.freePointsBannerClicked);
 		Host.Frame();
-		Shows("Time bonus");
+		Scenes.Shows("Time bonus");
 
 		Complete(5, () =>
 		{

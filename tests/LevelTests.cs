@@ -24,7 +24,7 @@ public class LevelTests
 		gameStateStore state = Camera.main.GetComponent<gameStateStore>();
 		Host.Run(2);
 
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 		Assert.True(state.isComplete());
 		float record = PlayerPrefs.GetFloat("lvl_1_1_21_TimeRecord", -1);
 		Assert.InRange(record, 0.2f, 0.6f);

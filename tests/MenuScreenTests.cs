@@ -96,8 +96,8 @@ public class MenuScreenTests
 		gameStateStore.setMusic(true);
 		Menu(null, typeof(OptionsMenuCameraScript));
 		OptionsMenuCameraScript options = cam.GetComponent<OptionsMenuCameraScript>();
-		Shows("Options");
-		Shows("Music volume:");
+		Scenes.Shows("Options");
+		Scenes.Shows("Music volume:");
 		// The sliders span the middle half of the screen; music at 0.35 of the height, sound at 0.6.
 		Host.Press(new Vector2(360, 640 - 256));
 		Host.Frame();
@@ -124,10 +124,6 @@ public class MenuScreenTests
 		Assert.Equal(0.5f, gameStateStore.soundVolume, 3);
 	}
 
-	static void Shows(string text)
-	{
-		Assert.True(Host.Texts().Exists(t => t.Contains(text)), text + " not in: " + string.Join(" | ", Host.Texts()));
-	}
 
 	static GameObject[] tiles;
 
@@ -165,9 +161,9 @@ public class MenuScreenTests
 			PlayerPrefs.SetInt("StarGameRecord", 70);
 		});
 		Assert.Equal(0f, tiles[1].transform.position.x, 2);
-		Shows("2/25");
-		Shows("1/25");
-		Shows("Scores: 70");
+		Scenes.Shows("2/25");
+		Scenes.Shows("1/25");
+		Scenes.Shows("Scores: 70");
 
 		Swipe(600, 590);
 		Assert.Equal(0f, tiles[1].transform.position.x, 2);

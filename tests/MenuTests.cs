@@ -46,7 +46,7 @@ public class MenuTests
 
 		menu = MainMenu();
 		Host.Tap(Layout.OnScreen(menu.leaderboardGizmo));
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 		Assert.Equal("OptionsMenu", Application.loadedLevelName);
 	}
 

@@ -29,7 +29,6 @@ public class ObjectTests
 
 	static Transform Blow() { return Scenes.Prefab("Blow", typeof(EllipsoidParticleEmitter)).transform; }
 
-	static void NoErrors() { Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors)); }
 
 	[Fact]
 	public void AStickyWallStopsTheHeroAndLaunchesItAlongTheShot()
@@ -43,7 +42,7 @@ public class ObjectTests
 		physics.shoot(new Vector3(-5, 5, 0));
 		Assert.Null(physics.getActiveObject());
 		Assert.Equal(25 * Mathf.Sqrt(50) / 5, physics.getPlayerV().magnitude, 2);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -66,7 +65,7 @@ public class ObjectTests
 		Assert.True(script.broken);
 		Assert.Equal(-1000f, ice.transform.position.z);
 		Assert.True(hero.transform.position.y < -1);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -87,7 +86,7 @@ public class ObjectTests
 		// Falling 3 units gives about 15.5; the jumper doubles it.
 		Assert.InRange(fastestUp, 28f, 35f);
 		Assert.True(hero.transform.position.y > 4);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -98,7 +97,7 @@ public class ObjectTests
 		Assert.Equal(fly, physics.getActiveObject());
 		physics.shoot(new Vector3(3, 0, 0));
 		Assert.Equal(new Vector3(25, 0, 0), physics.getPlayerV());
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -110,7 +109,7 @@ public class ObjectTests
 		Assert.Equal(gravity, physics.getActiveObject());
 		Host.Run(0.3f);
 		Assert.True(physics.getPlayerV().y > 0);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -130,7 +129,7 @@ public class ObjectTests
 		float x = hero.transform.position.x;
 		Host.Run(0.5f);
 		Assert.InRange(hero.transform.position.x - x, 1.7f, 2f);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -167,7 +166,7 @@ public class ObjectTests
 		Host.Run(1);
 		Assert.True(elevator.transform.position.x > 3);
 		Assert.Equal(elevator.transform.position.x + offset, hero.transform.position.x, 2);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -183,7 +182,7 @@ public class ObjectTests
 		Assert.True(bubble.GetComponent<bubblescript>().blowed);
 		Host.Run(0.3f);
 		Assert.True(bubble == null);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -211,7 +210,7 @@ public class ObjectTests
 		for (int i = 0; i < 50 && physics.getActiveObject() != null; i++) Host.Frame();
 		Assert.Null(physics.getActiveObject());
 		Assert.True(physics.getPlayerV().y > 12);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -230,7 +229,7 @@ public class ObjectTests
 		Host.Run(0.5f);
 		Assert.True(hero.transform.position.x > 11);
 		Assert.InRange(hero.transform.position.y, -3, 5);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -257,7 +256,7 @@ public class ObjectTests
 		Assert.True(gate.GetComponent<gatescript>().opened);
 		Assert.False(gate.transform.Find("GateGrate").gameObject.active);
 		Assert.False(portal.GetComponent<portalscript>().on);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -273,7 +272,7 @@ public class ObjectTests
 		}
 		// Falling about 2.5 units gives about 14; half of it comes back.
 		Assert.InRange(fastestUp, 6f, 8f);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -299,6 +298,6 @@ public class ObjectTests
 		physics.shoot(Vector3.zero);
 		Assert.Null(physics.getActiveObject());
 		Assert.Equal(30f, physics.getPlayerV().magnitude, 2);
-		NoErrors();
+		Scenes.NoErrors();
 	}
 }

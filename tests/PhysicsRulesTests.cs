@@ -93,6 +93,6 @@ public class PhysicsRulesTests
 		Assert.Equal(stick, physics.getActiveObject());
 		stickId.shoot(stick, new Vector3(5, 0, 0));
 		Assert.Equal(new Vector3(25, 0, 0), physics.getPlayerV());
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 }

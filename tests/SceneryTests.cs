@@ -103,7 +103,7 @@ public class SceneryTests
 		Assert.Equal(0f, logo.transform.position.y);
 		Assert.InRange(ghost.transform.position.x, -0.1f, 4.1f);
 		Assert.InRange((circle.transform.position - new Vector3(5, -5, 0)).magnitude, 0, 2.1f);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 
 	[Fact]
@@ -182,7 +182,7 @@ public class SceneryTests
 
 		Assert.Same(column.GetComponent<Loc2ColumnObjScript>().generalMesh, column.GetComponent<MeshFilter>().mesh);
 		Assert.True(column.renderer.enabled);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 
 	[Fact]

@@ -107,4 +107,15 @@ static class Scenes
 		menu.killGizmoPrefab = Prefab("KillGizmo", typeof(KillGizmoScript)).transform;
 		return menu;
 	}
+
+	public static void NoErrors()
+	{
+		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+	}
+
+	// The screen drew a text that holds the given one.
+	public static void Shows(string text)
+	{
+		Assert.True(Host.Texts().Exists(t => t.Contains(text)), text + " not in: " + string.Join(" | ", Host.Texts()));
+	}
 }

@@ -90,7 +90,7 @@ public class StoreTests
 		Assert.Contains("No internet connection.", Host.Texts());
 		Tap(Gizmo("backButtonGizmo"));
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
+		Scenes.NoErrors();
 	}
 
 	[Fact]
