@@ -5,20 +5,10 @@ using Xunit;
 // gameStateStore's beat times.
 public class LevelRecordRulesTests
 {
-	static lvlmanagerscript Manager()
-	{
-		Host.Reset();
-		Layout.Camera(10, typeof(gameStateStore));
-		GameObject hero = new GameObject("Player");
-		lvlmanagerscript manager = hero.AddComponent<lvlmanagerscript>();
-		Host.Frame();
-		return manager;
-	}
-
 	[Fact]
 	public void ATimeRecordIsReplacedOnlyByABetterTimeAndAGhostRunNeverReplacesARealOne()
 	{
-		lvlmanagerscript manager = Manager();
+		lvlmanagerscript manager = Scenes.Manager<lvlmanagerscript>();
 		manager.setLvlTimeRecord(-5, 2, 7);
 		Assert.Equal(-5f, manager.getLvlTimeRecord(2, 7));
 		manager.setLvlTimeRecord(30, 2, 7);
@@ -34,7 +24,7 @@ public class LevelRecordRulesTests
 	[Fact]
 	public void NextLevelWrapsAfterTheLastLevelOfTheWorld()
 	{
-		lvlmanagerscript manager = Manager();
+		lvlmanagerscript manager = Scenes.Manager<lvlmanagerscript>();
 		manager.setCurrentLocId(1);
 		manager.setCurrentLvlId(25);
 		Assert.Equal(1, manager.nextLvl());
@@ -47,7 +37,7 @@ public class LevelRecordRulesTests
 	[Fact]
 	public void BeatTimesOfAnUnknownWorldOrLevelAreZero()
 	{
-		gameStateStore state = Manager().stateStore;
+		gameStateStore state = Scenes.Manager<lvlmanagerscript>().stateStore;
 		Assert.Equal(34f, state.getLvlBeatTime(1, 25));
 		Assert.Equal(0f, state.getLvlBeatTime(1, 26));
 		Assert.Equal(0f, state.getLvlBeatTime(4, 1));

@@ -118,4 +118,13 @@ static class Scenes
 	{
 		Assert.True(Host.Texts().Exists(t => t.Contains(text)), text + " not in: " + string.Join(" | ", Host.Texts()));
 	}
+
+	// A level manager beside the main camera's game state, started.
+	public static T Manager<T>() where T : lvlmanagerscript
+	{
+		Host.Reset();
+		T manager = Layout.Camera(10, typeof(gameStateStore)).AddComponent<T>();
+		Host.Frame();
+		return manager;
+	}
 }

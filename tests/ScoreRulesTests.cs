@@ -5,19 +5,10 @@ using Xunit;
 // best scores and the total.
 public class ScoreRulesTests
 {
-	static LvlManagerSharpScript Manager()
-	{
-		Host.Reset();
-		GameObject cam = Layout.Camera(10, typeof(gameStateStore));
-		LvlManagerSharpScript manager = cam.AddComponent<LvlManagerSharpScript>();
-		Host.Frame();
-		return manager;
-	}
-
 	[Fact]
 	public void MedalsComeFromTheRecordTheStarFlagAndTheBeatTime()
 	{
-		LvlManagerSharpScript manager = Manager();
+		LvlManagerSharpScript manager = Scenes.Manager<LvlManagerSharpScript>();
 		Assert.False(manager.isFinishMedal(1, 3));
 		manager.setLvlTimeRecord(34, 1, 3);
 		Assert.True(manager.isFinishMedal(1, 3));
@@ -40,7 +31,7 @@ public class ScoreRulesTests
 	[Fact]
 	public void TheTimeBonusGrowsWithSpeedAndNeverFallsBelowZero()
 	{
-		LvlManagerSharpScript manager = Manager();
+		LvlManagerSharpScript manager = Scenes.Manager<LvlManagerSharpScript>();
 		manager.stateStore.lvlTime = 10;
 		Assert.Equal(300, manager.getCurrentTimeBonus(1, 1));
 		manager.stateStore.lvlTime = 30;
@@ -52,7 +43,7 @@ public class ScoreRulesTests
 	[Fact]
 	public void LevelScoresAddTheFinishAndStarBonusesAndTheTotalSumsAllWorlds()
 	{
-		LvlManagerSharpScript manager = Manager();
+		LvlManagerSharpScript manager = Scenes.Manager<LvlManagerSharpScript>();
 		Assert.Equal(0, manager.getLvlScores(1, 1));
 		manager.setLvlTimeRecord(10, 1, 1);
 		Assert.Equal(300 + LvlManagerSharpScript.finishBonus, manager.getLvlScores(1, 1));
@@ -66,7 +57,7 @@ public class ScoreRulesTests
 	[Fact]
 	public void OnlyABetterStarGameRecordIsKeptAndReportsWaitForSignIn()
 	{
-		LvlManagerSharpScript manager = Manager();
+		LvlManagerSharpScript manager = Scenes.Manager<LvlManagerSharpScript>();
 		GameCenter.IsAuthenticated = false;
 		GameCenter.reports.Clear();
 		manager.setStarGameRecord(40);

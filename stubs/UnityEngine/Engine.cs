@@ -462,12 +462,12 @@ namespace UnityEngine
 		internal static GameObject Hierarchy(GameObject src, Dictionary<object, object> map)
 		{
 			GameObject copy = Shell(src, map);
+			Func<object, object> remap = v => { object r; return v != null && map.TryGetValue(v, out r) ? r : v; };
 			foreach (var pair in new List<KeyValuePair<object, object>>(map))
 			{
 				Component from = pair.Key as Component;
 				if (from == null) continue;
 				Component to = (Component)pair.Value;
-				Func<object, object> remap = v => { object r; return v != null && map.TryGetValue(v, out r) ? r : v; };
 				from.CopyTo(to, remap);
 				if (from is MonoBehaviour) CopyFields(from, to, from.GetType(), remap);
 			}
