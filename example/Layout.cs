@@ -68,6 +68,50 @@ public static class Layout
 		return Camera(10, all);
 	}
 
+	public static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = Make(name, components);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	// The world carousel of the menu: the endless game's tile and worlds 1 to 3, with the markers
+	// of their medal counts.
+	public static GameObject[] Worlds()
+	{
+		GameObject[] tiles = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+		{
+			tiles[i] = Box("World" + i, Vector3.zero, new Vector3(3, 3, 1), false, typeof(LocationButtonScript), typeof(LvlManagerSharpScript), typeof(SoundBoxSharpScript), typeof(AudioSource));
+			tiles[i].GetComponent<LocationButtonScript>().locId = i;
+			foreach (string marker in new[] { "FinishMedalInfoMarker", "StarMedalInfoMarker", "TimeMedalInfoMarker" })
+				Child(tiles[i], marker).transform.localPosition = new Vector3(0, -0.3f, 0);
+		}
+		return tiles;
+	}
+
+	// The level menu's page prefab: it makes its level buttons, with their medals, from a prefab.
+	public static Transform LevelPage()
+	{
+		GameObject button = Box("LvlButton", Vector3.zero, Vector3.one, false, typeof(LvlButtonScript), typeof(LvlManagerSharpScript), typeof(SoundBoxSharpScript), typeof(AudioSource));
+		foreach (string medal in new[] { "MedalFinish", "MedalStars", "MedalTime" }) Child(button, medal);
+		LvlRangeSetter page = Make("LvlPage", typeof(LvlRangeSetter)).GetComponent<LvlRangeSetter>();
+		page.lvlButtonPrefab = Host.MakeAsset(button).transform;
+		page.texLvlArr = new Texture[50];
+		Host.GiveBlankArt(page);
+		return Host.MakeAsset(page.gameObject).transform;
+	}
+
+	// The button of a level on a world's pages.
+	public static GameObject LevelButton(GameObject[] pages, int lvlId)
+	{
+		foreach (GameObject page in pages)
+			foreach (Transform t in page.transform)
+				if (t.GetComponent<LvlButtonScript>().lvlId == lvlId) return t.gameObject;
+		return null;
+	}
+
 	public static void Place(GameObject go, float x, float y)
 	{
 		go.transform.position = new Vector3(x, y, 0);

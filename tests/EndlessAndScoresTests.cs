@@ -188,17 +188,20 @@ public class ScoresAndCreditsTests
 		Assert.Contains("Time ratings", Host.Texts());
 		GameCenter.IsAuthenticated = true;
 		GameCenter.reports.Clear();
-		Host.Tap(Layout.OnScreen(GameObject.Find("ScoresButton_World2")));
-		Assert.Equal(LvlManagerSharpScript.world2OFName, OpenFeint.lastDashboard);
 		Host.Tap(Layout.OnScreen(cam.GetComponent<ScoresMenuSharpScript>().totalscoresButtonGizmo));
 		Assert.Equal(LvlManagerSharpScript.totalScoresOFName, OpenFeint.lastDashboard);
 		Host.Tap(Layout.OnScreen(cam.GetComponent<ScoresMenuSharpScript>().stargameButtonGizmo));
 		Assert.Equal(LvlManagerSharpScript.starGameOFName, OpenFeint.lastDashboard);
+		Host.Tap(Layout.OnScreen(GameObject.Find("ScoresButton_World2")));
+		Assert.Equal(LvlManagerSharpScript.world2OFName, OpenFeint.lastDashboard);
 		GameCenter.IsAuthenticated = false;
-		Assert.Equal(new[] { LvlManagerSharpScript.world2LBName, LvlManagerSharpScript.totalScoresLBName, LvlManagerSharpScript.starGameLBName },
+		Assert.Equal(new[] { LvlManagerSharpScript.totalScoresLBName, LvlManagerSharpScript.starGameLBName, LvlManagerSharpScript.world2LBName },
 			GameCenter.reports.ConvertAll(r => r.Key).ToArray());
-		Assert.Equal(2050, GameCenter.reports[0].Value);
-		Assert.Equal(300, GameCenter.reports[2].Value);
+		Assert.Equal(300, GameCenter.reports[1].Value);
+		Assert.Equal(2050, GameCenter.reports[2].Value);
+		// The world button opened that world's grid; its back button returns to the ratings.
+		Host.Tap(Layout.OnScreen(cam.GetComponent<LvlScoresMenuSharpScript>().backButtonGizmo));
+		Assert.Equal(ScoresMenuState.StateEnum.MainMenu, ScoresMenuState.currentState);
 		Host.Tap(Layout.OnScreen(GameObject.Find("MainMenuBackButton")));
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}
@@ -208,18 +211,20 @@ public class ScoresAndCreditsTests
 	{
 		ScoresMenu(() =>
 		{
-			PlayerPrefs.SetInt("CurrentLocId", 2);
+			PlayerPrefs.SetInt("CurrentLocId", 3);
 			PlayerPrefs.SetFloat("lvl_2_2_13_TimeRecord", 20.5f);
 			PlayerPrefs.SetFloat("lvl_2_2_14_TimeRecord", -5);
 		});
 		Assert.Equal(new[] { 1, 11, 21 }, Array.ConvertAll(Grid("gridLoc1"), r => r.firstLvlIndex));
 		Assert.Equal(new[] { 2, 2, 1 }, Array.ConvertAll(Grid("gridLoc1"), r => r.rows));
 		Assert.Equal(new[] { 1, 11, 21, 31, 41 }, Array.ConvertAll(Grid("gridLoc3"), r => r.firstLvlIndex));
-		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLocId", 0));
+		Assert.Equal(3, PlayerPrefs.GetInt("CurrentLocId", 0));
+		Assert.True(Grid("gridLoc2")[0].transform.position.y > 100);
 
-		// Nothing in the menu opens the grids; the state is set as the screen that shows them would.
-		ScoresMenuState.currentState = ScoresMenuState.StateEnum.LvlMenu;
+		Host.Tap(Layout.OnScreen(GameObject.Find("ScoresButton_World2")));
 		Host.Frame();
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLocId", 0));
+		Assert.Equal(3f, Grid("gridLoc2")[0].transform.position.y, 2);
 		GameObject page2 = Grid("gridLoc2")[1].gameObject;
 		Assert.True(page2.transform.position.x > 15);
 		Host.Press(new Vector2(700, 15));

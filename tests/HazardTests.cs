@@ -24,10 +24,10 @@ public class HazardTests
 		Fly(5, () =>
 		{
 			lever = Scenes.LevelObject("Lever", new Vector3(-2, 0, 0), new Vector3(1, 2, 1), true, typeof(leverscript));
-			Scenes.Child(lever, "LeverOn");
-			Scenes.Child(lever, "LeverOff");
+			Layout.Child(lever, "LeverOn");
+			Layout.Child(lever, "LeverOff");
 			gate = Scenes.LevelObject("Gate", new Vector3(0, 10, 0), Vector3.one, true, typeof(gatescript));
-			Scenes.Child(gate, "GateGrate");
+			Layout.Child(gate, "GateGrate");
 			lever.GetComponent<leverscript>().targetArray = new GameObject[] { gate };
 			Scenes.LevelObject("Mine", new Vector3(10, 0, 0), new Vector3(1, 2, 1), true, typeof(minescript));
 		});

@@ -127,25 +127,18 @@ public class MenuScreenTests
 
 	static GameObject[] tiles;
 
-	// The carousel of the endless tile and worlds 1 to 3; world 3 is to be bought in the store.
+	// The menu's world carousel (world 3 is to be bought in the store) and level menu.
 	static LockMenuSharpScript Carousel(Action saved = null)
 	{
 		MenuState.currentState = MenuState.StateEnum.LocMenu;
 		Menu(() =>
 		{
 			if (saved != null) saved();
-			tiles = new GameObject[4];
-			for (int i = 0; i < 4; i++)
-			{
-				tiles[i] = Button("World" + i, typeof(LocationButtonScript), 0, 0);
-				tiles[i].AddComponent<LvlManagerSharpScript>();
-				tiles[i].GetComponent<LocationButtonScript>().locId = i;
-				foreach (string marker in new[] { "FinishMedalInfoMarker", "StarMedalInfoMarker", "TimeMedalInfoMarker" })
-					Scenes.Child(tiles[i], marker).transform.localPosition = new Vector3(0, -0.3f, 0);
-			}
+			tiles = Layout.Worlds();
 			tiles[3].GetComponent<LocationButtonScript>().canOpen2ndWorld = true;
 			cam.GetComponent<LockMenuSharpScript>().worldObjArr = tiles;
-		}, typeof(LockMenuSharpScript));
+			cam.GetComponent<LvlMenuSharpScript>().rangePrefab = Layout.LevelPage();
+		}, typeof(LockMenuSharpScript), typeof(LvlMenuSharpScript));
 		Host.Frame();
 		return cam.GetComponent<LockMenuSharpScript>();
 	}
@@ -192,41 +185,46 @@ public class MenuScreenTests
 		Assert.Equal(MenuState.StateEnum.MainMenu, MenuState.currentState);
 	}
 
-	static GameObject LevelButton(int loc, int lvl, float x)
-	{
-		GameObject button = Button("Lvl" + lvl, typeof(LvlButtonScript), x, 0);
-		button.AddComponent<LvlManagerSharpScript>();
-		button.GetComponent<LvlButtonScript>().locId = loc;
-		button.GetComponent<LvlButtonScript>().lvlId = lvl;
-		foreach (string medal in new[] { "MedalFinish", "MedalStars", "MedalTime" }) Scenes.Child(button, medal);
-		return button;
-	}
-
 	[Fact]
-	public void LevelButtonsShowLocksAndMedalsAndLoadTheComicOrTheLevel()
+	public void AWorldOpensItsLevelMenuWhosePagesSwipeAndWhoseButtonsShowLocksAndMedalsAndLoadTheLevelOrTheComic()
 	{
-		GameObject first = null, second = null, third = null;
-		Menu(() =>
+		Carousel(() =>
 		{
-			PlayerPrefs.SetInt("CurrentLocId", 2);
-			PlayerPrefs.SetInt("loc_2_lastOpenedLvl", 2);
-			PlayerPrefs.SetFloat("lvl_2_2_2_TimeRecord", 40);
-			first = LevelButton(2, 1, -6);
-			second = LevelButton(2, 2, 0);
-			third = LevelButton(2, 3, 6);
+			PlayerPrefs.SetInt("loc_1_lastOpenedLvl", 12);
+			PlayerPrefs.SetFloat("lvl_1_1_12_TimeRecord", 40);
 		});
-		Assert.True(second.transform.Find("MedalFinish").gameObject.active);
-		Assert.False(second.transform.Find("MedalStars").gameObject.active);
-		Assert.False(second.transform.Find("MedalTime").gameObject.active);
-		Assert.False(first.transform.Find("MedalFinish").gameObject.active);
-		Assert.Same(third.GetComponent<LvlButtonScript>().locked, third.renderer.material.mainTexture);
-		Click(third);
+		LvlMenuSharpScript menu = cam.GetComponent<LvlMenuSharpScript>();
+		Assert.Equal(103f, menu.gridLoc1[0].transform.position.y, 2);
+		Click(tiles[1]);
+		Host.Frame();
+		Assert.Equal(MenuState.StateEnum.LvlMenu, MenuState.currentState);
+		Assert.Equal(new Vector3(0, 3, 0), menu.gridLoc1[0].transform.position);
+		Assert.Equal(103f, menu.gridLoc2[0].transform.position.y, 2);
+		Assert.True(tiles[1].transform.position.y > 100);
+
+		Swipe(600, 400);
+		Assert.Equal(0f, menu.gridLoc1[1].transform.position.x, 2);
+		GameObject open = Layout.LevelButton(menu.gridLoc1, 12), locked = Layout.LevelButton(menu.gridLoc1, 13);
+		Assert.True(open.transform.Find("MedalFinish").gameObject.active);
+		Assert.False(open.transform.Find("MedalStars").gameObject.active);
+		Assert.Same(locked.GetComponent<LvlButtonScript>().locked, locked.renderer.material.mainTexture);
+		Click(locked);
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Click(second);
-		Assert.Equal("lvl_2_2_2", Application.loadedLevelName);
+		Click(open);
+		Assert.Equal("lvl_1_1_12", Application.loadedLevelName);
+
 		Host.LoadLevel("Menu");
 		Host.Frame();
-		Click(GameObject.Find("Lvl1"));
-		Assert.Equal("comics2", Application.loadedLevelName);
+		menu = cam.GetComponent<LvlMenuSharpScript>();
+		Click(menu.backButtonGizmo);
+		Host.Frame();
+		Assert.Equal(MenuState.StateEnum.LocMenu, MenuState.currentState);
+		Assert.Equal(0f, tiles[1].transform.position.x, 2);
+		Assert.Equal(103f, menu.gridLoc1[0].transform.position.y, 2);
+		Click(tiles[1]);
+		Host.Frame();
+		Click(Layout.LevelButton(menu.gridLoc1, 1));
+		Assert.Equal("comics", Application.loadedLevelName);
+		Scenes.NoErrors();
 	}
 }

@@ -220,7 +220,7 @@ public class ObjectTests
 		Reach(typeof(portalscript), Vector3.zero, new Vector3(2, 2, 1), new Vector3(-4, 1, 0), new Vector3(20, 0, 0),
 			o =>
 			{
-				Scenes.Child(o, "PortalPS");
+				Layout.Child(o, "PortalPS");
 				exit = Layout.Make("Exit");
 				exit.transform.position = new Vector3(10, 5, 0);
 				o.GetComponent<portalscript>().target = exit;
@@ -239,12 +239,12 @@ public class ObjectTests
 		GameObject lever = Reach(typeof(leverscript), Vector3.zero, new Vector3(2, 2, 1), new Vector3(0, 3, 0), Vector3.zero,
 			o =>
 			{
-				Scenes.Child(o, "LeverOn");
-				Scenes.Child(o, "LeverOff");
+				Layout.Child(o, "LeverOn");
+				Layout.Child(o, "LeverOff");
 				gate = Scenes.LevelObject("Gate", new Vector3(10, 0, 0), Vector3.one, true, typeof(gatescript));
-				Scenes.Child(gate, "GateGrate");
+				Layout.Child(gate, "GateGrate");
 				portal = Scenes.LevelObject("Portal", new Vector3(-10, 0, 0), Vector3.one, true, typeof(portalscript));
-				Scenes.Child(portal, "PortalPS");
+				Layout.Child(portal, "PortalPS");
 				portal.GetComponent<portalscript>().player = GameObject.FindWithTag("Player");
 				o.GetComponent<leverscript>().targetArray = new GameObject[] { gate, portal };
 			});
@@ -285,7 +285,7 @@ public class ObjectTests
 				o.transform.parent = spin.transform;
 				o.AddComponent<RotateScript>().localRotation = true;
 				o.GetComponent<spinspearscript>().collisionBlowPrefab = Blow();
-				Scenes.Child(o, "SpearEnd").transform.localPosition = new Vector3(0.5f, 0, 0);
+				Layout.Child(o, "SpearEnd").transform.localPosition = new Vector3(0.5f, 0, 0);
 			});
 		Host.Run(0.5f);
 		Assert.Equal(spear, physics.getActiveObject());

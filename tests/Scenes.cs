@@ -8,14 +8,6 @@ using Xunit;
 // box, prefabs and level objects.
 static class Scenes
 {
-	public static GameObject Child(GameObject parent, string name, params Type[] components)
-	{
-		GameObject go = Layout.Make(name, components);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		return go;
-	}
-
 	public static GameObject Prefab(string name, params Type[] components)
 	{
 		return Host.MakeAsset(Layout.Make(name, components));
@@ -36,8 +28,8 @@ static class Scenes
 		hero.AddComponent<SphereCollider>().radius = 0.4f;
 		GameObject box = Layout.Make("TouchTrigger", typeof(BoxCollider), touchScript ?? typeof(touchscript), typeof(AudioSource));
 		box.transform.localScale = boxSize;
-		foreach (string n in heroChildren) Child(hero, n, typeof(Renderer));
-		foreach (string n in heroParts) Child(hero, n, typeof(Renderer), typeof(MeshFilter));
+		foreach (string n in heroChildren) Layout.Child(hero, n, typeof(Renderer));
+		foreach (string n in heroParts) Layout.Child(hero, n, typeof(Renderer), typeof(MeshFilter));
 		playerphysics physics = hero.AddComponent<playerphysics>();
 		physics.DeadGizmoPrefab = Prefab("DeadGizmo", typeof(Renderer)).transform;
 		physics.deadBlowPrefab = Prefab("DeadBlow", typeof(EllipsoidParticleEmitter)).transform;

@@ -169,6 +169,9 @@ public class LvlScoresMenuSharpScript : MonoBehaviour {
             if (backButton.check())
             {
                 Play();
+                // The next world opened may have fewer pages, so the grid goes back to its first.
+                targetIndex = 0;
+                stopScrolling();
                 ScoresMenuState.currentState = ScoresMenuState.StateEnum.MainMenu;
             }
         }

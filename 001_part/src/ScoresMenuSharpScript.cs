@@ -115,18 +115,24 @@ public class ScoresMenuSharpScript : MonoBehaviour {
                          this.Play();
                         
                         lvlManager.saveLocTimeInGameCenter(1);
+                        lvlManager.setCurrentLocId(1);
+                        ScoresMenuState.currentState = ScoresMenuState.StateEnum.LvlMenu;
                         OpenFeint.LaunchDashboardWithLeaderboardID(lvlManager.getWorld1OFName());
                     }
                     if(this.world2Button.check()){
                          
                          this.Play();
                         lvlManager.saveLocTimeInGameCenter(2);
+                        lvlManager.setCurrentLocId(2);
+                        ScoresMenuState.currentState = ScoresMenuState.StateEnum.LvlMenu;
                         OpenFeint.LaunchDashboardWithLeaderboardID(lvlManager.getWorld2OFName());
                     }
                     if(this.world3Button.check()){
                          
                          this.Play();
                         lvlManager.saveLocTimeInGameCenter(3);
+                        lvlManager.setCurrentLocId(3);
+                        ScoresMenuState.currentState = ScoresMenuState.StateEnum.LvlMenu;
                         OpenFeint.LaunchDashboardWithLeaderboardID(lvlManager.getWorld3OFName());
                     }
                     if(this.totalscoresButton.check()){
