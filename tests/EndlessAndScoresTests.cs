@@ -56,6 +56,8 @@ public class EndlessAndScoresTests
 			for (int i = 0; i < 8; i++) constructor.random[i] = Block("Random" + i);
 			constructor.starPrefab = Star("Star").transform;
 			constructor.starBigPrefab = Star("BigStar").transform;
+			Scenes.LevelObject("Wall", new Vector3(0, -1, 0), new Vector3(4, 1, 1), true, typeof(wallscript));
+			Scenes.LevelObject("Mine", new Vector3(0, 8, 0), new Vector3(1, 2, 1), true, typeof(minescript)).GetComponent<minescript>().reloadDeath = true;
 		});
 		Host.LoadLevel("endless");
 		state = Camera.main.GetComponent<gameStateStore>();
@@ -98,16 +100,33 @@ public class EndlessAndScoresTests
 		Assert.Equal(2, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, 1));
 		Scenes.Shows("Ghost point achieved!");
 
+		// Back on the wall at the start, the hero is shot up into the mine above the first block:
+		// the run starts again with the hero alive at the origin, and the record is saved once.
 		GameCenter.IsAuthenticated = true;
 		GameCenter.reports.Clear();
-		hero.GetComponent<playerphysics>().reloadBlockConstruction();
+		playerphysics physics = hero.GetComponent<playerphysics>();
+		hero.transform.position = Vector3.zero;
+		physics.setPlayerV(Vector3.zero);
+		Host.Run(2.5f);
+		Assert.NotEqual(0, physics.deadGizmoPosList.length);
+		Host.Press(Camera.main.WorldToScreenPoint(new Vector3(0, 1, 0)));
 		Host.Frame();
+		Host.Drag(Camera.main.WorldToScreenPoint(new Vector3(0, 5, 0)));
+		Host.Frame();
+		Host.Release(Camera.main.WorldToScreenPoint(new Vector3(0, 5, 0)));
+		Scenes.RunUntil(() => GameCenter.reports.Count > 0, 1);
+		Assert.Equal(0, physics.deadGizmoPosList.length);
+		Host.Frame();
+		Assert.False(physics.isDead());
+		Host.Run(2);
 		GameCenter.IsAuthenticated = false;
-		Assert.Equal(10000, menu.GetComponent<LvlManagerSharpScript>().getStarGameRecord());
-		Assert.Equal(LvlManagerSharpScript.starGameLBName, GameCenter.reports[0].Key);
-		Assert.Equal(10000, GameCenter.reports[0].Value);
+		Assert.False(physics.isDead());
 		Assert.True(hero.transform.position.magnitude < 0.1f);
 		Assert.Equal(0, state.getCollectedStarNum());
+		Assert.Equal(10000, menu.GetComponent<LvlManagerSharpScript>().getStarGameRecord());
+		Assert.Single(GameCenter.reports);
+		Assert.Equal(LvlManagerSharpScript.starGameLBName, GameCenter.reports[0].Key);
+		Assert.Equal(10000, GameCenter.reports[0].Value);
 
 		Host.Tap(Layout.OnScreen(Camera.main.transform.Find("PlayPauseButton").gameObject));
 		Assert.True(state.isPaused());

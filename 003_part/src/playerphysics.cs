@@ -566,8 +566,11 @@ public class playerphysics : MonoBehaviour
 		BlockConstructorScript script = null;
 		script = (BlockConstructorScript) blockConstructor.GetComponent("BlockConstructorScript");
 		script.restart();
-		// Block construction restarts at the origin instead of at the checkpoint.
+		// Block construction restarts at the origin instead of at the checkpoint, with the run's
+		// trail cleared and the control box brought along, so no border check measures the old run.
 		transform.position = Vector3.zero;
+		destroyDeadGizmos();
+		((touchscript_endless)touchTrigger.GetComponent("touchscript_endless")).FixedUpdate();
 		playerV = Vector3.zero;
 		activeObject = null;
 		dead = false;
