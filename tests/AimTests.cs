@@ -11,7 +11,7 @@ public class AimTests
 	// The hero resting on a wall in the middle of a 40 x 30 level box.
 	static void RestOnWall()
 	{
-		Host.Reset();
+		Scenes.Reset();
 		PlayerPrefs.SetInt("CurrentLocId", 1);
 		PlayerPrefs.SetInt("CurrentLvlId", 2);
 		Host.Scene("lvl", () =>

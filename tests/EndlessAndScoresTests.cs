@@ -27,7 +27,7 @@ public class EndlessAndScoresTests
 	// camera and the block constructor.
 	static void Endless()
 	{
-		Host.Reset();
+		Scenes.Reset();
 		PlayerPrefs.SetInt("CurrentLocId", 0);
 		InEndlessGameMenuScript.started = false;
 		Host.Scene("endless", () =>
@@ -103,7 +103,6 @@ public class EndlessAndScoresTests
 		// Back on the wall at the start, the hero is shot up into the mine above the first block:
 		// the run starts again with the hero alive at the origin, and the record is saved once.
 		GameCenter.IsAuthenticated = true;
-		GameCenter.reports.Clear();
 		playerphysics physics = hero.GetComponent<playerphysics>();
 		hero.transform.position = Vector3.zero;
 		physics.setPlayerV(Vector3.zero);
@@ -119,7 +118,6 @@ public class EndlessAndScoresTests
 		Host.Frame();
 		Assert.False(physics.isDead());
 		Host.Run(2);
-		GameCenter.IsAuthenticated = false;
 		Assert.False(physics.isDead());
 		Assert.True(hero.transform.position.magnitude < 0.1f);
 		Assert.Equal(0, state.getCollectedStarNum());
@@ -149,8 +147,10 @@ public class EndlessAndScoresTests
 	public void StarsAreCastWithinSixUnitsOfTheMiddleAndEightOfTheBlock()
 	{
 		Endless();
+		int before = constructor.starArr.length;
 		for (int i = 0; i < 100; i++) constructor.castStar(30);
-		for (int i = 3; i < constructor.starArr.length; i++)
+		Assert.Equal(before + 100, constructor.starArr.length);
+		for (int i = before; i < constructor.starArr.length; i++)
 		{
 			Vector3 p = ((GameObject)constructor.starArr[i]).transform.position;
 			Assert.InRange(p.x, -6f, 6f);
@@ -168,7 +168,7 @@ public class ScoresAndCreditsTests
 	// grids built from the range prefab.
 	static void ScoresMenu(Action saved)
 	{
-		Host.Reset();
+		Scenes.Reset();
 		ScoresMenuState.currentState = ScoresMenuState.StateEnum.MainMenu;
 		Host.Scene("ScoresMenu", () =>
 		{
@@ -206,14 +206,12 @@ public class ScoresAndCreditsTests
 		});
 		Assert.Contains("Time ratings", Host.Texts());
 		GameCenter.IsAuthenticated = true;
-		GameCenter.reports.Clear();
 		Host.Tap(Layout.OnScreen(cam.GetComponent<ScoresMenuSharpScript>().totalscoresButtonGizmo));
 		Assert.Equal(LvlManagerSharpScript.totalScoresOFName, OpenFeint.lastDashboard);
 		Host.Tap(Layout.OnScreen(cam.GetComponent<ScoresMenuSharpScript>().stargameButtonGizmo));
 		Assert.Equal(LvlManagerSharpScript.starGameOFName, OpenFeint.lastDashboard);
 		Host.Tap(Layout.OnScreen(GameObject.Find("ScoresButton_World2")));
 		Assert.Equal(LvlManagerSharpScript.world2OFName, OpenFeint.lastDashboard);
-		GameCenter.IsAuthenticated = false;
 		Assert.Equal(new[] { LvlManagerSharpScript.totalScoresLBName, LvlManagerSharpScript.starGameLBName, LvlManagerSharpScript.world2LBName },
 			GameCenter.reports.ConvertAll(r => r.Key).ToArray());
 		Assert.Equal(300, GameCenter.reports[1].Value);
@@ -262,7 +260,7 @@ public class ScoresAndCreditsTests
 	[Fact]
 	public void TheCreditsShowTheirNamesAndBackReturnsToTheMenu()
 	{
-		Host.Reset();
+		Scenes.Reset();
 		Host.Scene("CreditsMenu", () => cam = Layout.Menu(typeof(CreditsMenuCameraScript)));
 		Host.LoadLevel("CreditsMenu");
 		Host.Frame();

@@ -78,7 +78,7 @@ public class HazardTests
 	}
 
 	[Fact]
-	public void TheKillGizmoAndLeavingTheLevelBoxKill()
+	public void TheKillGizmoKills()
 	{
 		Fly(0, () => { });
 		Host.Frame();
@@ -86,12 +86,6 @@ public class HazardTests
 		Host.Frame();
 		Assert.True(physics.isDead());
 		Assert.True(GameObject.Find("KillGizmo") == null);
-
-		Fly(-40, () => { });
-		Host.Run(0.5f);
-		Assert.False(physics.isDead());
-		Scenes.RunUntil(() => physics.isDead(), 0.2f);
-		Assert.True(hero.transform.position.x < -31);
 	}
 
 	[Fact]

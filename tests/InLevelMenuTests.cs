@@ -156,7 +156,6 @@ public class InLevelMenuTests
 		Scenes.Shows("1 ghost point added!");
 		Tap("getGhostx5ButtonGizmo");
 		Scenes.Shows("You need 10 points");
-		TorlafenBinding.coins = 0;
 
 		Tap("getGhostForMoneyButtonGizmo");
 		Scenes.Shows("Purchase failed.");
@@ -184,8 +183,6 @@ public class InLevelMenuTests
 	[Fact]
 	public void TheSocialBonusGivesOneGhostPointOnlyToASignedInPost()
 	{
-		Facebook.signedIn = false;
-		TwitterManager.signedIn = false;
 		Complete(2, () => PlayerPrefs.SetInt("socfinishnum", LvlManagerSharpScript.firstSocialBonus));
 		Scenes.Shows("You've won a bonus!");
 		TapSocial(0);
@@ -200,8 +197,6 @@ public class InLevelMenuTests
 		Assert.Contains("Thanks!", Host.Texts());
 		TapSocial(1);
 		Assert.Equal(3, PlayerPrefs.GetInt(LvlManagerSharpScript.ghostModeNumKey, -1));
-		Facebook.signedIn = false;
-		TwitterManager.signedIn = false;
 		TapSocial(2);
 		Scenes.Shows("Time bonus: ");
 	}

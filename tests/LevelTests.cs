@@ -5,7 +5,7 @@ public class LevelTests
 {
 	static void StartLevel(int loc, int lvl, System.Action layout)
 	{
-		Host.Reset();
+		Scenes.Reset();
 		PlayerPrefs.SetInt("CurrentLocId", loc);
 		PlayerPrefs.SetInt("CurrentLvlId", lvl);
 		Host.Scene("lvl", layout);

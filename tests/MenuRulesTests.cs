@@ -10,7 +10,7 @@ public class MenuRulesTests
 
 	static void Scene()
 	{
-		Host.Reset();
+		Scenes.Reset();
 		state = Layout.Camera(10, typeof(gameStateStore)).GetComponent<gameStateStore>();
 		Layout.Make("GestureHandler_Click", typeof(GestureHandler_Click_Script));
 		Layout.Make("GestureHandler_Swipe", typeof(GestureHandler_Swipe_Script));

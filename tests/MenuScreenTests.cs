@@ -10,7 +10,7 @@ public class MenuScreenTests
 
 	static void Menu(Action layout, params Type[] scripts)
 	{
-		Host.Reset();
+		Scenes.Reset();
 		Host.Scene("Menu", () =>
 		{
 			Layout.Make("MusicBox", typeof(MusicBoxSharpScript), typeof(AudioSource));

@@ -6,7 +6,7 @@ public class MenuTests
 	// The start's scenes, from the menu on, with the persistent managers of the splash screen.
 	static MainMenuSharpScript MainMenu(MenuState.StateEnum state = MenuState.StateEnum.MainMenu)
 	{
-		Host.Reset();
+		Scenes.Reset();
 		MenuState.currentState = state;
 		Program.RegisterScenes();
 		Layout.Make("BundleManager", typeof(BundleManager));
@@ -19,7 +19,7 @@ public class MenuTests
 	[Fact]
 	public void TheSplashScreenLoadsTheMenuAfterThreeSeconds()
 	{
-		Host.Reset();
+		Scenes.Reset();
 		MenuState.currentState = MenuState.StateEnum.MainMenu;
 		Program.RegisterScenes();
 		Host.LoadLevel("Splash");
@@ -75,10 +75,6 @@ public class MenuTests
 	[Fact]
 	public void TheMainMenuSharesOnlyWhenSignedIn()
 	{
-		Facebook.signedIn = false;
-		Facebook.lastPost = null;
-		TwitterManager.signedIn = false;
-		TwitterManager.lastTweet = null;
 		MainMenuSharpScript menu = MainMenu();
 		Layout.Place(menu.fbGizmo, -10, -8);
 		Layout.Place(menu.twGizmo, 10, -8);
@@ -95,8 +91,6 @@ public class MenuTests
 		Assert.Contains("Tweet", Host.Texts());
 		Assert.Contains(Host.Texts(), t => t.EndsWith(LvlManagerSharpScript.shortLinkOnFreeVersion + " "));
 		Host.Tap(new Vector2(0.75f * Screen.width, 0.45f * Screen.height));
-		Facebook.signedIn = false;
-		TwitterManager.signedIn = false;
 		Assert.StartsWith("I'm playing", TwitterManager.lastTweet);
 		Assert.DoesNotContain("Tweet", Host.Texts());
 	}

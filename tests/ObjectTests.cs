@@ -10,7 +10,7 @@ public class ObjectTests
 
 	static GameObject Reach(Type script, Vector3 at, Vector3 scale, Vector3 heroAt, Vector3 heroV, Action<GameObject> setup = null)
 	{
-		Host.Reset();
+		Scenes.Reset();
 		PlayerPrefs.SetInt("CurrentLocId", 1);
 		PlayerPrefs.SetInt("CurrentLvlId", 2);
 		GameObject obj = null;

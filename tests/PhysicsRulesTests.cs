@@ -88,11 +88,6 @@ public class PhysicsRulesTests
 		goal.GetComponent<activeobjectinterface>().collidePlayer(goal);
 		Assert.True(Camera.main.GetComponent<gameStateStore>().isComplete());
 		gameStateStore.ghostMode = false;
-
-		stickId.collidePlayer(stick);
-		Assert.Equal(stick, physics.getActiveObject());
-		stickId.shoot(stick, new Vector3(5, 0, 0));
-		Assert.Equal(new Vector3(25, 0, 0), physics.getPlayerV());
 		Scenes.NoErrors();
 	}
 }

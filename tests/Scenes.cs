@@ -8,6 +8,24 @@ using Xunit;
 // box, prefabs and level objects.
 static class Scenes
 {
+	// A fresh engine stand-in and fresh SDK stand-ins: no points, nobody signed in, nothing
+	// reported or shown, no purchase set to pay. Every test starts here.
+	public static void Reset()
+	{
+		Host.Reset();
+		TorlafenBinding.coins = 0;
+		TorlafenBinding.bannerStopped = AlfaBinding.bannerStopped = false;
+		ACAndroidAPI.bannerLoaded = ACAndroidAPI.bannerDisabled = false;
+		AdViewer.bannerShown = AdViewer.autoRefreshOn = false;
+		AdManagerAndroid.singleton = new AdManagerAndroid();
+		GooglePlayIABWrapper.singleton = new GooglePlayIABWrapper();
+		AmazonIAPWrapper.singleton = new AmazonIAPWrapper();
+		Facebook.signedIn = TwitterManager.signedIn = false;
+		Facebook.lastPost = TwitterManager.lastTweet = OpenFeint.lastDashboard = null;
+		OpenFeint.hasUserApprovedFeint = GameCenter.IsAuthenticated = false;
+		GameCenter.reports.Clear();
+	}
+
 	public static GameObject Prefab(string name, params Type[] components)
 	{
 		return Host.MakeAsset(Layout.Make(name, components));
@@ -52,7 +70,7 @@ static class Scenes
 	// that the layout adds.
 	public static GameObject Flight(float speed, Action layout, int lvl = 2)
 	{
-		Host.Reset();
+		Scenes.Reset();
 		PlayerPrefs.SetInt("CurrentLocId", 1);
 		PlayerPrefs.SetInt("CurrentLvlId", lvl);
 		GameObject hero = null;
@@ -114,7 +132,7 @@ static class Scenes
 	// A level manager beside the main camera's game state, started.
 	public static T Manager<T>() where T : lvlmanagerscript
 	{
-		Host.Reset();
+		Scenes.Reset();
 		T manager = Layout.Camera(10, typeof(gameStateStore)).AddComponent<T>();
 		Host.Frame();
 		return manager;

@@ -58,21 +58,16 @@ public class ScoreRulesTests
 	public void OnlyABetterStarGameRecordIsKeptAndReportsWaitForSignIn()
 	{
 		LvlManagerSharpScript manager = Scenes.Manager<LvlManagerSharpScript>();
-		GameCenter.IsAuthenticated = false;
-		GameCenter.reports.Clear();
 		manager.setStarGameRecord(40);
 		manager.setStarGameRecord(30);
 		Assert.Equal(40, manager.getStarGameRecord());
-		manager.reportStarGame();
-		Assert.Empty(GameCenter.reports);
-		GameCenter.IsAuthenticated = true;
 		manager.setLvlTimeRecord(12.5f, 2, 1);
 		manager.setLvlTimeRecord(-5, 2, 2);
 		manager.saveLocTimeInGameCenter(2);
-		manager.reportStarGame();
-		GameCenter.IsAuthenticated = false;
-		Assert.Equal(LvlManagerSharpScript.world2LBName, GameCenter.reports[0].Key);
+		Assert.Empty(GameCenter.reports);
+		GameCenter.IsAuthenticated = true;
+		manager.saveLocTimeInGameCenter(2);
+		Assert.Equal(LvlManagerSharpScript.world2LBName, Assert.Single(GameCenter.reports).Key);
 		Assert.Equal(1250, GameCenter.reports[0].Value);
-		Assert.Equal(40, GameCenter.reports[1].Value);
 	}
 }

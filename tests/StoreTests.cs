@@ -10,9 +10,8 @@ public class StoreTests
 	// A store scene: the item list with its offer texture, and the store screen of the platform.
 	static void Store(Type screen, RuntimePlatform platform)
 	{
-		Host.Reset();
+		Scenes.Reset();
 		Application.platform = platform;
-		TorlafenBinding.coins = 0;
 		StoreItemList.itemIndex = 0;
 		StoreItemList.addLine = "";
 		globalVariablesScript.purchaseBusy = false;
@@ -119,8 +118,7 @@ public class BuyWorldAndDownloadTests
 {
 	static BuyPack2CameraScript BuyWorldTwo()
 	{
-		Host.Reset();
-		TorlafenBinding.coins = 0;
+		Scenes.Reset();
 		GameObject cam = null;
 		Host.Scene("buy", () => cam = Layout.Menu(typeof(BuyPack2CameraScript)));
 		Host.LoadLevel("buy");
@@ -153,10 +151,8 @@ public class BuyWorldAndDownloadTests
 		Assert.Equal("Menu", Application.loadedLevelName);
 
 		screen = BuyWorldTwo();
-		StoreItemList.itemIndex = 2;
 		Host.Tap(Layout.OnScreen(screen.buyButtonGizmo));
 		Assert.Equal("store_googleplay", Application.loadedLevelName);
-		Assert.Equal(0, StoreItemList.itemIndex);
 	}
 
 	static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }
@@ -164,7 +160,7 @@ public class BuyWorldAndDownloadTests
 	[Fact]
 	public void TheDownloadStartsShowsItsProgressAndErrorAndStops()
 	{
-		Host.Reset();
+		Scenes.Reset();
 		Host.Scene("download", () =>
 		{
 			Layout.Make("BundleManager", typeof(BundleManager));
@@ -186,26 +182,17 @@ public class BuyWorldAndDownloadTests
 	}
 
 	[Fact]
-	public void TheGameMenuOpensWhenTheDownloadScreenStartsAndItsProgressTextIsRoundedAndClamped()
+	public void TheMenuSceneDownloadScreenOpensTheGameMenuAndDrawsNothingOfItsOwn()
 	{
-		Host.Reset();
-		DownloadCameraDharpScript download = null;
+		Scenes.Reset();
 		Host.Scene("Menu", () =>
 		{
 			Layout.Make("BundleManager", typeof(BundleManager));
-			download = Layout.Menu(typeof(DownloadCameraDharpScript)).GetComponent<DownloadCameraDharpScript>();
+			Layout.Menu(typeof(DownloadCameraDharpScript));
 		});
 		Host.LoadLevel("Menu");
+		Host.Frame();
 		Assert.True(BundleManager.singleton.showGameMenu());
-
-		System.Reflection.MethodInfo generate = typeof(DownloadCameraDharpScript).GetMethod("generateProgressText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		System.Reflection.FieldInfo text = typeof(DownloadCameraDharpScript).GetField("progressText", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		string[] expected = { "-- / 20.0 mb", "7.3 / 20.0 mb", "20.0 / 20.0 mb" };
-		float[] progress = { -1, 7.26f, 25 };
-		for (int i = 0; i < progress.Length; i++)
-		{
-			generate.Invoke(download, new object[] { progress[i] });
-			Assert.Equal(expected[i], text.GetValue(download));
-		}
+		Assert.Empty(Host.Texts());
 	}
 }

@@ -257,11 +257,10 @@ public class BuyPack2CameraScript : MonoBehaviour
     {
     }
 
-    // Buying for money goes through the store screen of the platform, with world 2 as its offer,
-    // as the world carousel's world 2 tile does.
+    // Buying for money goes through the store screen of the platform, as the world carousel's
+    // tile of a world to buy does.
     private void tryToBuy()
     {
-        StoreItemList.itemIndex = 0;
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             Application.LoadLevel("store");

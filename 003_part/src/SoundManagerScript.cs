@@ -40,6 +40,4 @@ public class SoundManagerScript : MonoBehaviour {
 		if(index < 0 || index >= volumes.Length) return 0;
 		return volumes[index];
 	}
-	
-	public virtual void Main(){}
 }

@@ -19,6 +19,4 @@ public class gamescreengui : MonoBehaviour {
 		if(guiPoint.y <= topBarMargin + topBarHeight * unit) return true;
 		return guiPoint.y >= Screen.height - bottomStripHeight * unit;
 	}
-	
-	public virtual void Main(){}
 }

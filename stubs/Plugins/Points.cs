@@ -5,11 +5,10 @@ using System;
 
 public static class TorlafenBinding {
 	public static int coins;
-	public static bool authorized;
 	public static bool bannerStopped;
 
 	public static int _TorlafenGetCoinsNum() { return coins; }
-	public static void _TorlafenAuthorized() { authorized = true; }
+	public static void _TorlafenAuthorized() { }
 	public static void _TorlafenStopBanner(bool stop) { bannerStopped = stop; }
 
 	public static void _TorlafenMinusCoins(int n) {
@@ -28,11 +27,10 @@ public static class AlfaBinding {
 }
 
 public static class ACAndroidAPI {
-	public static string appId;
 	public static bool bannerLoaded;
 	public static bool bannerDisabled;
 
-	public static void init(string id, string secretKey) { appId = id; }
+	public static void init(string id, string secretKey) { }
 	public static void loadBanner() { bannerLoaded = !bannerDisabled; }
 	public static void disableBanner() { bannerDisabled = true; bannerLoaded = false; }
 }

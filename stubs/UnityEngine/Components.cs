@@ -258,7 +258,6 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 		public Vector2 mainTextureScale = new Vector2(1, 1);
-		readonly Dictionary<string, Vector2[]> textures = new Dictionary<string, Vector2[]>();
 
 		public Material() { }
 		public Material(Material source)
@@ -267,23 +266,11 @@ namespace UnityEngine
 			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			mainTextureScale = source.mainTextureScale;
-			foreach (var pair in source.textures) textures[pair.Key] = (Vector2[])pair.Value.Clone();
 		}
 
-		public void SetTextureOffset(string propertyName, Vector2 offset)
-		{
-			if (propertyName == "_MainTex") mainTextureOffset = offset; else Texture(propertyName)[0] = offset;
-		}
-		public void SetTextureScale(string propertyName, Vector2 scale)
-		{
-			if (propertyName == "_MainTex") mainTextureScale = scale; else Texture(propertyName)[1] = scale;
-		}
-		Vector2[] Texture(string propertyName)
-		{
-			Vector2[] v;
-			if (!textures.TryGetValue(propertyName, out v)) textures[propertyName] = v = new Vector2[] { new Vector2(0, 0), new Vector2(1, 1) };
-			return v;
-		}
+		// The game sets only "_MainTex", the main texture.
+		public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
+		public void SetTextureScale(string propertyName, Vector2 scale) { mainTextureScale = scale; }
 	}
 
 	public class Renderer : Component
@@ -386,7 +373,6 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1 : 0; } }
 	}
 
 	public class AssetBundle : Object

@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in objects) MarkDestroyed(go);
+			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
 			objects.Clear();
 			coroutines.Clear();
 			destroyQueue.Clear();
@@ -429,7 +429,7 @@ namespace UnityEngine
 			foreach (Transform t in go.transform.children) MarkDestroyed(t.gameObject);
 		}
 
-		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation, bool place)
+		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
@@ -441,11 +441,8 @@ namespace UnityEngine
 			{
 				copy = Clone.Hierarchy(src, map);
 				copy.name = src.name + "(Clone)";
-				if (place)
-				{
-					copy.transform.position = position;
-					copy.transform.rotation = rotation;
-				}
+				copy.transform.position = position;
+				copy.transform.rotation = rotation;
 			}
 			finally { building--; }
 			if (building == 0)

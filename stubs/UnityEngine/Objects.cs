@@ -27,11 +27,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Engine.Instantiate(original, position, rotation, true);
-		}
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Instantiate(original, Vector3.zero, Quaternion.identity, false);
+			return Engine.Instantiate(original, position, rotation);
 		}
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
@@ -55,7 +51,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag { get { return tagName; } set { tagName = value; } }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -149,9 +144,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return owner.renderer; } }
 		public Collider collider { get { return owner.collider; } }
 		public AudioSource audio { get { return owner.audio; } }
-		public Camera camera { get { return owner.camera; } }
-		public Rigidbody rigidbody { get { return owner.rigidbody; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public Component GetComponent(string type) { return owner.GetComponent(type); }
@@ -245,7 +237,6 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
