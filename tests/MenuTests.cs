@@ -28,12 +28,46 @@ public class MenuTests
 		Host.Run(0.2f);
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.True(Program.mainMenu.playGizmo.renderer.enabled);
+	}
 
-		Layout.Make("OldSplash", typeof(splashscript));
+	static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }
+
+	// The older menus of 003_part, drawn with GUI buttons laid out from the 960 x 640 screen.
+	[Fact]
+	public void TheOlderMenusGoFromTheirSplashScreenThroughAWorldAndALevelPageToALevelAndBack()
+	{
+		Scenes.Reset();
+		Host.Scene("MainMenu", () => Layout.Camera(10, typeof(mainmenucamerascript)));
+		Host.Scene("LocMenu", () => Layout.Camera(10, typeof(gameStateStore), typeof(lvlmanagerscript), typeof(LocMenuScriptOld)));
+		Host.Scene("LvlMenu", () =>
+		{
+			Layout.Box("BG", Vector3.zero, Vector3.one, false);
+			LvlMenuScript menu = Layout.Camera(10, typeof(gameStateStore), typeof(lvlmanagerscript), typeof(LvlMenuScript)).GetComponent<LvlMenuScript>();
+			menu.lvlButtonArray = new Texture[50];
+			Host.GiveBlankArt(menu);
+		});
+		Layout.Make("Splash", typeof(splashscript));
 		Host.Run(2.9f);
-		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.Equal("", Application.loadedLevelName);
 		Host.Run(0.2f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		TapGui(480, 480);
+		Assert.Equal("LocMenu", Application.loadedLevelName);
+		TapGui(480, 240);
+		Assert.Equal("LvlMenu", Application.loadedLevelName);
+		Assert.Same(Camera.main.GetComponent<LvlMenuScript>().bg2, GameObject.Find("BG").renderer.material.mainTexture);
+
+		// The second page's button, then the second button of its first row: level 27.
+		TapGui(864, 584);
+		TapGui(339, 74);
+		Assert.Equal("lvl_2_2_27", Application.loadedLevelName);
+
+		Host.LoadLevel("LvlMenu");
+		Host.Frame();
+		TapGui(96, 584);
+		Assert.Equal("LocMenu", Application.loadedLevelName);
+		TapGui(875, 580);
+		Assert.True(Application.quitRequested);
 	}
 
 	[Fact]
