@@ -29,7 +29,6 @@ public class InLevelMenuTests
 
 	static void Tap(string field) { Host.Tap(Layout.OnScreen(Gizmo(field))); }
 
-
 	[Fact]
 	public void ThePauseMenuPausesShowsTheLevelAndItsButtonsRestartGoToTheCheckpointOrTheMenu()
 	{
@@ -96,7 +95,6 @@ public class InLevelMenuTests
 
 	static string Text(string start) { return Host.Texts().Find(t => t.StartsWith(start)); }
 
-	static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }
 
 	// Where InGameMenuScript puts its ghost menu and social menu buttons.
 	static void PlaceOnScreen(string field, float x, float y)
@@ -177,7 +175,7 @@ public class InLevelMenuTests
 		float size = WorldButton.worldSize2ScrSize(3f);
 		float x = 0.5f * Screen.width - size - 0.5f * WorldButton.worldSize2ScrSize(1f);
 		float y = 0.33f * Screen.height + (row == 2 ? 3f * size - 0.3f * WorldButton.worldSize2ScrSize(5f) : row * (size + WorldButton.worldSize2ScrSize(1f)));
-		TapGui(row == 2 ? 0.5f * Screen.width : x + size, y + 0.5f * size);
+		Scenes.TapGui(row == 2 ? 0.5f * Screen.width : x + size, y + 0.5f * size);
 	}
 
 	[Fact]

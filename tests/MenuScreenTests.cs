@@ -21,9 +21,6 @@ public class MenuScreenTests
 		Host.Frame();
 	}
 
-	// A short press and release, which GestureHandler_Click reports as a click.
-	static void Click(GameObject target) { Host.Tap(Layout.OnScreen(target)); }
-
 	// A swipe along the bottom edge, below the tiles, so that a short one is not a tap on a tile.
 	static void Swipe(float fromX, float toX)
 	{
@@ -64,18 +61,18 @@ public class MenuScreenTests
 		MusicBoxSharpScript box = MusicBoxSharpScript.getSingleton();
 		Assert.Equal(0.6f, box.audio.volume);
 
-		Click(sound);
+		Scenes.Click(sound);
 		Assert.False(gameStateStore.isSound());
 		Assert.Equal(0, PlayerPrefs.GetInt("sound", 1));
 		Assert.Same(sound.GetComponent<soundButtonScript>().offTex, sound.renderer.material.mainTexture);
 		Assert.False(sound.audio.isPlaying);
-		Click(sound);
+		Scenes.Click(sound);
 		Assert.True(gameStateStore.isSound());
 		Assert.Same(click, sound.audio.clip);
 		Assert.Equal(0.5f * 0.8f, sound.audio.volume, 3);
 		Assert.True(sound.audio.isPlaying);
 
-		Click(music);
+		Scenes.Click(music);
 		Assert.False(gameStateStore.isMusic());
 		Assert.Equal(0, PlayerPrefs.GetInt("music", 1));
 		Assert.Equal(0f, box.audio.volume);
@@ -112,7 +109,7 @@ public class MenuScreenTests
 		Assert.Equal(0.5f, gameStateStore.soundVolume, 3);
 		Assert.Equal(0.5f, cam.audio.volume, 3);
 
-		Click(options.backButtonGizmo);
+		Scenes.Click(options.backButtonGizmo);
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Assert.Equal(0.75f, PlayerPrefs.GetFloat("MusicVolume", 0), 3);
 
@@ -163,25 +160,25 @@ public class MenuScreenTests
 		Swipe(600, 400);
 		Assert.Equal(0f, tiles[2].transform.position.x, 2);
 		Assert.Same(tiles[2].GetComponent<LocationButtonScript>().locked, tiles[2].renderer.material.mainTexture);
-		Click(tiles[2]);
+		Scenes.Click(tiles[2]);
 		Assert.Equal(MenuState.StateEnum.LocMenu, MenuState.currentState);
 		Swipe(600, 400);
-		Click(tiles[3]);
+		Scenes.Click(tiles[3]);
 		Assert.Equal("store_googleplay", Application.loadedLevelName);
 
 		Carousel();
-		Click(tiles[1]);
+		Scenes.Click(tiles[1]);
 		Assert.Equal(MenuState.StateEnum.LvlMenu, MenuState.currentState);
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentLocId", 0));
 
 		Carousel();
 		Swipe(400, 600);
 		Assert.Equal(0f, tiles[0].transform.position.x, 2);
-		Click(tiles[0]);
+		Scenes.Click(tiles[0]);
 		Assert.Equal("endless", Application.loadedLevelName);
 
 		Carousel();
-		Click(cam.GetComponent<LockMenuSharpScript>().backButtonGizmo);
+		Scenes.Click(cam.GetComponent<LockMenuSharpScript>().backButtonGizmo);
 		Assert.Equal(MenuState.StateEnum.MainMenu, MenuState.currentState);
 	}
 
@@ -195,7 +192,7 @@ public class MenuScreenTests
 		});
 		LvlMenuSharpScript menu = cam.GetComponent<LvlMenuSharpScript>();
 		Assert.Equal(103f, menu.gridLoc1[0].transform.position.y, 2);
-		Click(tiles[1]);
+		Scenes.Click(tiles[1]);
 		Host.Frame();
 		Assert.Equal(MenuState.StateEnum.LvlMenu, MenuState.currentState);
 		Assert.Equal(new Vector3(0, 3, 0), menu.gridLoc1[0].transform.position);
@@ -208,22 +205,22 @@ public class MenuScreenTests
 		Assert.True(open.transform.Find("MedalFinish").gameObject.active);
 		Assert.False(open.transform.Find("MedalStars").gameObject.active);
 		Assert.Same(locked.GetComponent<LvlButtonScript>().locked, locked.renderer.material.mainTexture);
-		Click(locked);
+		Scenes.Click(locked);
 		Assert.Equal("Menu", Application.loadedLevelName);
-		Click(open);
+		Scenes.Click(open);
 		Assert.Equal("lvl_1_1_12", Application.loadedLevelName);
 
 		Host.LoadLevel("Menu");
 		Host.Frame();
 		menu = cam.GetComponent<LvlMenuSharpScript>();
-		Click(menu.backButtonGizmo);
+		Scenes.Click(menu.backButtonGizmo);
 		Host.Frame();
 		Assert.Equal(MenuState.StateEnum.LocMenu, MenuState.currentState);
 		Assert.Equal(0f, tiles[1].transform.position.x, 2);
 		Assert.Equal(103f, menu.gridLoc1[0].transform.position.y, 2);
-		Click(tiles[1]);
+		Scenes.Click(tiles[1]);
 		Host.Frame();
-		Click(Layout.LevelButton(menu.gridLoc1, 1));
+		Scenes.Click(Layout.LevelButton(menu.gridLoc1, 1));
 		Assert.Equal("comics", Application.loadedLevelName);
 		Scenes.NoErrors();
 	}

@@ -30,8 +30,6 @@ public class MenuTests
 		Assert.True(Program.mainMenu.playGizmo.renderer.enabled);
 	}
 
-	static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }
-
 	// The older menus of 003_part, drawn with GUI buttons laid out from the 960 x 640 screen.
 	[Fact]
 	public void TheOlderMenusGoFromTheirSplashScreenThroughAWorldAndALevelPageToALevelAndBack()
@@ -51,22 +49,22 @@ public class MenuTests
 		Assert.Equal("", Application.loadedLevelName);
 		Host.Run(0.2f);
 		Assert.Equal("MainMenu", Application.loadedLevelName);
-		TapGui(480, 480);
+		Scenes.TapGui(480, 480);
 		Assert.Equal("LocMenu", Application.loadedLevelName);
-		TapGui(480, 240);
+		Scenes.TapGui(480, 240);
 		Assert.Equal("LvlMenu", Application.loadedLevelName);
 		Assert.Same(Camera.main.GetComponent<LvlMenuScript>().bg2, GameObject.Find("BG").renderer.material.mainTexture);
 
 		// The second page's button, then the second button of its first row: level 27.
-		TapGui(864, 584);
-		TapGui(339, 74);
+		Scenes.TapGui(864, 584);
+		Scenes.TapGui(339, 74);
 		Assert.Equal("lvl_2_2_27", Application.loadedLevelName);
 
 		Host.LoadLevel("LvlMenu");
 		Host.Frame();
-		TapGui(96, 584);
+		Scenes.TapGui(96, 584);
 		Assert.Equal("LocMenu", Application.loadedLevelName);
-		TapGui(875, 580);
+		Scenes.TapGui(875, 580);
 		Assert.True(Application.quitRequested);
 	}
 

@@ -118,6 +118,12 @@ static class Scenes
 		return menu;
 	}
 
+	// A tap at a GUI point (y down from the top).
+	public static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }
+
+	// A tap on an object where the camera shows it.
+	public static void Click(GameObject target) { Host.Tap(Layout.OnScreen(target)); }
+
 	public static void NoErrors()
 	{
 		Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));

@@ -37,8 +37,6 @@ public class StoreTests
 		return (GameObject)screen.GetType().GetField(field).GetValue(screen);
 	}
 
-	static void Tap(GameObject gizmo) { Host.Tap(Layout.OnScreen(gizmo)); }
-
 	// The item list's text: the offer, the balance and the last message.
 	static string Offer() { return Host.Texts().Find(t => t.Contains("\n") && t != "Free\nPoints!"); }
 
@@ -48,46 +46,46 @@ public class StoreTests
 		Store(typeof(StoreGooglePlayCamera), RuntimePlatform.Android);
 		StoreItemList items = list.GetComponent<StoreItemList>();
 		Assert.Equal("Open 2nd world \nPrice: 0.99$ / 2 points\nYour balance: 0 points\n", Offer());
-		Tap(items.itemNextButtonGizmo);
+		Scenes.Click(items.itemNextButtonGizmo);
 		Assert.StartsWith("Remove ads", Offer());
 		Assert.Same(items.itemTexArr[1], list.renderer.material.mainTexture);
-		Tap(items.itemNextButtonGizmo);
-		Tap(items.itemNextButtonGizmo);
+		Scenes.Click(items.itemNextButtonGizmo);
+		Scenes.Click(items.itemNextButtonGizmo);
 		Assert.StartsWith("Open 2nd world", Offer());
-		Tap(items.itemPrevButtonGizmo);
+		Scenes.Click(items.itemPrevButtonGizmo);
 		Assert.StartsWith("Support the developers", Offer());
-		Tap(items.itemNextButtonGizmo);
+		Scenes.Click(items.itemNextButtonGizmo);
 
-		Tap(Gizmo("buyItemForMoneyButtonGizmo"));
+		Scenes.Click(Gizmo("buyItemForMoneyButtonGizmo"));
 		Assert.EndsWith("Purchase cancelled.", Offer());
 		Assert.Equal(0, PlayerPrefs.GetInt("world2opened", 0));
 		GooglePlayIABWrapper.singleton.payNextPurchase();
-		Tap(Gizmo("buyItemForMoneyButtonGizmo"));
+		Scenes.Click(Gizmo("buyItemForMoneyButtonGizmo"));
 		Assert.Equal(LvlManagerSharpScript.world2Id, GooglePlayIABWrapper.singleton.lastProductId);
 		Assert.EndsWith("2nd world is opened now!", Offer());
 		Assert.Equal(1, PlayerPrefs.GetInt("world2opened", 0));
-		Tap(items.itemNextButtonGizmo);
-		Tap(items.itemPrevButtonGizmo);
+		Scenes.Click(items.itemNextButtonGizmo);
+		Scenes.Click(items.itemPrevButtonGizmo);
 		Assert.StartsWith("World 2 is opened already!", Offer());
 
-		Tap(items.itemNextButtonGizmo);
-		Tap(Gizmo("buyItemForCoinsButtonGizmo"));
+		Scenes.Click(items.itemNextButtonGizmo);
+		Scenes.Click(Gizmo("buyItemForCoinsButtonGizmo"));
 		Host.Run(1.1f);
 		Assert.EndsWith("You need 2 coins to remove ads.", Offer());
 		TorlafenBinding.coins = 5;
-		Tap(Gizmo("buyItemForCoinsButtonGizmo"));
+		Scenes.Click(Gizmo("buyItemForCoinsButtonGizmo"));
 		Host.Run(1.1f);
 		Assert.EndsWith("Ad is disabled now!", Offer());
 		Assert.Equal(3, TorlafenBinding.coins);
 		Assert.Equal(1, PlayerPrefs.GetInt("addisabled", 0));
-		Tap(Gizmo("buyItemForCoinsButtonGizmo"));
+		Scenes.Click(Gizmo("buyItemForCoinsButtonGizmo"));
 		Host.Run(1.1f);
 		Assert.Equal(3, TorlafenBinding.coins);
 
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Host.Frame();
 		Assert.Contains("No internet connection.", Host.Texts());
-		Tap(Gizmo("backButtonGizmo"));
+		Scenes.Click(Gizmo("backButtonGizmo"));
 		Assert.Equal("Menu", Application.loadedLevelName);
 		Scenes.NoErrors();
 	}
@@ -98,17 +96,17 @@ public class StoreTests
 		Store(typeof(StoreCamera), RuntimePlatform.IPhonePlayer);
 		StoreItemList items = list.GetComponent<StoreItemList>();
 		TorlafenBinding.coins = 2;
-		Tap(Gizmo("buyItemForCoinsButtonGizmo"));
+		Scenes.Click(Gizmo("buyItemForCoinsButtonGizmo"));
 		Assert.True(globalVariablesScript.purchaseBusy);
 		Assert.Equal(0, TorlafenBinding.coins);
-		Tap(items.itemNextButtonGizmo);
+		Scenes.Click(items.itemNextButtonGizmo);
 		Assert.Equal(0, StoreItemList.itemIndex);
 		Host.Run(1.1f);
 		Assert.False(globalVariablesScript.purchaseBusy);
 		Assert.EndsWith("2nd world is opened now!", Offer());
-		Tap(items.itemNextButtonGizmo);
+		Scenes.Click(items.itemNextButtonGizmo);
 		Assert.Equal(1, StoreItemList.itemIndex);
-		Tap(Gizmo("buyItemForCoinsButtonGizmo"));
+		Scenes.Click(Gizmo("buyItemForCoinsButtonGizmo"));
 		Assert.EndsWith("Sorry, but you don't have enough coins.", Offer());
 		Assert.False(globalVariablesScript.purchaseBusy);
 	}
@@ -155,8 +153,6 @@ public class BuyWorldAndDownloadTests
 		Assert.Equal("store_googleplay", Application.loadedLevelName);
 	}
 
-	static void TapGui(float x, float y) { Host.Tap(new Vector2(x, Screen.height - y)); }
-
 	[Fact]
 	public void TheDownloadStartsShowsItsProgressAndErrorAndStops()
 	{
@@ -169,14 +165,14 @@ public class BuyWorldAndDownloadTests
 		Host.LoadLevel("download");
 		Host.Frame();
 		Assert.Contains("Download additional content.", Host.Texts());
-		TapGui(480, 250);
+		Scenes.TapGui(480, 250);
 		Host.Frames(2);
 		Assert.Equal("Server error. Sorry.", BundleManager.singleton.err);
 		Assert.False(BundleManager.singleton.ready());
 		Assert.Contains("Progress: 1", Host.Texts());
 		Assert.Contains("STOP", Host.Texts());
 		Assert.Contains("Server error. Sorry.", Host.Texts());
-		TapGui(480, 450);
+		Scenes.TapGui(480, 450);
 		Assert.Null(BundleManager.singleton.download);
 		Assert.Contains("Download additional content.", Host.Texts());
 	}
