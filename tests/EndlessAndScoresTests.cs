@@ -244,16 +244,26 @@ public class ScoresAndCreditsTests
 		Assert.Equal(3f, Grid("gridLoc2")[0].transform.position.y, 2);
 		GameObject page2 = Grid("gridLoc2")[1].gameObject;
 		Assert.True(page2.transform.position.x > 15);
-		Host.Press(new Vector2(700, 15));
-		Host.Frame();
-		Host.Drag(new Vector2(400, 15));
-		Host.Frame();
-		Host.Release(new Vector2(400, 15));
-		Host.Run(2);
-		Assert.Equal(0f, page2.transform.position.x, 1);
+		for (int i = 0; i < 3; i++)
+		{
+			Host.Press(new Vector2(700, 15));
+			Host.Frame();
+			Host.Drag(new Vector2(400, 15));
+			Host.Frame();
+			Host.Release(new Vector2(400, 15));
+			Host.Run(2);
+			if (i == 0) Assert.Equal(0f, page2.transform.position.x, 1);
+		}
 		Assert.Contains("20.50", Host.Texts());
 		Assert.Contains("--", Host.Texts());
 		Assert.DoesNotContain("-5.00", Host.Texts());
+
+		// Left on its fourth page, world 2 gives way to world 1, which opens on its first of three.
+		Assert.Equal(0f, Grid("gridLoc2")[3].transform.position.x, 1);
+		Host.Tap(Layout.OnScreen(cam.GetComponent<LvlScoresMenuSharpScript>().backButtonGizmo));
+		Host.Tap(Layout.OnScreen(GameObject.Find("ScoresButton_World1")));
+		Host.Frame();
+		Assert.Equal(0f, Grid("gridLoc1")[0].transform.position.x, 1);
 		Scenes.NoErrors();
 	}
 

@@ -15,9 +15,8 @@ public class DragEnlargeButtonScript : MonoBehaviour
     private GestureHandler_Click_Script script;
     void Start()
     {
-        // Saved from lossyScale but later compared and assigned as localScale; the two match only
-        // without a scaled parent.
-        normalScale = transform.lossyScale;
+        // Saved as localScale, the scale it is later compared with and restored to.
+        normalScale = transform.localScale;
         hoverScale = normalScale * enlargeFactor;
 
         
