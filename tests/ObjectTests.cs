@@ -135,12 +135,16 @@ public class ObjectTests
 	[Fact]
 	public void AMeltingBlockHoldsTheHeroUntilItHasMelted()
 	{
+		// Two blocks share the one melting effect.
 		GameObject melt = Reach(typeof(meltscript), Vector3.zero, new Vector3(4, 1, 1), new Vector3(0, 3, 0), Vector3.zero,
 			o =>
 			{
-				meltscript m = o.GetComponent<meltscript>();
-				m.texArr = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
-				m.collisionBlowPrefab = Blow();
+				foreach (GameObject block in new[] { o, Scenes.LevelObject("Melt2", new Vector3(10, 0, 0), new Vector3(4, 1, 1), true, typeof(meltscript)) })
+				{
+					meltscript m = block.GetComponent<meltscript>();
+					m.texArr = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+					m.collisionBlowPrefab = Blow();
+				}
 				Layout.Make("MeltingPs");
 			});
 		meltscript script = melt.GetComponent<meltscript>();
@@ -153,19 +157,36 @@ public class ObjectTests
 		Assert.True(script.melted);
 		Assert.False(melt.renderer.enabled);
 		Assert.True(hero.transform.position.y < 0);
+		Scenes.NoErrors();
 	}
 
 	[Fact]
 	public void AnElevatorCarriesTheHeroThatLandsOnIt()
 	{
+		ElevatorScript script = null;
 		GameObject elevator = Reach(typeof(wallscript), Vector3.zero, new Vector3(4, 1, 1), new Vector3(0, 3, 0), Vector3.zero,
-			o => o.AddComponent<ElevatorScript>().finish = new Vector3(8, 0, 0));
+			o =>
+			{
+				script = o.AddComponent<ElevatorScript>();
+				script.finish = new Vector3(8, 0, 0);
+				script.startAfterTouch = true;
+			});
 		Host.Run(0.6f);
 		Assert.Equal(elevator, physics.getActiveObject());
 		float offset = hero.transform.position.x - elevator.transform.position.x;
 		Host.Run(1);
 		Assert.True(elevator.transform.position.x > 3);
 		Assert.Equal(elevator.transform.position.x + offset, hero.transform.position.x, 2);
+
+		// It waits at its finish; after the hero's death it is back at its start and the hero
+		// landing on it again sends it off toward the finish.
+		Scenes.RunUntil(() => script.stop, 2);
+		physics.shoot(new Vector3(5, 0, 0));
+		Scenes.RunUntil(() => physics.isDead(), 2);
+		Scenes.RunUntil(() => !physics.isDead(), 2);
+		Assert.Equal(0f, elevator.transform.position.x);
+		Host.Run(2);
+		Assert.True(elevator.transform.position.x > 3);
 		Scenes.NoErrors();
 	}
 
@@ -188,12 +209,14 @@ public class ObjectTests
 	[Fact]
 	public void WaterSlowsTheHeroAndGivesSpeedBackWhenItLeaves()
 	{
+		GameObject drop = null;
 		GameObject water = Reach(typeof(waterscript), new Vector3(0, -3, 0), new Vector3(10, 4, 1), new Vector3(0, 3, 0), Vector3.zero,
 			o =>
 			{
 				o.AddComponent<MeshFilter>();
 				o.AddComponent<MakeWaterScript>().waterBgPrefab = Scenes.Prefab("WaterBg", typeof(MeshFilter)).transform;
 				o.GetComponent<waterscript>().player = GameObject.FindWithTag("Player");
+				drop = Layout.Box("Drop", new Vector3(3, -3, 0), Vector3.one, false);
 			});
 		float before = 0;
 		for (int i = 0; i < 30 && physics.getActiveObject() == null; i++)
@@ -204,6 +227,11 @@ public class ObjectTests
 		Assert.Equal(water, physics.getActiveObject());
 		Assert.InRange(physics.getPlayerV().y, before / 5 - 0.5f, before / 5 + 0.5f);
 		Assert.True(hero.transform.Find("WaterTail").gameObject.active);
+		// Another object leaving the water leaves the hero in it.
+		Host.Run(0.2f);
+		drop.transform.position = new Vector3(20, 10, 0);
+		Host.Frame();
+		Assert.Equal(water, physics.getActiveObject());
 
 		physics.shoot(new Vector3(0, 1, 0));
 		Assert.Equal(new Vector3(0, 12, 0), physics.getPlayerV());

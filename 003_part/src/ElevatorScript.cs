@@ -42,6 +42,7 @@ public class ElevatorScript :  MonoBehaviour {
 		e = (ElevatorScript)etalon.GetComponent ("ElevatorScript");
 		stop = e.stop;
 		waitReEnter = e.waitReEnter;
+		dir = e.dir;
 	}
 
 	public virtual void FixedUpdate () {

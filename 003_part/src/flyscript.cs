@@ -77,6 +77,7 @@ public class flyscript : MonoBehaviour
 			onPlayerCollision(Vector3.zero, 0);
 	}
 	public virtual void OnTriggerExit (Collider other) {
+		if(other.gameObject.tag != "Player") return;
 		if((GameObject) this.gameObject == playerPhysics.getActiveObject())
 			playerPhysics.setActiveObject(null);
 	}

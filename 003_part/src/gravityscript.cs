@@ -168,6 +168,7 @@ public class gravityscript : MonoBehaviour
 			onPlayerCollision(Vector3.zero, 0);
 	}
 	public virtual void OnTriggerExit (Collider other) {
+		if(other.gameObject.tag != "Player") return;
 		if((GameObject) this.gameObject == playerPhysics.getActiveObject())
 			playerPhysics.setActiveObject(null);
 	}

@@ -67,9 +67,16 @@ public class meltscript : MonoBehaviour
 		}
 	}
 
+	// Every block shares the one "MeltingPs", which Find no longer sees once a block has hidden it.
+	private static GameObject sharedMeltingPs;
+
 	public virtual void Awake()
 	{
-		meltingPs = GameObject.Find("MeltingPs");
+		if (sharedMeltingPs == null)
+		{
+			sharedMeltingPs = GameObject.Find("MeltingPs");
+		}
+		meltingPs = sharedMeltingPs;
 		meltingPs.active = false;
 	}
 
@@ -89,7 +96,7 @@ public class meltscript : MonoBehaviour
 		{
 			meltingPs.active = true;
 		}
-		else
+		else if ((UnityEngine.Object)playerPhysics.getActiveObject() == (UnityEngine.Object)null || playerPhysics.getActiveObject().GetComponent("meltscript") == null)
 		{
 			meltingPs.active = false;
 		}

@@ -87,6 +87,8 @@ public class waterscript : MonoBehaviour {
 	}
 	
 	public void OnTriggerExit(Collider other){
+		if (other.gameObject.tag != "Player") return;
+		
 		leaveWater();
 	}
 		
