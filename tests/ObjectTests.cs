@@ -71,12 +71,12 @@ public class ObjectTests
 	[Fact]
 	public void AJumperThrowsTheHeroBackUpFasterThanItFell()
 	{
-		GameObject jumper = Reach(typeof(jumperscript), Vector3.zero, new Vector3(4, 1, 1), new Vector3(0, 4, 0), Vector3.zero,
-			o =>
-			{
-				o.AddComponent<MeshFilter>();
-				o.AddComponent<JumperBangScript>();
-			});
+		Action<GameObject> pad = o =>
+		{
+			o.AddComponent<MeshFilter>();
+			o.AddComponent<JumperBangScript>();
+		};
+		GameObject jumper = Reach(typeof(jumperscript), Vector3.zero, new Vector3(4, 1, 1), new Vector3(0, 4, 0), Vector3.zero, pad);
 		float fastestUp = 0;
 		for (int i = 0; i < 50; i++)
 		{
@@ -86,6 +86,13 @@ public class ObjectTests
 		// Falling 3 units gives about 15.5; the jumper doubles it.
 		Assert.InRange(fastestUp, 28f, 35f);
 		Assert.True(hero.transform.position.y > 4);
+		Scenes.NoErrors();
+
+		// A pad away from the origin with a target up and to its right throws the hero there.
+		Reach(typeof(jumperscript), new Vector3(10, -5, 0), new Vector3(4, 1, 1), new Vector3(10, -1, 0), Vector3.zero,
+			o => { pad(o); o.GetComponent<jumperscript>().targetPos = new Vector3(14, -2, 0); });
+		Scenes.RunUntil(() => physics.getPlayerV().y > 0, 1);
+		Assert.True(physics.getPlayerV().x > 5);
 		Scenes.NoErrors();
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -31,14 +32,19 @@ public class SceneryTests
 	[Fact]
 	public void TexturesAnimateScrollAndTile()
 	{
-		GameObject sprite = null, scroll = null, tile = null, active = null;
+		GameObject sprite = null, pingpong = null, scroll = null, tile = null, active = null, stretched = null;
 		Level(() =>
 		{
 			sprite = Quad("Sprite", typeof(animateSprite));
+			pingpong = Quad("PingPong", typeof(animateSprite));
+			pingpong.GetComponent<animateSprite>().pingpong = true;
 			scroll = Quad("Scroll", typeof(TexOffsetAnimattionScript));
 			tile = Quad("Tile", typeof(TexTilingScript));
 			tile.transform.localScale = new Vector3(3, 2, 1);
 			active = Quad("TileActive", typeof(TexTilingScriptActive));
+			stretched = Quad("TileStretched", typeof(TexTilingScriptActive), typeof(BoxCollider));
+			stretched.GetComponent<TexTilingScriptActive>().xTransOn = true;
+			stretched.GetComponent<TexTilingScriptActive>().xTransScale = 2;
 		});
 		animateSprite anim = sprite.GetComponent<animateSprite>();
 		Host.Run(0.25f);
@@ -58,6 +64,21 @@ public class SceneryTests
 		active.transform.localScale = new Vector3(5, 1, 1);
 		Host.Frame();
 		Assert.Equal(new Vector2(5, 1), active.GetComponent<MeshFilter>().mesh.uv[3]);
+		// Stretched once, with its collider kept at its own width.
+		Assert.Equal(2f, stretched.transform.localScale.x);
+		Assert.Equal(0.5f, stretched.GetComponent<BoxCollider>().size.x);
+
+		// Ping-pong goes to each end cell and back one cell at a time.
+		animateSprite bounce = pingpong.GetComponent<animateSprite>();
+		List<int> cells = new List<int> { bounce.currIndex };
+		for (int i = 0; i < 120; i++)
+		{
+			Host.Frame();
+			if (bounce.currIndex != cells[cells.Count - 1]) cells.Add(bounce.currIndex);
+		}
+		Assert.Contains(0, cells);
+		Assert.Contains(3, cells);
+		for (int i = 1; i < cells.Count; i++) Assert.Equal(1, Math.Abs(cells[i] - cells[i - 1]));
 	}
 
 	[Fact]

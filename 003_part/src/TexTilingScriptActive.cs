@@ -12,6 +12,8 @@ public class TexTilingScriptActive : MonoBehaviour
 	public bool yTransOn = false;
 	public float xTransScale = 1.0f;
 	public float yTransScale = 1.0f;
+	// The trans scales stretch the object and its collider once, on the first call.
+	public bool transScaled = false;
 	public virtual void  Update()
 	{
 		scaleMaterial();
@@ -71,28 +73,29 @@ public class TexTilingScriptActive : MonoBehaviour
 		BoxCollider bCollider = (BoxCollider)transform.gameObject.GetComponent("BoxCollider");
 		if (xTransOn)
 		{
-			// This multiplies localScale on every call, and scaleMaterial runs from Update, so the
-			// scale compounds each frame unless xTransScale is 1.
-			transform.localScale = new Vector3(transform.localScale.x * xTransScale, transform.localScale.y, transform.localScale.z);
+			if (!transScaled)
+				transform.localScale = new Vector3(transform.localScale.x * xTransScale, transform.localScale.y, transform.localScale.z);
 			for (int i = 0; i < 4; i++)
 			{
 				uvs[i].x = (mesh.uv[i].x <= 0) ? 0 : xTransScale;
 				renderer.material.mainTextureOffset = new Vector2((1.0f - xTransScale) / 2.0f, renderer.material.mainTextureOffset.y);
 			}
-			if (bCollider != null)
+			if (bCollider != null && !transScaled)
 				bCollider.size = new Vector3(bCollider.size.x / xTransScale, bCollider.size.y, bCollider.size.z);
 		}
 		if (yTransOn)
 		{
-			transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y * yTransScale, transform.localScale.z);
+			if (!transScaled)
+				transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y * yTransScale, transform.localScale.z);
 			for (int i = 0; i < 4; i++)
 			{
 				uvs[i].y = (mesh.uv[i].y <= 0) ? 0 : yTransScale;
 				renderer.material.mainTextureOffset = new Vector2(renderer.material.mainTextureOffset.x, (1.0f - yTransScale) / 2.0f);
 			}
-			if (bCollider != null)
+			if (bCollider != null && !transScaled)
 				bCollider.size = new Vector3(bCollider.size.x, bCollider.size.y / yTransScale, bCollider.size.z);
 		}
+		transScaled = true;
 
 		// The second assignment applies the trans-scale UVs. Without the trans flags it writes the
 		// same values as before.

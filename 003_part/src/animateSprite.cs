@@ -80,17 +80,16 @@ public class animateSprite : MonoBehaviour
 		{
 			if (pingpong)
 			{
-				// The bounce jumps back from totalCells to totalCells-3 and from -1 to 3, which
-				// skips cells, and it assumes totalCells is at least 4.
+				// Past an end cell the bounce steps back to the cell before it.
 				if (currIndex >= totalCells)
 				{
 					sign *= -1;
-					currIndex = totalCells - 3;
+					currIndex = totalCells - 2;
 				}
 				if (currIndex < 0)
 				{
 					sign *= -1;
-					currIndex = 3;
+					currIndex = 1;
 				}
 			} else
 					currIndex = currIndex % totalCells;

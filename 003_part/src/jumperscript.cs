@@ -102,7 +102,7 @@ public class jumperscript : MonoBehaviour
 	public virtual void onPlayerCollision(Vector3 normal, float distance)
 	{
 		// A zero targetPos, or a face pointing away from the target, falls back to a plain bounce.
-		if (targetPos.magnitude == 0 || !(Vector3.Dot(normal, targetPos) >= 0))
+		if (targetPos.magnitude == 0 || !(Vector3.Dot(normal, targetPos - transform.position) >= 0))
 		{
 			defaultCollision(normal, distance);
 		}
@@ -126,11 +126,12 @@ public class jumperscript : MonoBehaviour
 		lastContactNormal = normal;
 		Vector3 g = playerPhysics.getPlayerG();
 		Vector3 diff = targetPos - player.transform.position;
-		// Execution continues after the fallback, so the directed speed then overwrites its
-		// result.
-		if (diff.magnitude == 0)
+		// A target at the player's own height gives no rise to time the flight by, so the pad
+		// bounces as usual.
+		if (diff.y == 0)
 		{
 			defaultCollision(normal, distance);
+			return;
 		}
 		Vector3 speed = Vector3.zero;
 		// Vertical launch speed from v^2 = 2gh, e.g. h = 5 and g = -20 gives 14.1; the x speed is
