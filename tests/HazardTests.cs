@@ -21,8 +21,14 @@ public class HazardTests
 	public void AMineKillsAndTheDeathReplaysTheTrailBackToTheStartAndRestoresTheObjects()
 	{
 		GameObject lever = null, gate = null;
+		AudioClip deathClip = new AudioClip();
 		Fly(5, () =>
 		{
+			// The hero's clips are set by hand; track 1 is its death.
+			playeraudio sounds = GameObject.FindWithTag("Player").GetComponent<playeraudio>();
+			sounds.manualSet = true;
+			sounds.clips = new[] { new AudioClip(), deathClip };
+			sounds.volumes = new float[2];
 			lever = Scenes.LevelObject("Lever", new Vector3(-2, 0, 0), new Vector3(1, 2, 1), true, typeof(leverscript));
 			Layout.Child(lever, "LeverOn");
 			Layout.Child(lever, "LeverOff");
@@ -32,6 +38,7 @@ public class HazardTests
 			Scenes.LevelObject("Mine", new Vector3(10, 0, 0), new Vector3(1, 2, 1), true, typeof(minescript));
 		});
 		Scenes.RunUntil(() => physics.isDead(), 5);
+		Assert.Same(deathClip, hero.audio.clip);
 		Assert.True(gate.GetComponent<gatescript>().opened);
 		Assert.InRange(state.getLvlTime(), 3.5f, 4f);
 

@@ -55,6 +55,11 @@ public class MenuScreenTests
 			sound = Button("SoundButton", typeof(soundButtonScript), -5, 0);
 			music = Button("MusicButton", typeof(musicButton), 5, 0);
 			sound.GetComponent<SoundBoxSharpScript>().clipNames = new[] { "click" };
+			// The music button's clip is set by hand.
+			SoundBoxSharpScript musicSound = music.GetComponent<SoundBoxSharpScript>();
+			musicSound.manualSet = true;
+			musicSound.clips = new[] { new AudioClip() };
+			musicSound.volumes = new[] { 0.5f };
 			PlayerPrefs.SetFloat("SoundVolume", 0.8f);
 			PlayerPrefs.SetFloat("MusicVolume", 0.6f);
 		});
@@ -73,6 +78,8 @@ public class MenuScreenTests
 		Assert.True(sound.audio.isPlaying);
 
 		Scenes.Click(music);
+		Assert.Same(music.GetComponent<SoundBoxSharpScript>().clips[0], music.audio.clip);
+		Assert.True(music.audio.isPlaying);
 		Assert.False(gameStateStore.isMusic());
 		Assert.Equal(0, PlayerPrefs.GetInt("music", 1));
 		Assert.Equal(0f, box.audio.volume);

@@ -14,7 +14,7 @@ public class SoundBox : MonoBehaviour
 	public bool manualLoop;
 	/// <summary>
 	/// Without useIndex, clipRefs is rebuilt from clipNames through the sound manager; volumes and
-	/// clips always match clipRefs in length.
+	/// clips match clipRefs in length unless they are set by hand (manualSet).
 	/// </summary>
 	public virtual void Start ()
 	{
@@ -29,9 +29,12 @@ public class SoundBox : MonoBehaviour
 		if (!useIndex) {
 			clipRefs = new int[(clipNames.Length)];
 		}
-		volumes = new float[(clipRefs.Length)];
-		clips = new AudioClip[(volumes.Length)];
-		// Empty lists or manualSet leave clips and volumes as default arrays sized to clipRefs.
+		// Clips and volumes set by hand (manualSet) are kept.
+		if (!manualSet) {
+			volumes = new float[(clipRefs.Length)];
+			clips = new AudioClip[(volumes.Length)];
+		}
+		// Empty lists leave clips and volumes as default arrays sized to clipRefs.
 		if (clipRefs.Length == 0 && useIndex || (manualSet || !useIndex && clipNames.Length == 0)) {
 			return;
 		}

@@ -62,8 +62,12 @@ public class playeraudio : MonoBehaviour
         	// indexes.
         	clipRefs = new int[clipNames.Length];
 		}
-        volumes = new float[clipRefs.Length];
-        clips = new AudioClip[volumes.Length];
+        // Clips and volumes set by hand (manualSet) are kept.
+        if (!manualSet)
+        {
+        	volumes = new float[clipRefs.Length];
+        	clips = new AudioClip[volumes.Length];
+        }
         // The early return also skips the wall, saw, glide and wood loops below, so those default
         // clips stay unloaded when there are no own clips or manualSet is true.
         if ((clipRefs.Length == 0 && useIndex) || manualSet || (!useIndex && clipNames.Length == 0))
