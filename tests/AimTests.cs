@@ -8,7 +8,8 @@ public class AimTests
 	static touchscript touch;
 	static gameStateStore state;
 
-	// The hero resting on a wall in the middle of a 40 x 30 level box.
+	// The hero resting on a wall in the middle of a 40 x 40 level box, tall enough for the camera to
+	// zoom out.
 	static void RestOnWall()
 	{
 		Scenes.Reset();
@@ -17,7 +18,7 @@ public class AimTests
 		Host.Scene("lvl", () =>
 		{
 			Layout.Camera(10, typeof(gameStateStore), typeof(camerascript), typeof(gamescreengui));
-			hero = Scenes.Level(new Vector3(0, 3, 0), new Vector3(40, 30, 1));
+			hero = Scenes.Level(new Vector3(0, 3, 0), new Vector3(40, 40, 1));
 			touch = GameObject.Find("TouchTrigger").GetComponent<touchscript>();
 			touch.jumpPointArr = new GameObject[4];
 			touch.jumpPointPrefab = Scenes.Prefab("JumpPoint", typeof(Renderer)).transform;
@@ -89,7 +90,7 @@ public class AimTests
 	}
 
 	[Fact]
-	public void TwoFingersPanTheCameraAndLiftingThemRecentresIt()
+	public void TwoFingersPanAndZoomTheCameraAndLiftingThemRecentresIt()
 	{
 		RestOnWall();
 		Host.SetTouches(new Touch(new Vector2(400, 300), TouchPhase.Moved), new Touch(new Vector2(600, 300), TouchPhase.Moved));
@@ -98,6 +99,11 @@ public class AimTests
 		Host.Frame();
 		Host.Frame();
 		Assert.Equal(hero.transform.position.x + 2, Camera.main.transform.position.x, 3);
+		// Spreading the fingers cannot zoom in past size 10; pinching 50 pixels closer zooms out by 1.
+		Assert.Equal(10f, Camera.main.orthographicSize);
+		Host.SetTouches(new Touch(new Vector2(450, 300), TouchPhase.Moved), new Touch(new Vector2(600, 300), TouchPhase.Moved));
+		Host.Frame();
+		Assert.Equal(11f, Camera.main.orthographicSize, 3);
 
 		Host.SetTouches();
 		Host.Frame();

@@ -45,7 +45,7 @@ public class EndlessAndScoresTests
 			menu = cam.GetComponent<InEndlessGameMenuScript>();
 			menu.floatTextPrefab = Scenes.Prefab("FloatText", typeof(FloatText));
 			Layout.Place(menu.info_startButtonGizmo, 5, -5);
-			hero = Scenes.Level(Vector3.zero, new Vector3(30, 30, 1), typeof(touchscript_endless));
+			hero = Scenes.Level(Vector3.zero, new Vector3(30, 40, 1), typeof(touchscript_endless));
 			GameObject blocks = Layout.Make("BlockConstruction", typeof(BlockConstructorScript));
 			blocks.tag = "BlockConstruction";
 			constructor = blocks.GetComponent<BlockConstructorScript>();
@@ -125,6 +125,14 @@ public class EndlessAndScoresTests
 		Assert.Single(GameCenter.reports);
 		Assert.Equal(LvlManagerSharpScript.starGameLBName, GameCenter.reports[0].Key);
 		Assert.Equal(10000, GameCenter.reports[0].Value);
+
+		// Two fingers pinched 50 pixels closer zoom the camera out by 1.
+		Host.SetTouches(new Touch(new Vector2(400, 300), TouchPhase.Moved), new Touch(new Vector2(600, 300), TouchPhase.Moved));
+		Host.Frame();
+		Host.SetTouches(new Touch(new Vector2(450, 300), TouchPhase.Moved), new Touch(new Vector2(600, 300), TouchPhase.Moved));
+		Host.Frame();
+		Assert.Equal(11f, Camera.main.orthographicSize, 3);
+		Host.SetTouches();
 
 		Host.Tap(Layout.OnScreen(Camera.main.transform.Find("PlayPauseButton").gameObject));
 		Assert.True(state.isPaused());

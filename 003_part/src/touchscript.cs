@@ -334,10 +334,11 @@ public class touchscript : MonoBehaviour{
 
 		// estimate camera size
 		float newSize = baseSize + pinch * sizeStep;
-		// newSize is clamped but not applied to the camera here; only the pan offset below reaches
+		// newSize is clamped, then applied to the camera; the pan offset below goes through
 		// cameraScript.
 		if(newSize < minSize) newSize = minSize;
 		if(newSize > maxSize) newSize = maxSize;
+		cam.orthographicSize = newSize;
 
 		// estimate camera view offset  
 		Vector3 dragDelta0 = baseOffsetPosition0 - (Vector3)Input.touches[0].position;

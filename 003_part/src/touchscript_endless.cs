@@ -210,9 +210,10 @@ public class touchscript_endless : MonoBehaviour{
 		
 		// estimate camera size
 		float newSize = baseSize + pinch * sizeStep;
-		// newSize is clamped but never applied; only the pan offset reaches the camera.
+		// newSize is clamped, then applied to the camera.
 		if(newSize < minSize) newSize = minSize;
 		if(newSize > maxSize) newSize = maxSize;
+		cam.orthographicSize = newSize;
 		
 		// estimate camera view offset  
 		Vector3 dragDelta0 = baseOffsetPosition0 - (Vector3)Input.touches[0].position;
