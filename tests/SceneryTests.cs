@@ -130,9 +130,13 @@ public class SceneryTests
 	[Fact]
 	public void TheCameraAndItsFollowersTrackTheHero()
 	{
-		GameObject follower = null, parallax = null;
+		GameObject follower = null, parallax = null, clouds = null;
 		Level(() =>
 		{
+			clouds = Layout.Make("Clouds", typeof(bgparallaxscript));
+			clouds.transform.position = new Vector3(20, 0, 0);
+			clouds.GetComponent<bgparallaxscript>().noMoove = false;
+			clouds.GetComponent<bgparallaxscript>().speed = new Vector3(-100, 0, 0);
 			follower = Layout.Make("Follower", typeof(followPlayerScript));
 			follower.transform.position = new Vector3(1, 2, 0);
 			parallax = Layout.Make("Parallax", typeof(bgparallaxscript));
@@ -166,6 +170,17 @@ public class SceneryTests
 		Host.Frame();
 		Assert.Equal(15f, Camera.main.transform.position.x, 2);
 		Assert.Equal(-10f, Camera.main.transform.position.y, 2);
+
+		// A drifting layer past the wrap threshold comes back one trigger width right of the
+		// trigger's centre, plus half its own width.
+		Host.Frame();
+		float x = clouds.transform.position.x;
+		for (int i = 0; i < 150 && clouds.transform.position.x <= x; i++)
+		{
+			x = clouds.transform.position.x;
+			Host.Frame();
+		}
+		Assert.Equal(60.5f, clouds.transform.position.x, 2);
 	}
 
 	[Fact]

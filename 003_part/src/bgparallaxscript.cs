@@ -81,16 +81,14 @@ public class bgparallaxscript : MonoBehaviour
 
 		if (dPos.x + transform.position.x <= hardBordersDistance)
 		{
-			// Once the drift passes the threshold, dPos.x is set to an absolute position beside
-			// the trigger. Only with hard borders is it turned back into an offset from the
-			// current x.
+			// Once the drift passes the threshold, the layer wraps to a place beside the trigger's
+			// right side, which is turned into an offset from the current x.
 			dPos.x = touchTrigger.transform.position.x + touchTrigger.transform.lossyScale.x / 2 + transform.lossyScale.x / 2;
 				
 			if (!hardBorders) 
 				dPos.x =  touchTrigger.transform.position.x + touchTrigger.transform.lossyScale.x + transform.lossyScale.x / 2;
 						
-			if (hardBorders) 
-				dPos.x = dPos.x - transform.position.x;
+			dPos.x = dPos.x - transform.position.x;
 		}
 			
 			
