@@ -55,9 +55,10 @@ public class BlockConstructorScript : MonoBehaviour {
 				if (player.transform.position.y - obj.transform.position.y > 100) {
 					starArr.RemoveAt (i);
 					Destroy (obj);
-					// RemoveAt already moves the next star into index i, so this increment skips
-					// that star until a later frame.
-					i ++;
+					// RemoveAt moves the next star into index i and shortens the list, so the index
+					// and the bound step back with it.
+					i --;
+					r --;
 				}
 			}
 		}

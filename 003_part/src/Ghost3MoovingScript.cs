@@ -44,11 +44,11 @@ public class Ghost3MoovingScript : MonoBehaviour {
 				return ;
 		}
 		Vector3 dir = player.transform.position - transform.position;
-		// Within 0.1 of the player it stays still, avoiding jitter when the normalized step would
-		// overshoot.
+		dir.z = 0;
+		// Within 0.1 of the player in x and y it stays still, avoiding jitter when the normalized
+		// step would overshoot.
 		if (Mathf.Abs (dir.magnitude) < 0.1f)
 			return ;
-		dir.z = 0;
 		dir.Normalize ();
 		Vector3 ds = dir * speed * Time.deltaTime;
 		transform.position += ds;

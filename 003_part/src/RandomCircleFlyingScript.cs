@@ -49,12 +49,12 @@ public class RandomCircleFlyingScript : MonoBehaviour
 		}
 		Vector3 homeCenter = center;
 		homeCenter.Normalize();
-		// Acos returns radians but 360 is subtracted as degrees, and the result feeds Cos and Sin
-		// as radians.
+		// Acos gives an angle from 0 to pi in radians; for a centre above, it is mirrored below as
+		// two pi less that angle.
 		currAngle = Mathf.Acos(homeCenter.x);
 		if (!(homeCenter.y <= 0))
 		{
-			currAngle = 360 - currAngle;
+			currAngle = 2 * Mathf.PI - currAngle;
 		}
 		dPos.x = radius * Mathf.Cos(currAngle);
 		dPos.y = radius * Mathf.Sin(currAngle);

@@ -50,6 +50,7 @@ public class leverscript : MonoBehaviour
 	{
 		leverscript e = (leverscript)etalon.GetComponent("leverscript");
 		on = e.on;
+		touched = e.touched;
 	}
 
 	public virtual void Start()

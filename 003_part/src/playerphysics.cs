@@ -104,7 +104,7 @@ public class playerphysics : MonoBehaviour
 		{
 			// A new point is skipped if the player moved under 1.5 units since the last one, so
 			// standing still does not fill the trail.
-			if (deadGizmoPosList.length > 1)
+			if (deadGizmoPosList.length > 0)
 			{
 				Vector3 lastGizmoPos = ((Vector3) deadGizmoPosList[deadGizmoPosList.length - 1]);
 				if (((lastGizmoPos - transform.position).magnitude < 1.5f))

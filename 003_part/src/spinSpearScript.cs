@@ -129,11 +129,12 @@ if (!gameStateStore.isSound()) return;		if (soundBox!=null) soundBox.Play(track)
 	}
 	
 	/// <summary>
-	/// Unlike shoot, this uses the raw angle with no 90-degree tangent offset and no
-	/// degree-to-radian conversion.
+	/// The velocity that shoot gives: along the tangent at the spear's angle.
 	/// </summary>
 	public virtual Vector3 countShootV(){
 		var angle = rotateScript.getRealAngle();
+		if (spinScript.isLeft()) angle+=90; else angle-=90;
+		angle*=3.14f/180;
 		var B = Vector3.zero;
 		B.x = Mathf.Cos(angle);
 		B.y = Mathf.Sin(angle);
