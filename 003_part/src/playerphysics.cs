@@ -377,16 +377,16 @@ public class playerphysics : MonoBehaviour
 		{
 			return true;
 		}
-		// The side rays turn the look-ahead vector 90 degrees each way, but only its length is
-		// used: all three casts still go along playerV, so only the ray length can differ.
+		// The side rays cast the look-ahead vector turned 90 degrees each way, so a surface beside
+		// the path is found too.
 		rayDimensions = new Vector3(-rayDimensions.y, rayDimensions.x, 0);
-		if (Physics.Raycast(transform.position, playerV, out hit, rayDimensions.magnitude, layerMask) 
+		if (Physics.Raycast(transform.position, rayDimensions, out hit, rayDimensions.magnitude, layerMask) 
 				&& (Vector3.Dot(hit.normal, getPlayerV()) <= 0))
 		{
 			return true;
 		}
 		rayDimensions = -rayDimensions;
-		if (Physics.Raycast(transform.position, playerV, out hit, rayDimensions.magnitude, layerMask) 
+		if (Physics.Raycast(transform.position, rayDimensions, out hit, rayDimensions.magnitude, layerMask) 
 				&& (Vector3.Dot(hit.normal, getPlayerV()) <= 0))
 		{
 			return true;
