@@ -47,7 +47,6 @@ public class WorldButton {
 
 		shadowStyle = new GUIStyle(style);
 		shadowStyle.normal.textColor = Color.black;
-		shadowStyle.fontSize = shadowStyle.fontSize;
 
 		// The background moves to the shadow style only, so it is drawn once under the offset
 		// shadow, not twice.
