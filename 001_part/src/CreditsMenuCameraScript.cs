@@ -62,7 +62,7 @@ public class CreditsMenuCameraScript : MonoBehaviour
 
 
         // Three size tiers: below 550 pixels small, below 1500 big, otherwise the iPad3 skins.
-        int scale = 1500;
+        int maxHeight = 1500;
         if (Screen.height < 550)
         {
             screenTextSkin = screenTextSkinSmall;
@@ -71,7 +71,7 @@ public class CreditsMenuCameraScript : MonoBehaviour
 
             screenTextTiny = screenTextTinySmall;
         }
-		else if (Screen.height < scale)
+		else if (Screen.height < maxHeight)
         {
             screenTextSkin = screenTextSkinBig;
 

@@ -33,9 +33,9 @@ public class FontsCollection : MonoBehaviour {
 	    DontDestroyOnLoad(gameObject);
 
 		// Below 550 pixels small, 550 to 1499 big, 1500 and up the iPad3 skins.
-		int minScale = 550;
-		int normalScale = 1500;
-        if (Screen.height < minScale)
+		int minHeight = 550;
+		int maxHeight = 1500;
+        if (Screen.height < minHeight)
         {
             screenTextSkin = screenTextSkinSmall;
 
@@ -43,7 +43,7 @@ public class FontsCollection : MonoBehaviour {
 
             screenTextMiddleSkin = screenTextMiddleSkinSmall;
         }
-		else if (Screen.height < normalScale)
+		else if (Screen.height < maxHeight)
         {
             screenTextSkin = screenTextSkinBig;
 

@@ -136,12 +136,12 @@ public class MainMenuSharpScript : MonoBehaviour {
 		
 		// Heights below 600 get the small skins, 600 to 1499 the big ones, and 1500 and up the
 		// IPad3 ones.
-		int toolch = 1500;
+		int maxHeight = 1500;
 		
 		if (Screen.height<600) {
 			screenTextMiddleSkin = screenTextMiddleSkinSmall;
 			screenTextHalfSize = screenTextHalfSizeSmall;
-		} else if (Screen.height<toolch) {
+		} else if (Screen.height<maxHeight) {
 			screenTextMiddleSkin = screenTextMiddleSkinBig;
 			screenTextHalfSize = screenTextHalfSizeBig;
 		} else {

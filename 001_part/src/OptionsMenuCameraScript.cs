@@ -58,12 +58,12 @@ public class OptionsMenuCameraScript : MonoBehaviour {
 	
 	void Start () {
 		soundBox = (SoundBoxSharpScript) gameObject.GetComponent("SoundBoxSharpScript");
-		int toolch = 1500;
+		int maxHeight = 1500;
 		// Small skins below 550, unlike 600 on the main menu; big below 1500, IPad3 above.
 		if(Screen.height<550) {screenTextSkin = screenTextSkinSmall;
 			screenTextHalfSize = screenTextHalfSizeSmall;
 			screenTextTiny = screenTextTinySmall;}
-		else if(Screen.height<toolch) {screenTextSkin = screenTextSkinBig;
+		else if(Screen.height<maxHeight) {screenTextSkin = screenTextSkinBig;
 			screenTextHalfSize = screenTextHalfSizeBig;
 			screenTextTiny = screenTextTinyBig;}
 		else {screenTextSkin = screenTextSkinIPad3;
