@@ -221,9 +221,6 @@ public class BuyPack2CameraScript : MonoBehaviour
         GUIStyle fontStyleContent = new GUIStyle(screenTextHalfSizeCenter.label);
         fontStyleContent.normal.textColor = fontColor;
 
-
-        float fontHeight = 0.1f;
-		float lineDistance = 0.3f;
     }
 
     private void coinsButtonFunc()

@@ -375,13 +375,9 @@ public class InEndlessGameMenuScript : MonoBehaviour {
 		BgBox.hide (false);
 		Bg.hide (false);
 
-		float textVShift = 350;
-		
 		float singleButtonHeight = 1 * playButton.rect.height;
 		
 		float beginVHeight = -0.04f;
-		
-		float minX = Screen.width * 0.56f;
 		
 		GUI.Label (new Rect (0.25f * Screen.width, Screen.height * beginVHeight + 1 * playButton.rect.height, 
 		                     0.5f * Screen.width, 1.5f * singleButtonHeight), 

@@ -595,14 +595,9 @@ public class InGameMenuScript : MonoBehaviour
 	
 	private void showScores()
 	{
-		float btnsize = 350;
-		
 		float temp = 1f * playButton.rect.height;
 		
 		float startratio2 = 0.06f;
-		
-		int lid = lvlManager.getCurrentLocId();
-		int lvl = lvlManager.getCurrentLvlId();
 		
 		float result = lvlManager.getLvlTimeRecord(lvlManager.getCurrentLocId(), lvlManager.getCurrentLvlId());
 		
@@ -615,11 +610,11 @@ public class InGameMenuScript : MonoBehaviour
 			restxt = "Best time: --";
 		}
 		
-		string curr1  = "Current time: " + string.Format("{0:#.00}",(stateStore.getLvlTime())) + " sec";
-		string curr0  = "Stars: " + stateStore.getCollectedStarNum() + "/" + stateStore.getMaxStarNum();
+		string timeStr = "Current time: " + string.Format("{0:#.00}",(stateStore.getLvlTime())) + " sec";
+		string starsStr = "Stars: " + stateStore.getCollectedStarNum() + "/" + stateStore.getMaxStarNum();
 		string currScores = string.Empty;
 		
-		string scorestxt = curr1 + "     " + curr0 + "      " + currScores;
+		string scorestxt = timeStr + "     " + starsStr + "      " + currScores;
 		
 		GUI.Label(new Rect(20, 0.15f * Screen.height, Screen.width, temp), scorestxt, screenTextHalfSize.label);
 		
@@ -901,8 +896,6 @@ public class InGameMenuScript : MonoBehaviour
 		
 		BgBoxComplete.hide(false);
 		Bg.hide(false);
-		float btnsize = 350;
-		
 		float temp = 1.5f * playButton.rect.height;
 		
 		float startratio2 = 0.23f;

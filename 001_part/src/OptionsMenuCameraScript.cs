@@ -131,7 +131,6 @@ public class OptionsMenuCameraScript : MonoBehaviour {
 		GUI.Label(new Rect(Screen.width/4f, Screen.height/10f+Screen.height/2f-Screen.height/10f, Screen.width/2f, Screen.height/10f), "Sound volume:", screenTextHalfSize.label);
 		gameStateStore.soundVolume = GUI.HorizontalSlider(new Rect(Screen.width/4f, Screen.height/10f+Screen.height/2f, Screen.width/2f, Screen.height/10f), gameStateStore.soundVolume, 0, 1, sliderSkin.horizontalSlider, sliderSkin.horizontalSliderThumb);
 		
-		Event e = Event.current;
 		// Music volume is applied live every GUI event while music is on.
 		if(gameStateStore.isMusic()) {MusicBoxSharpScript.getSingleton().refreshVolumeFactor();
 		}
