@@ -213,7 +213,7 @@ public class DownloadCameraDharpScript : MonoBehaviour
         // The last bundle error stays in errText even after BundleManager's err is cleared.
         if (BundleManager.singleton.err != null)
         {
-            errText = string.Empty + BundleManager.singleton.err;
+            errText = BundleManager.singleton.err;
         }
         
         GUI.Label(errRect, errText, screenTextMiddleSkinCenter.label);

@@ -260,9 +260,9 @@ public class StoreItemList : MonoBehaviour
 		string msg = string.Empty;
 
 		if( lvlManager.isPointsAvaible() )
-			msg = string.Empty + itemDescription + "\nYour balance: " + pointsNum + " points\n" + addLine;
+			msg = itemDescription + "\nYour balance: " + pointsNum + " points\n" + addLine;
 		else
-			msg = string.Empty + itemDescription + "\n" + addLine;
+			msg = itemDescription + "\n" + addLine;
 
 		GUI.Label(new Rect(0, .22f * Screen.height, Screen.width, .4f * Screen.height), msg, screenTextHalfSizeCenter.label);
 
