@@ -66,10 +66,8 @@ public class BundleManager : MonoBehaviour {
 		
 	public virtual IEnumerator DownloadTexBundle(){
 		
-		bool isCached = false;
-		if(bundleCached()) isCached = true;
         string url = "";
-		download = (WWW)new WWW(url);
+		download = new WWW(url);
 		yield return download;
 	
 		if(download == null){
@@ -87,7 +85,7 @@ public class BundleManager : MonoBehaviour {
 	
 	public virtual void ParseTexBundle(){
 		
-		TexBundle = (AssetBundle) download.assetBundle;
+		TexBundle = download.assetBundle;
 		
 		// A bundle without a main asset counts as a failed download.
 		if(TexBundle == null)
@@ -99,12 +97,7 @@ public class BundleManager : MonoBehaviour {
 	}
 	
 	public virtual void CacheTexBundle(){
-		bool bundleIsCached = false;
-		if(bundleCached()) bundleIsCached = true;
-		if(bundleIsCached){return;}
-		
-		string file_path  = "";
-		System.IO.FileStream fs = null;
+		if(bundleCached()){return;}
 		
 		setBundleCached(true);
 	}
