@@ -1077,7 +1077,7 @@ public class InGameMenuScript : MonoBehaviour
 		if (ghostMenu)
 		{
 			showGhostMenu();
-			globalVariablesScript.temp1 = true;
+			globalVariablesScript.ghostMenuShown = true;
 			return;
 		}
 		

@@ -16,7 +16,7 @@ public class globalVariablesScript : MonoBehaviour {
 	[System.NonSerialized]
 	public static bool purchaseBusy = false;
 	[System.NonSerialized]
-	public static bool temp1 = false;
+	public static bool ghostMenuShown = false;
 
 	public virtual void Main(){}
 }
