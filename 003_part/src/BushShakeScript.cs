@@ -20,8 +20,8 @@ public class BushShakeScript : MonoBehaviour
 
 	public virtual void init()
 	{
-		startAngle = ((Component)this).transform.eulerAngles;
-		startScale = ((Component)this).transform.lossyScale.x;
+		startAngle = transform.eulerAngles;
+		startScale = transform.lossyScale.x;
 	}
 
 	/// <summary>
@@ -31,13 +31,13 @@ public class BushShakeScript : MonoBehaviour
 	public virtual void FixedUpdate()
 	{
 		float num = Time.deltaTime * angleSpeed / 4f;
-		float num4 = ((Component)this).transform.eulerAngles.z + num;
-		Vector3 eulerAngles = ((Component)this).transform.eulerAngles;
+		float num4 = transform.eulerAngles.z + num;
+		Vector3 eulerAngles = transform.eulerAngles;
 		eulerAngles.z = num4;
-		((Component)this).transform.eulerAngles = eulerAngles;
+		transform.eulerAngles = eulerAngles;
 		// eulerAngles returns 0..360, so values over 100 are folded back, e.g. 355 gives 5, to get
 		// the distance from upright.
-		float num5 = Mathf.Abs(((Component)this).transform.eulerAngles.z);
+		float num5 = Mathf.Abs(transform.eulerAngles.z);
 		if (!(num5 <= 100f))
 		{
 			num5 = 360f - num5;
@@ -49,13 +49,13 @@ public class BushShakeScript : MonoBehaviour
 		float num6 = Time.deltaTime * scaleSpeed;
 		genScale += num6;
 		float num7 = startScale * (1f - genScale);
-		Vector3 localScale = ((Component)this).transform.localScale;
+		Vector3 localScale = transform.localScale;
 		localScale.x = num7;
-		((Component)this).transform.localScale = localScale;
+		transform.localScale = localScale;
 		float num2 = startScale * (1f - genScale);
-		Vector3 localScale2 = ((Component)this).transform.localScale;
+		Vector3 localScale2 = transform.localScale;
 		localScale2.y = num2;
-		((Component)this).transform.localScale = localScale2;
+		transform.localScale = localScale2;
 		// Reverse the scale direction at either end, then clamp below to zero.
 		if (!(genScale <= maxScale) || !(genScale >= 0f))
 		{

@@ -56,6 +56,6 @@ public class LocMenuScript : MonoBehaviour
 
 	public virtual void Main()
 	{
-		lvlManagerScript = (lvlmanagerscript)((Component)this).GetComponent("lvlmanagerscript");
+		lvlManagerScript = (lvlmanagerscript)GetComponent("lvlmanagerscript");
 	}
 }

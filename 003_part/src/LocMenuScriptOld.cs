@@ -72,6 +72,6 @@ public class LocMenuScriptOld : MonoBehaviour
 
 	public virtual void Main()
 	{
-		lvlManagerScript = (lvlmanagerscript)((Component)this).GetComponent("lvlmanagerscript");
+		lvlManagerScript = (lvlmanagerscript)GetComponent("lvlmanagerscript");
 	}
 }

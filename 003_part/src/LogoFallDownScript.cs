@@ -23,11 +23,11 @@ public class LogoFallDownScript : MonoBehaviour
 	/// </summary>
 	public virtual void init()
 	{
-		originalPos = ((Component)this).transform.position;
-		float num = ((Component)this).transform.position.y + fallHeight;
-		Vector3 position = ((Component)this).transform.position;
+		originalPos = transform.position;
+		float num = transform.position.y + fallHeight;
+		Vector3 position = transform.position;
 		position.y = num;
-		((Component)this).transform.position = position;
+		transform.position = position;
 	}
 
 	public virtual void FixedUpdate()
@@ -37,12 +37,12 @@ public class LogoFallDownScript : MonoBehaviour
 			Vector3 vector = new Vector3(0f, Time.deltaTime * g, 0f);
 			v += vector;
 			Vector3 vector2 = new Vector3(0f, Time.deltaTime * v.y, 0f);
-			((Component)this).transform.position = ((Component)this).transform.position + vector2;
+			transform.position = transform.position + vector2;
 			// On passing the rest height, snap back and reverse the speed scaled by amort; with
 			// amort 0.5, a speed of -20 becomes 10.
-			if (!(((Component)this).transform.position.y >= originalPos.y))
+			if (!(transform.position.y >= originalPos.y))
 			{
-				((Component)this).transform.position = originalPos;
+				transform.position = originalPos;
 				v *= 0f - amort;
 				// Stop once a bounce is slower than stopSpeed.
 				if (!(Mathf.Abs(v.y) >= stopSpeed))

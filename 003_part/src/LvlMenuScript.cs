@@ -115,6 +115,6 @@ public class LvlMenuScript : MonoBehaviour
 
 	public virtual void Main()
 	{
-		lvlManagerScript = (lvlmanagerscript)((Component)this).GetComponent("lvlmanagerscript");
+		lvlManagerScript = (lvlmanagerscript)GetComponent("lvlmanagerscript");
 	}
 }

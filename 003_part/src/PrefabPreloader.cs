@@ -26,7 +26,7 @@ public class PrefabPreloader : MonoBehaviour
 		i = 0;
 		while (i < (prefabs.Length)) {
 			var prefab = (Transform)Object.Instantiate (prefabs [i], (player.transform.position), (Quaternion.identity));
-			clones [i] = ((Component)prefab).gameObject;
+			clones [i] = prefab.gameObject;
 			i++;
 		}
 	}

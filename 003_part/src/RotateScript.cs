@@ -13,12 +13,12 @@ public class RotateScript : MonoBehaviour
 	public virtual void init ()
 	{
 		if (!(localRotation)) {
-			angle = (((Component)this).transform.eulerAngles.z);
+			angle = (transform.eulerAngles.z);
 		} else {
-			angle = (((Component)this).transform.localEulerAngles.z);
+			angle = (transform.localEulerAngles.z);
 		}
 		// Only objects named exactly Saw1 or Saw2 count as saws.
-		if (((Component)((Component)this).transform).gameObject.name == "Saw1" || ((Component)((Component)this).transform).gameObject.name == "Saw2") {
+		if (transform.gameObject.name == "Saw1" || transform.gameObject.name == "Saw2") {
 			isSaw = true;
 		}
 	}
@@ -43,13 +43,13 @@ public class RotateScript : MonoBehaviour
 			angle += 360;
 		}
 		if (!(localRotation)) {
-			((Component)this).transform.eulerAngles = new Vector3 (0, 180, angle);
+			transform.eulerAngles = new Vector3 (0, 180, angle);
 		} else {
-			((Component)this).transform.localEulerAngles = new Vector3 (0, 0, angle);
+			transform.localEulerAngles = new Vector3 (0, 0, angle);
 		}
 		// With yAxis set this overwrites the z rotation written above, spinning about y instead.
 		if (yAxis) {
-			((Component)this).transform.eulerAngles = new Vector3 (0, angle, 0);
+			transform.eulerAngles = new Vector3 (0, angle, 0);
 		}
 	}
 	

@@ -28,10 +28,10 @@ public class SawMoovingScript : MonoBehaviour
 		if (!useMoovingScript) {
 			return;
 		}
-		playerPhysics.addReloadObject (((Component)((Component)this).transform).gameObject);
+		playerPhysics.addReloadObject (transform.gameObject);
 		minescript mine = null;
-		mine = (((Component)((Component)this).transform).gameObject.GetComponent ("minescript")) as minescript;
-		mine.sawMoovingScript = (((Component)((Component)this).transform).gameObject.GetComponent ("SawMoovingScript")) as SawMoovingScript;
+		mine = (transform.gameObject.GetComponent ("minescript")) as minescript;
+		mine.sawMoovingScript = (transform.gameObject.GetComponent ("SawMoovingScript")) as SawMoovingScript;
 	}
 	
 	public virtual void FixedUpdate ()
@@ -46,12 +46,12 @@ public class SawMoovingScript : MonoBehaviour
 		// A position outside the [bot, top] or [left, right] box flips direction; the bounds
 		// include their edges.
 		if (vert) {
-			if (((Component)this).transform.position.y < bot || !(((Component)this).transform.position.y <= top)) {
+			if (transform.position.y < bot || !(transform.position.y <= top)) {
 				touch = true;
 			}
 		}
 		if (horz) {
-			if (((Component)this).transform.position.x > right || !(((Component)this).transform.position.x >= left)) {
+			if (transform.position.x > right || !(transform.position.x >= left)) {
 				touch = true;
 			}
 		}
@@ -67,7 +67,7 @@ public class SawMoovingScript : MonoBehaviour
 		if (!vert) {
 			ds.y = 0;
 		}
-		((Component)this).transform.position = ((Component)this).transform.position + (ds);
+		transform.position = transform.position + (ds);
 	}
 
 	/// <summary>
@@ -76,7 +76,7 @@ public class SawMoovingScript : MonoBehaviour
 	/// </summary>
 	public virtual void Awake ()
 	{
-		start = (((Component)this).transform.position);
+		start = (transform.position);
 		dir = finish - start;
 		dir.Normalize ();
 		top = (finish.y);

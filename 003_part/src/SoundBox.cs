@@ -18,14 +18,14 @@ public class SoundBox : MonoBehaviour
 	/// </summary>
 	public virtual void Start ()
 	{
-		if (((Component)this).audio == null) {
+		if (audio == null) {
 			return;
 		}
-		((Component)this).audio.loop = false;
+		audio.loop = false;
 		if (manualLoop) {
-			((Component)this).audio.loop = true;
+			audio.loop = true;
 		}
-		defaultVolume = ((Component)this).audio.volume;
+		defaultVolume = audio.volume;
 		if (!useIndex) {
 			clipRefs = new int[(clipNames.Length)];
 		}
@@ -60,7 +60,7 @@ public class SoundBox : MonoBehaviour
 		if (!gameStateStore.isSound ()) {
 			return;
 		}
-		if (((Component)this).audio == null) {
+		if (audio == null) {
 			return;
 		}
 		// Out-of-range tracks are ignored; negative tracks are not checked.
@@ -73,17 +73,17 @@ public class SoundBox : MonoBehaviour
 		if (volumes.Length - 1 >= track && volumes [track] != 0) {
 			volume = volumes [track];
 		}
-		((Component)this).audio.volume = volume * gameStateStore.soundVolume;
-		((Component)this).audio.clip = clips [track];
-		((Component)this).audio.Play ();
+		audio.volume = volume * gameStateStore.soundVolume;
+		audio.clip = clips [track];
+		audio.Play ();
 	}
 	
 	public virtual void Stop ()
 	{
-		if (!(((Component)this).audio != null)) {
+		if (!(audio != null)) {
 			return;
 		}
-		((Component)this).audio.Stop ();
+		audio.Stop ();
 	}
 
 	public virtual void Main ()

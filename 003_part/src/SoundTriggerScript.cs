@@ -18,10 +18,10 @@ public class SoundTriggerScript : MonoBehaviour
 	/// </summary>
 	public virtual void FixedUpdate ()
 	{
-		if (isPlaying && playerPhysics.getActiveObject () != ((Component)((Component)this).transform).gameObject) {
+		if (isPlaying && playerPhysics.getActiveObject () != transform.gameObject) {
 			isPlaying = false;
-			if (((Component)this).audio.clip == activeSound) {
-				((Component)this).audio.Stop ();
+			if (audio.clip == activeSound) {
+				audio.Stop ();
 			}
 			outPlay ();
 		}
@@ -32,9 +32,9 @@ public class SoundTriggerScript : MonoBehaviour
 		if (touchSound == null) {
 			return;
 		}
-		((Component)this).audio.clip = touchSound;
-		((Component)this).audio.loop = false;
-		((Component)this).audio.Play ();
+		audio.clip = touchSound;
+		audio.loop = false;
+		audio.Play ();
 	}
 
 	/// <summary>
@@ -48,9 +48,9 @@ public class SoundTriggerScript : MonoBehaviour
 		if (activeSound == null) {
 			return;
 		}
-		((Component)this).audio.clip = activeSound;
-		((Component)this).audio.loop = true;
-		((Component)this).audio.Play ();
+		audio.clip = activeSound;
+		audio.loop = true;
+		audio.Play ();
 		isPlaying = true;
 	}
 
@@ -59,9 +59,9 @@ public class SoundTriggerScript : MonoBehaviour
 		if (outSound == null) {
 			return;
 		}
-		((Component)this).audio.clip = outSound;
-		((Component)this).audio.loop = false;
-		((Component)this).audio.Play ();
+		audio.clip = outSound;
+		audio.loop = false;
+		audio.Play ();
 	}
 
 	public virtual void shootPlay ()
@@ -69,9 +69,9 @@ public class SoundTriggerScript : MonoBehaviour
 		if (shootSound == null) {
 			return;
 		}
-		((Component)this).audio.clip = shootSound;
-		((Component)this).audio.loop = false;
-		((Component)this).audio.Play ();
+		audio.clip = shootSound;
+		audio.loop = false;
+		audio.Play ();
 	}
 
 	public virtual void Main ()

@@ -29,11 +29,11 @@ public class TexOffsetAnimattionScript : MonoBehaviour
 		if (!(offset.y >= -1f)) {
 			offset.y = offset.y + 1f;
 		}
-		((Component)this).renderer.sharedMaterial.SetTextureOffset ("_MainTex", new Vector2 (offset.x, offset.y));
+		renderer.sharedMaterial.SetTextureOffset ("_MainTex", new Vector2 (offset.x, offset.y));
 		// Writes the shared material, so every object using it gets this scale; example:
 		// localScale.x 20.9 gives scale 2.
 		if (psBar) {
-			((Component)this).renderer.sharedMaterial.SetTextureScale ("_MainTex", new Vector2 (((Component)this).transform.localScale.x / 10.45f, 1f));
+			renderer.sharedMaterial.SetTextureScale ("_MainTex", new Vector2 (transform.localScale.x / 10.45f, 1f));
 		}
 	}
 

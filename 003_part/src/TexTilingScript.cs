@@ -25,7 +25,7 @@ public class TexTilingScript : MonoBehaviour
 	public virtual void scaleMaterial ()
 	{
 		var delta = 0.05f;
-		var mf = (MeshFilter)((Component)this).GetComponent (typeof(MeshFilter));
+		var mf = (MeshFilter)GetComponent (typeof(MeshFilter));
 		var mesh = mf.mesh;
 		var vertices = mesh.vertices;
 		var uvs = new Vector2[(vertices.Length)];
@@ -33,45 +33,45 @@ public class TexTilingScript : MonoBehaviour
 		i = 0;
 		while (i < 4) {
 			if (xScale) {
-				(uvs [i]) [0] = ((mesh.uv [i]) [0] <= 0 ? 0 : ((Component)this).transform.lossyScale.x / texScaleFactor);
+				(uvs [i]) [0] = ((mesh.uv [i]) [0] <= 0 ? 0 : transform.lossyScale.x / texScaleFactor);
 			} else {
 				(uvs [i]) [0] = ((mesh.uv [i]) [0] <= 0 ? 0 : (1 / texScaleFactor));
 			}
 			if (yScale) {
-				(uvs [i]) [1] = ((mesh.uv [i]) [1] <= 0 ? 0 : ((Component)this).transform.lossyScale.y / texScaleFactor);
+				(uvs [i]) [1] = ((mesh.uv [i]) [1] <= 0 ? 0 : transform.lossyScale.y / texScaleFactor);
 			} else {
 				(uvs [i]) [1] = ((mesh.uv [i]) [1] <= 0 ? 0 : (1 / texScaleFactor));
 			}
 			i++;
 		}
 		mesh.uv = uvs;
-		var bCollider = (BoxCollider)(((Component)((Component)this).transform).gameObject.GetComponent ("BoxCollider"));
+		var bCollider = (BoxCollider)(transform.gameObject.GetComponent ("BoxCollider"));
 		
-		((Component)this).renderer.material.mainTextureOffset = new Vector2 ((0), ((((Component)this).renderer.material.mainTextureOffset).y));
-		((Component)this).renderer.material.mainTextureOffset = new Vector2 ((((Component)this).renderer.material.mainTextureOffset).x, (0));
-		((Component)this).renderer.sharedMaterial.mainTextureScale = new Vector2 ((1), ((((Component)this).renderer.sharedMaterial.mainTextureScale).y));
-		((Component)this).renderer.sharedMaterial.mainTextureScale = new Vector2 ((((Component)this).renderer.sharedMaterial.mainTextureScale).x, (1));
+		renderer.material.mainTextureOffset = new Vector2 ((0), ((renderer.material.mainTextureOffset).y));
+		renderer.material.mainTextureOffset = new Vector2 ((renderer.material.mainTextureOffset).x, (0));
+		renderer.sharedMaterial.mainTextureScale = new Vector2 ((1), ((renderer.sharedMaterial.mainTextureScale).y));
+		renderer.sharedMaterial.mainTextureScale = new Vector2 ((renderer.sharedMaterial.mainTextureScale).x, (1));
 		
 		// Clamping trims 0.05 and centres it with a 0.025 offset so edge texels from the next tile
 		// do not bleed; example: scale 0.95, offset 0.025.
 		if (yClamp && yScale) {
-			((Component)this).renderer.material.mainTextureScale = new Vector2 (((Component)this).renderer.material.mainTextureScale.x, (1 - delta));
-			((Component)this).renderer.material.mainTextureOffset = new Vector2 (((Component)this).renderer.material.mainTextureOffset.x, (delta / 2));
+			renderer.material.mainTextureScale = new Vector2 (renderer.material.mainTextureScale.x, (1 - delta));
+			renderer.material.mainTextureOffset = new Vector2 (renderer.material.mainTextureOffset.x, (delta / 2));
 		}
 		if (xClamp && xScale) {
-			((Component)this).renderer.sharedMaterial.mainTextureScale = new Vector2 ((1 - delta), (((Component)this).renderer.sharedMaterial.mainTextureScale).y);
-			((Component)this).renderer.sharedMaterial.mainTextureOffset = new Vector2 ((delta / 2), (((Component)this).renderer.sharedMaterial.mainTextureOffset).y);
+			renderer.sharedMaterial.mainTextureScale = new Vector2 ((1 - delta), (renderer.sharedMaterial.mainTextureScale).y);
+			renderer.sharedMaterial.mainTextureOffset = new Vector2 ((delta / 2), (renderer.sharedMaterial.mainTextureOffset).y);
 		}
 		// Stretches the transform by xTransScale and sets u to xTransScale with offset (1 - s) / 2
 		// to centre it; example: s = 0.5 gives offset 0.25. The collider is divided by s so its
 		// world size stays the same.
 		if (xTransOn) {
-			((Component)this).transform.localScale = new Vector3 ((((Component)this).transform.localScale.x * xTransScale), ((Component)this).transform.localScale.y, ((Component)this).transform.localScale.z);
+			transform.localScale = new Vector3 ((transform.localScale.x * xTransScale), transform.localScale.y, transform.localScale.z);
 			var j = 0;
 			j = 0;
 			while (j < 4) {
 				(uvs [j]) [0] = ((mesh.uv [j]) [0] <= 0 ? 0 : xTransScale);
-				((Component)this).renderer.material.mainTextureOffset = new Vector2 (((1f - xTransScale) / 2f), ((((Component)this).renderer.material.mainTextureOffset).y));
+				renderer.material.mainTextureOffset = new Vector2 (((1f - xTransScale) / 2f), ((renderer.material.mainTextureOffset).y));
 				j++;
 			}
 			if (!(bCollider == null)) {
@@ -81,12 +81,12 @@ public class TexTilingScript : MonoBehaviour
 		
 		// Same centring as the x case on the vertical axis; example: s = 2 gives offset -0.5.
 		if (yTransOn) {
-			((Component)this).transform.localScale = new Vector3 (((Component)this).transform.localScale.x, (((Component)this).transform.localScale.y * yTransScale), ((Component)this).transform.localScale.z);
+			transform.localScale = new Vector3 (transform.localScale.x, (transform.localScale.y * yTransScale), transform.localScale.z);
 			var k = 0;
 			k = 0;
 			while (k < 4) {
 				(uvs [k]) [1] = ((mesh.uv [k]) [1] <= 0 ? 0 : yTransScale);
-				((Component)this).renderer.material.mainTextureOffset = new Vector2 ((((Component)this).renderer.material.mainTextureOffset).x, ((1f - yTransScale) / 2f));
+				renderer.material.mainTextureOffset = new Vector2 ((renderer.material.mainTextureOffset).x, ((1f - yTransScale) / 2f));
 				k++;
 			}
 			if (!(bCollider == null)) {
@@ -106,20 +106,20 @@ public class TexTilingScript : MonoBehaviour
 	{
 		var delta = 0.05f;
 		if (xScale) {
-			((Component)this).renderer.sharedMaterial.mainTextureScale = new Vector2 ((((Component)this).transform.lossyScale.x / texScaleFactor), (((Component)this).renderer.sharedMaterial.mainTextureScale).y);
+			renderer.sharedMaterial.mainTextureScale = new Vector2 ((transform.lossyScale.x / texScaleFactor), (renderer.sharedMaterial.mainTextureScale).y);
 		}
 		if (yScale) {
-			((Component)this).renderer.sharedMaterial.mainTextureScale = new Vector2 ((((Component)this).renderer.sharedMaterial.mainTextureScale).x, (((Component)this).transform.lossyScale.y / texScaleFactor));
+			renderer.sharedMaterial.mainTextureScale = new Vector2 ((renderer.sharedMaterial.mainTextureScale).x, (transform.lossyScale.y / texScaleFactor));
 		}
-		((Component)this).renderer.sharedMaterial.mainTextureOffset = new Vector2 ((0), (((Component)this).renderer.sharedMaterial.mainTextureOffset).y);
-		((Component)this).renderer.sharedMaterial.mainTextureOffset = new Vector2 ((((Component)this).renderer.sharedMaterial.mainTextureOffset).x, (0));
+		renderer.sharedMaterial.mainTextureOffset = new Vector2 ((0), (renderer.sharedMaterial.mainTextureOffset).y);
+		renderer.sharedMaterial.mainTextureOffset = new Vector2 ((renderer.sharedMaterial.mainTextureOffset).x, (0));
 		if (yClamp && yScale) {
-			((Component)this).renderer.sharedMaterial.mainTextureScale = new Vector2 (((Component)this).renderer.sharedMaterial.mainTextureScale.x, (((Component)this).renderer.sharedMaterial.mainTextureScale.y - delta));
-			((Component)this).renderer.sharedMaterial.mainTextureOffset = new Vector2 (((Component)this).renderer.sharedMaterial.mainTextureOffset.x, (delta / 2));
+			renderer.sharedMaterial.mainTextureScale = new Vector2 (renderer.sharedMaterial.mainTextureScale.x, (renderer.sharedMaterial.mainTextureScale.y - delta));
+			renderer.sharedMaterial.mainTextureOffset = new Vector2 (renderer.sharedMaterial.mainTextureOffset.x, (delta / 2));
 		}
 		if (xClamp && xScale) {
-			((Component)this).renderer.sharedMaterial.mainTextureScale = new Vector2 ((((Component)this).renderer.sharedMaterial.mainTextureScale.x - delta), (((Component)this).renderer.sharedMaterial.mainTextureScale).y);
-			((Component)this).renderer.sharedMaterial.mainTextureOffset = new Vector2 ((delta / 2), (((Component)this).renderer.sharedMaterial.mainTextureOffset).y);
+			renderer.sharedMaterial.mainTextureScale = new Vector2 ((renderer.sharedMaterial.mainTextureScale.x - delta), (renderer.sharedMaterial.mainTextureScale).y);
+			renderer.sharedMaterial.mainTextureOffset = new Vector2 ((delta / 2), (renderer.sharedMaterial.mainTextureOffset).y);
 		}
 	}
 

@@ -85,14 +85,14 @@ public class meltscript : MonoBehaviour
 		lastInd = 0;
 		melted = false;
 		meltDt = 0f;
-		((Component)this).renderer.enabled = true;
-		((Component)this).renderer.material.mainTexture = texArr[0];
+		renderer.enabled = true;
+		renderer.material.mainTexture = texArr[0];
 		meltingPs.active = false;
 	}
 
 	public virtual void Update()
 	{
-		if (((UnityEngine.Object)playerPhysics.getActiveObject() == (UnityEngine.Object)((Component)((Component)this).transform).gameObject))
+		if (((UnityEngine.Object)playerPhysics.getActiveObject() == (UnityEngine.Object)transform.gameObject))
 		{
 			meltingPs.active = true;
 		}
@@ -119,7 +119,7 @@ public class meltscript : MonoBehaviour
 		{
 			num3 = texArr.Length - 1;
 		}
-		((Component)this).renderer.material.mainTexture = texArr[num3];
+		renderer.material.mainTexture = texArr[num3];
 		// The sound plays only when the texture index changes, not every frame.
 		if (lastInd != num3)
 		{
@@ -130,21 +130,21 @@ public class meltscript : MonoBehaviour
 		// units of its x on the side they were on.
 		if (!(meltDt < meltTime))
 		{
-			((Component)this).renderer.enabled = false;
+			renderer.enabled = false;
 			melted = true;
 			playerPhysics.setActiveObject(null);
-			if (!(Mathf.Abs(player.transform.position.x - ((Component)this).transform.position.x) <= 3f))
+			if (!(Mathf.Abs(player.transform.position.x - transform.position.x) <= 3f))
 			{
-				if (!(player.transform.position.x <= ((Component)this).transform.position.x))
+				if (!(player.transform.position.x <= transform.position.x))
 				{
-					float x = ((Component)this).transform.position.x + 3f;
+					float x = transform.position.x + 3f;
 					Vector3 position = player.transform.position;
 					position.x = x;
 					player.transform.position = position;
 				}
 				else
 				{
-					float x2 = ((Component)this).transform.position.x - 3f;
+					float x2 = transform.position.x - 3f;
 					Vector3 position2 = player.transform.position;
 					position2.x = x2;
 					player.transform.position = position2;
@@ -176,7 +176,7 @@ public class meltscript : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if (!(((Component)other).gameObject.tag != "Player"))
+		if (!(other.gameObject.tag != "Player"))
 		{
 			collidePlayer();
 		}
@@ -184,10 +184,10 @@ public class meltscript : MonoBehaviour
 
 	public virtual void OnTriggerStay(Collider other)
 	{
-		if (!(((Component)other).gameObject.tag != "Player"))
+		if (!(other.gameObject.tag != "Player"))
 		{
 			collidePlayer();
-			if (!melted && bottomCollision && ((Component)this).collider.bounds.Contains(player.transform.position))
+			if (!melted && bottomCollision && collider.bounds.Contains(player.transform.position))
 			{
 				extrudePlayer();
 			}
@@ -202,7 +202,7 @@ public class meltscript : MonoBehaviour
 			emitter.emit = false;
 		}
 		Transform obj = (Transform)Instantiate(collisionBlowPrefab, player.transform.position, Quaternion.identity);
-		emitter = (ParticleEmitter)((Component)obj).gameObject.GetComponent("EllipsoidParticleEmitter");
+		emitter = (ParticleEmitter)obj.gameObject.GetComponent("EllipsoidParticleEmitter");
 		emitter.emit = true;
 		emitterTime = Time.time;
 	}
@@ -212,21 +212,21 @@ public class meltscript : MonoBehaviour
 		RaycastHit hitInfo = default(RaycastHit);
 		// The block is moved to layer 9 for the raycasts below and always put back on its old
 		// layer afterwards, on both return paths.
-		int layer = ((Component)this).gameObject.layer;
+		int layer = gameObject.layer;
 		// 512 is the mask bit for layer 9, so the raycasts only hit objects on that layer, this
 		// block included.
 		int num = 512;
-		((Component)this).gameObject.layer = 9;
+		gameObject.layer = 9;
 		// Four rays are tried in turn, from the current and previous player positions, toward the
 		// block and along the velocity; the first hit fills hitInfo.
-		if (!Physics.Raycast(player.transform.position, ((Component)this).transform.position - player.transform.position, out hitInfo, (((Component)this).transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(player.transform.position, playerPhysics.getPlayerV(), out hitInfo, (((Component)this).transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(playerPhysics.getPrevPos(), ((Component)this).transform.position - player.transform.position, out hitInfo, 20f * (((Component)this).transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(playerPhysics.getPrevPos(), playerPhysics.getPlayerV(), out hitInfo, 20f * (((Component)this).transform.position - player.transform.position).magnitude + 0.5f, num))
+		if (!Physics.Raycast(player.transform.position, transform.position - player.transform.position, out hitInfo, (transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(player.transform.position, playerPhysics.getPlayerV(), out hitInfo, (transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(playerPhysics.getPrevPos(), transform.position - player.transform.position, out hitInfo, 20f * (transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(playerPhysics.getPrevPos(), playerPhysics.getPlayerV(), out hitInfo, 20f * (transform.position - player.transform.position).magnitude + 0.5f, num))
 		{
-			((Component)this).gameObject.layer = layer;
+			gameObject.layer = layer;
 			return;
 		}
-		((Component)this).gameObject.layer = layer;
+		gameObject.layer = layer;
 		// A hit on another object on layer 9 is ignored.
-		if ((UnityEngine.Object)((Component)hitInfo.collider).gameObject != (UnityEngine.Object)((Component)this).gameObject)
+		if ((UnityEngine.Object)hitInfo.collider.gameObject != (UnityEngine.Object)gameObject)
 		{
 			return;
 		}
@@ -285,8 +285,8 @@ public class meltscript : MonoBehaviour
 		if (!(vector.magnitude > num) && !(Vector3.Dot(normal, new Vector3(0f, 1f, 0f)) < 0f) && !(Mathf.Abs(normal.x / normal.magnitude) >= 0.5f))
 		{
 			playerPhysics.setPlayerV(Vector3.zero);
-			playerPhysics.setActiveObject(((Component)this).gameObject);
-			prevPos = ((Component)this).transform.position;
+			playerPhysics.setActiveObject(gameObject);
+			prevPos = transform.position;
 		}
 	}
 
@@ -294,7 +294,7 @@ public class meltscript : MonoBehaviour
 	{
 		if (init != 0)
 		{
-			aoi = (activeobjectinterface)((Component)((Component)this).transform).gameObject.GetComponent("activeobjectinterface");
+			aoi = (activeobjectinterface)transform.gameObject.GetComponent("activeobjectinterface");
 			aoi.setActiveObjectId(16);
 			collidePlayer();
 			init = 0;
@@ -356,15 +356,15 @@ public class meltscript : MonoBehaviour
 		// 1 there blocks this push direction.
 		if (Physics.Raycast(origin, direction, out hitInfo, num, num2))
 		{
-			activeobjectinterface activeobjectinterface = (activeobjectinterface)((Component)hitInfo.collider).gameObject.GetComponent("activeobjectinterface");
+			activeobjectinterface activeobjectinterface = (activeobjectinterface)hitInfo.collider.gameObject.GetComponent("activeobjectinterface");
 			if ((UnityEngine.Object)activeobjectinterface != (UnityEngine.Object)null && activeobjectinterface.getActiveObjectId() == 1)
 			{
 				return s;
 			}
 		}
-		if (!((Component)this).collider.bounds.Contains(checkPoint))
+		if (!collider.bounds.Contains(checkPoint))
 		{
-			vector = ((Component)this).collider.ClosestPointOnBounds(checkPoint);
+			vector = collider.ClosestPointOnBounds(checkPoint);
 			vector2 = checkPoint - player.transform.position - (checkPoint - vector);
 			// Keep the shorter candidate; a zero s means none has been found yet.
 			if (vector2.magnitude < s.magnitude || s == Vector3.zero)
@@ -381,8 +381,8 @@ public class meltscript : MonoBehaviour
 		// registers itself for reload.
 		player = GameObject.FindWithTag("Player");
 		playerPhysics = (playerphysics)player.GetComponent("playerphysics");
-		soundBox = (SoundBox)((Component)this).gameObject.GetComponent("SoundBox");
+		soundBox = (SoundBox)gameObject.GetComponent("SoundBox");
 		initScriptData();
-		playerPhysics.addReloadObject(((Component)((Component)this).transform).gameObject);
+		playerPhysics.addReloadObject(transform.gameObject);
 	}
 }
