@@ -33,7 +33,7 @@ public class DownloadMenuCameraScript : MonoBehaviour
 		}
 		// The download button shows only while no download exists; the check is repeated inside so
 		// that a press cannot start a second one.
-		if (RuntimeServices.EqualityOperator(BundleManager.singleton.download, null) && GUI.Button(new Rect(0.25f * (float)Screen.width, 0.3f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), "Download additional content."))
+		if (RuntimeServices.EqualityOperator(BundleManager.singleton.download, null) && GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "Download additional content."))
 		{
 			if (RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
 			{
@@ -48,7 +48,7 @@ public class DownloadMenuCameraScript : MonoBehaviour
 			{
 				if (BundleManager.singleton.ready())
 				{
-					if (GUI.Button(new Rect(0.25f * (float)Screen.width, 0.3f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), "Play!"))
+					if (GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "Play!"))
 					{
 					}
 				}
@@ -57,7 +57,7 @@ public class DownloadMenuCameraScript : MonoBehaviour
 					displayProgress();
 				}
 			}
-			if (err != null && !(err == string.Empty) && GUI.Button(new Rect(0.5f * (float)Screen.width, 0.7f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), err))
+			if (err != null && !(err == string.Empty) && GUI.Button(new Rect(0.5f * Screen.width, 0.7f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), err))
 			{
 			}
 		}
@@ -71,8 +71,8 @@ public class DownloadMenuCameraScript : MonoBehaviour
 			num = BundleManager.singleton.download.progress;
 		}
 		// Progress is shown as the raw value from the download, not a percentage.
-		GUI.Button(new Rect(0.25f * (float)Screen.width, 0.3f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), RuntimeServices.op_Addition("Progress: ", num));
-		if (GUI.Button(new Rect(0.25f * (float)Screen.width, 0.6f * (float)Screen.height, 0.5f * (float)Screen.width, 0.2f * (float)Screen.height), "STOP"))
+		GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), RuntimeServices.op_Addition("Progress: ", num));
+		if (GUI.Button(new Rect(0.25f * Screen.width, 0.6f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "STOP"))
 		{
 			BundleManager.singleton.stopDownload();
 		}

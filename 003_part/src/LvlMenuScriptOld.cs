@@ -92,18 +92,18 @@ public class LvlMenuScriptOLD : MonoBehaviour
 				loading = true;
 			}
 		}
-		if (GUI.Button(new Rect(5f, Screen.height - (float)num3 * 1.5f - 10f, num2 * 2, num3 * 2), backButton, style))
+		if (GUI.Button(new Rect(5f, Screen.height - num3 * 1.5f - 10f, num2 * 2, num3 * 2), backButton, style))
 		{
 			Application.LoadLevel("LocMenu");
 			loading = true;
 		}
 		// The page switch buttons appear for every world except world 1, which only ever shows the
 		// first page.
-		if (lvlManagerScript.getCurrentLocId() != 1 && GUI.Button(new Rect(Screen.width - 5 - num2 * 2 * 2 - num4, Screen.height - (float)num3 * 1.5f - 10f, num2 * 2, num3 * 2), lvl125, style))
+		if (lvlManagerScript.getCurrentLocId() != 1 && GUI.Button(new Rect(Screen.width - 5 - num2 * 2 * 2 - num4, Screen.height - num3 * 1.5f - 10f, num2 * 2, num3 * 2), lvl125, style))
 		{
 			listId = 0;
 		}
-		if (lvlManagerScript.getCurrentLocId() != 1 && GUI.Button(new Rect(Screen.width - 5 - num2 * 2, Screen.height - (float)num3 * 1.5f - 10f, num2 * 2, num3 * 2), lvl2650, style))
+		if (lvlManagerScript.getCurrentLocId() != 1 && GUI.Button(new Rect(Screen.width - 5 - num2 * 2, Screen.height - num3 * 1.5f - 10f, num2 * 2, num3 * 2), lvl2650, style))
 		{
 			listId = 1;
 		}

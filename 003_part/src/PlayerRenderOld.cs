@@ -47,7 +47,7 @@ public partial class playerrenderold : UnityEngine.MonoBehaviour
 	{
 		this.playerV = this.playerPhysics.getPlayerV();
 		
-		playerphysics playerPhysicsObj = this.playerPhysics as playerphysics;
+		playerphysics playerPhysicsObj = this.playerPhysics;
 		UnityEngine.GameObject aObject = playerPhysicsObj.getActiveObject();
 		if (aObject == null)
 			this.setFunAngle(0);

@@ -39,7 +39,7 @@ public class firescript : MonoBehaviour
 	{
 		// Once the player stops burning, the fire that set it alight gives up its claim on fireObj
 		// and silences its sound.
-		if(!playerPhysics.isBurning&&playerPhysics.fireObj==(GameObject)this.gameObject)
+		if(!playerPhysics.isBurning&&playerPhysics.fireObj==this.gameObject)
 		{
 			playerPhysics.fireObj = null;
 			Stop();

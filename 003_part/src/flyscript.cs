@@ -78,13 +78,13 @@ public class flyscript : MonoBehaviour
 	}
 	public virtual void OnTriggerExit (Collider other) {
 		if(other.gameObject.tag != "Player") return;
-		if((GameObject) this.gameObject == playerPhysics.getActiveObject())
+		if(this.gameObject == playerPhysics.getActiveObject())
 			playerPhysics.setActiveObject(null);
 	}
 	public virtual void collidePlayer()
 	{
 		RaycastHit hit = new RaycastHit();
-		int initLayer =(int) this.gameObject.layer;
+		int initLayer = this.gameObject.layer;
 		// Puts this object alone on layer 9 for the two raycasts so the mask hits nothing else,
 		// then restores its own layer on every path.
 		int layerMask = 1<<9;
@@ -106,7 +106,7 @@ public class flyscript : MonoBehaviour
 				return;
 			}
 		this.gameObject.layer = initLayer;
-		if((GameObject)hit.collider.gameObject != (GameObject)this.gameObject) return; 
+		if(hit.collider.gameObject != this.gameObject) return; 
 		//On collision check if object in contact
 		if(hit.normal == Vector3.zero)
 			playerPhysics.setActiveObject(null);

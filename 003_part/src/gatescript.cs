@@ -35,7 +35,7 @@ public class gatescript : MonoBehaviour
 	{
 		// Requires a child named GateGrate; it is hidden here and shown or hidden on each
 		// FixedUpdate to match opened.
-		gateGrate = (GameObject)this.transform.Find("GateGrate").gameObject;	
+		gateGrate = this.transform.Find("GateGrate").gameObject;	
 		gateGrate.active = false;
 	}
 	public virtual void FixedUpdate()

@@ -59,7 +59,7 @@ public class goalscript : MonoBehaviour
 		RaycastHit hit = new RaycastHit();
 		// The layer is switched and restored with no raycast between, so hit stays empty and the
 		// normal passed on is zero.
-		int initLayer =(int) this.gameObject.layer;
+		int initLayer = this.gameObject.layer;
 		int layerMask = 1<<9;
 		this.gameObject.layer = 9;
 		
@@ -73,10 +73,10 @@ public class goalscript : MonoBehaviour
 		// the trigger fires every physics step while the player stays.
 		if(touched) return;
 		// Claims the player as active object before completing the level.
-		playerPhysics.setActiveObject(((Transform)this.transform).gameObject);
+		playerPhysics.setActiveObject(this.transform.gameObject);
 		Play();
 		// Plays the extra player sound on roughly half of completions.
-		if(Random.Range((float)0, (float)10)>5)
+		if(Random.Range(0f, 10f)>5)
 			playerAudio.Play(9);
 		lvlManagerScript.completeLvl();
 		touched = true;

@@ -169,13 +169,13 @@ public class gravityscript : MonoBehaviour
 	}
 	public virtual void OnTriggerExit (Collider other) {
 		if(other.gameObject.tag != "Player") return;
-		if((GameObject) this.gameObject == playerPhysics.getActiveObject())
+		if(this.gameObject == playerPhysics.getActiveObject())
 			playerPhysics.setActiveObject(null);
 	}
 	public virtual void collidePlayer()
 	{
 		RaycastHit hit = new RaycastHit();
-		int initLayer =(int) this.gameObject.layer;
+		int initLayer = this.gameObject.layer;
 		int layerMask = 1<<9;
 		this.gameObject.layer = 9;
 		if( 	!Physics.Raycast(player.transform.position, 
@@ -194,7 +194,7 @@ public class gravityscript : MonoBehaviour
 			}
 		this.gameObject.layer = initLayer;
 		// Any other layer-9 object the ray strikes first is ignored.
-		if((GameObject)hit.collider.gameObject != (GameObject)this.gameObject) return; 
+		if(hit.collider.gameObject != this.gameObject) return; 
 		//On collision check if object in contact
 		if(hit.normal == Vector3.zero)
 			playerPhysics.setActiveObject(null);

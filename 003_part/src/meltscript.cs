@@ -53,7 +53,7 @@ public class meltscript : MonoBehaviour
 		{
 			return;
 		}
-		if (((UnityEngine.Object)soundBox != (UnityEngine.Object)null))
+		if (soundBox != null)
 		{
 			soundBox.Play(track);
 		}
@@ -61,7 +61,7 @@ public class meltscript : MonoBehaviour
 
 	public virtual void Stop()
 	{
-		if (((UnityEngine.Object)soundBox != (UnityEngine.Object)null))
+		if (soundBox != null)
 		{
 			soundBox.Stop();
 		}
@@ -92,15 +92,15 @@ public class meltscript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (((UnityEngine.Object)playerPhysics.getActiveObject() == (UnityEngine.Object)transform.gameObject))
+		if (playerPhysics.getActiveObject() == transform.gameObject)
 		{
 			meltingPs.active = true;
 		}
-		else if ((UnityEngine.Object)playerPhysics.getActiveObject() == (UnityEngine.Object)null || playerPhysics.getActiveObject().GetComponent("meltscript") == null)
+		else if (playerPhysics.getActiveObject() == null || playerPhysics.getActiveObject().GetComponent("meltscript") == null)
 		{
 			meltingPs.active = false;
 		}
-		if (((UnityEngine.Object)emitter != (UnityEngine.Object)null) && !(Time.time - emitterTime <= 0.1f))
+		if (emitter != null && !(Time.time - emitterTime <= 0.1f))
 		{
 			emitter.emit = false;
 		}
@@ -111,7 +111,7 @@ public class meltscript : MonoBehaviour
 		meltDt += Time.deltaTime;
 		// Each texture covers an equal slice of meltTime; with meltTime 1 and 4 textures, each
 		// frame lasts 0.25 s and index = floor(meltDt / 0.25).
-		float num2 = meltTime / (float)texArr.Length;
+		float num2 = meltTime / texArr.Length;
 		int num3 = (int)Mathf.Floor(meltDt / num2);
 		// Clamp so the last texture holds once meltDt reaches or passes meltTime, instead of
 		// indexing past the array.
@@ -197,7 +197,7 @@ public class meltscript : MonoBehaviour
 
 	public virtual void collisionEffects()
 	{
-		if ((UnityEngine.Object)emitter != (UnityEngine.Object)null)
+		if (emitter != null)
 		{
 			emitter.emit = false;
 		}
@@ -226,7 +226,7 @@ public class meltscript : MonoBehaviour
 		}
 		gameObject.layer = layer;
 		// A hit on another object on layer 9 is ignored.
-		if ((UnityEngine.Object)hitInfo.collider.gameObject != (UnityEngine.Object)gameObject)
+		if (hitInfo.collider.gameObject != gameObject)
 		{
 			return;
 		}
@@ -357,7 +357,7 @@ public class meltscript : MonoBehaviour
 		if (Physics.Raycast(origin, direction, out hitInfo, num, num2))
 		{
 			activeobjectinterface activeobjectinterface = (activeobjectinterface)hitInfo.collider.gameObject.GetComponent("activeobjectinterface");
-			if ((UnityEngine.Object)activeobjectinterface != (UnityEngine.Object)null && activeobjectinterface.getActiveObjectId() == 1)
+			if (activeobjectinterface != null && activeobjectinterface.getActiveObjectId() == 1)
 			{
 				return s;
 			}

@@ -175,14 +175,14 @@ public class playerphysics : MonoBehaviour
 		int length = reloadObject.length;
 		for (int i = 0; i < length; ++i)
 		{
-			GameObject currObj = (GameObject) ((GameObject) reloadObject[i]);
-			GameObject prevObj = (GameObject) ((GameObject) reloadObjectCopies[i]);
+			GameObject currObj = (GameObject) reloadObject[i];
+			GameObject prevObj = (GameObject) reloadObjectCopies[i];
 			activeobjectinterface activeObjScript = ((activeobjectinterface) currObj.GetComponent("activeobjectinterface"));
 			activeobjectinterface script = activeObjScript;
 			GameObject obj = currObj;
 			// When an object cannot restore itself it is replaced by a fresh clone of its stored
 			// copy, and the new instance takes the old slot so later reloads find it.
-			if (!(script.reloadItself(obj, (GameObject) ((GameObject) reloadObjectCopies[i]))))
+			if (!(script.reloadItself(obj, (GameObject) reloadObjectCopies[i])))
 			{
 				GameObject newObj = (GameObject) Instantiate(prevObj, prevObj.transform.position, prevObj.transform.rotation);
 				reloadObject[i] = newObj;
@@ -427,7 +427,7 @@ public class playerphysics : MonoBehaviour
 		// gizmo is never visited.
 		while (gizmoCounter > 0)
 		{
-			GameObject gizmo = (GameObject) ((GameObject) deadGizmoList[gizmoCounter]);
+			GameObject gizmo = (GameObject) deadGizmoList[gizmoCounter];
 			updatePosToFizmo(gizmo);
 			// Each replay step waits a tenth of the record interval, so the trail plays back ten
 			// times faster than it was recorded.
@@ -560,7 +560,7 @@ public class playerphysics : MonoBehaviour
 		playerAudio.Play(1);
 		gameStateStore.afterStarGameDeathScores = stateStore.getCollectedStarNum() * 10;
 		gameStateStore gameState = null;
-		gameState = (gameStateStore) ((Camera.main as Component)).GetComponent("gameStateStore");
+		gameState = (gameStateStore) Camera.main.GetComponent("gameStateStore");
 		gameState.reset();
 		GameObject blockConstructor = GameObject.FindWithTag("BlockConstruction");
 		BlockConstructorScript script = null;
@@ -585,7 +585,7 @@ public class playerphysics : MonoBehaviour
 		lvlManagerScript = ((lvlmanagerscript) player.GetComponent("lvlmanagerscript"));
 		touchTrigger = GameObject.Find("TouchTrigger");
 		playerRender = ((playerrender) player.GetComponent("playerrender"));
-		stateStore = (gameStateStore) ((Camera.main as Component).GetComponent("gameStateStore"));
+		stateStore = (gameStateStore) Camera.main.GetComponent("gameStateStore");
 		playerAudio = (playeraudio) player.GetComponent("playeraudio");
 	}
 

@@ -31,18 +31,18 @@ public class playerrender : MonoBehaviour
 
     public Vector2[] normalUV = new Vector2[]
     {
-        (Vector2)new Vector2(0, 0),
-        (Vector2)new Vector2(1, 0),
-        (Vector2)new Vector2(0, 1),
-        (Vector2)new Vector2(1, 1)
+        new Vector2(0, 0),
+        new Vector2(1, 0),
+        new Vector2(0, 1),
+        new Vector2(1, 1)
     };
 
     public Vector2[] mirrorUV = new Vector2[]
     {
-        (Vector2)new Vector2(1, 0),
-        (Vector2)new Vector2(0, 0),
-        (Vector2)new Vector2(1, 1),
-        (Vector2)new Vector2(0, 1)
+        new Vector2(1, 0),
+        new Vector2(0, 0),
+        new Vector2(1, 1),
+        new Vector2(0, 1)
     };
 
     public Vector3 closeHandCrd = Vector3.zero;
@@ -194,14 +194,14 @@ public class playerrender : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        this.playerV = ((playerphysics)this.playerPhysics).getPlayerV();
+        this.playerV = this.playerPhysics.getPlayerV();
         if (this.playerV != Vector3.zero)
             this.lastNonZeroV = this.playerV;
         Vector3 normalizedSpeed;
         float angle;
         // Tilt only while airborne and only once 1.5 seconds have passed since Start, so the body
         // does not tilt during the opening moments of the level.
-        if (((UnityEngine.Object)this.playerPhysics.getActiveObject()) == null && !(Time.time - this.startTime <= 1.5F))
+        if (this.playerPhysics.getActiveObject() == null && !(Time.time - this.startTime <= 1.5F))
         {
             // Recorded every airborne fixed step; setRandomAnimation waits 9 seconds after the
             // last of these before it allows a yawn.
@@ -342,7 +342,7 @@ public class playerrender : MonoBehaviour
         int prevAnimationId = this.animationId;
         // -1 is the "not yet chosen" value and falls back to the common jump.
         if (this.animationId == -1) { this.animationId = 2; };
-        if (((UnityEngine.Object)this.playerPhysics.getActiveObject()) != null)
+        if (this.playerPhysics.getActiveObject() != null)
         {
             int activeObjectId = this.playerPhysics.getActiveObjectId();
             this.lastActiveObjectId = activeObjectId;
@@ -417,11 +417,11 @@ public class playerrender : MonoBehaviour
         if (Time.time - this.animationStartTime > 0.3F && Time.time - this.animationStartTime < 0.3F + 0.3F)
             globalVariablesScript.eyesState = 1;
         this.switchHandsMode(true);
-        this.switchEyesMode(true, (bool)false);
+        this.switchEyesMode(true, false);
         this.handsUpdateLookAtUser();
         if (this.needYawnSound)
         {
-            ((playeraudio)this.playerAudio).Play(4);
+            this.playerAudio.Play(4);
             this.needYawnSound = false;
         }
         if (Time.time - this.animationStartTime > 0.3F + 1.45F + 0.75F)
@@ -448,13 +448,13 @@ public class playerrender : MonoBehaviour
         this.handUpdate();
         // The sound can only play at speeds above 35. needUiSound is then cleared whether or not
         // the 25% roll (above 7.5 out of 10) plays it.
-        if (((playerphysics)this.playerPhysics).getPlayerV().magnitude > 35)
+        if (this.playerPhysics.getPlayerV().magnitude > 35)
             if (this.needUiSound)
             {
                 this.needUiSound = false;
-                if (UnityEngine.Random.Range((float)0, (float)10) > 7.5F)
+                if (UnityEngine.Random.Range(0f, 10f) > 7.5F)
                 {
-                    ((playeraudio)this.playerAudio).Play(8);
+                    this.playerAudio.Play(8);
                     globalVariablesScript.lastUiTime = Time.time;
                 }
             }
@@ -579,9 +579,9 @@ public class playerrender : MonoBehaviour
             PlayerSpeedVector = this.shakeHandOffset;
         }
         PlayerSpeedVector.z = 0;
-        this.closeHandEvil.transform.localPosition = (Vector3)this.closeHandEvilCrd;
-        this.farHandEvil.transform.localPosition = (Vector3)this.farHandEvilCrd;
-        this.tailBandana.transform.localPosition = (Vector3)this.tailBandanaCrd;
+        this.closeHandEvil.transform.localPosition = this.closeHandEvilCrd;
+        this.farHandEvil.transform.localPosition = this.farHandEvilCrd;
+        this.tailBandana.transform.localPosition = this.tailBandanaCrd;
         if (this.mirrorTex)
         {
             Vector3 mirroredPos = this.closeHandEvil.transform.localPosition;
@@ -603,8 +603,8 @@ public class playerrender : MonoBehaviour
             this.setMirrorTex(false, this.farHandEvil);
             this.setMirrorTex(false, this.tailBandana);
         }
-        this.closeHandEvil.transform.localPosition = (Vector3)this.closeHandEvil.transform.localPosition + PlayerSpeedVector;
-        this.farHandEvil.transform.localPosition = (Vector3)this.farHandEvil.transform.localPosition + PlayerSpeedVector;
+        this.closeHandEvil.transform.localPosition = this.closeHandEvil.transform.localPosition + PlayerSpeedVector;
+        this.farHandEvil.transform.localPosition = this.farHandEvil.transform.localPosition + PlayerSpeedVector;
     }
 
     public virtual void texUpdate()
@@ -648,18 +648,18 @@ public class playerrender : MonoBehaviour
         Vector3 BodyVector = new Vector3(0, -0.5F * ShakeTailHandVector.y, 0);
         // Parts are reset to their rest positions before the offset is added; adding it without
         // the reset would let the drift grow every frame.
-        this.leftHand.transform.localPosition = (Vector3)this.leftHandCrd;
-        this.rightHand.transform.localPosition = (Vector3)this.rightHandCrd;
-        this.body.transform.localPosition = (Vector3)Vector3.zero;
-        this.eyeLeft.transform.localPosition = (Vector3)this.eyeLeftCrd;
-        this.eyeRight.transform.localPosition = (Vector3)this.eyeRightCrd;
-        this.tailBandana.transform.localPosition = (Vector3)this.tailBandanaCrd;
-        this.leftHand.transform.localPosition = (Vector3)this.leftHand.transform.localPosition + ShakeTailHandVector;
-        this.rightHand.transform.localPosition = (Vector3)this.rightHand.transform.localPosition + ShakeTailHandVector;
-        this.body.transform.localPosition = (Vector3)this.body.transform.localPosition + BodyVector;
-        this.eyeLeft.transform.localPosition = (Vector3)this.eyeLeft.transform.localPosition + BodyVector;
-        this.eyeRight.transform.localPosition = (Vector3)this.eyeRight.transform.localPosition + BodyVector;
-        this.tailBandana.transform.localPosition = (Vector3)this.tailBandana.transform.localPosition + BodyVector;
+        this.leftHand.transform.localPosition = this.leftHandCrd;
+        this.rightHand.transform.localPosition = this.rightHandCrd;
+        this.body.transform.localPosition = Vector3.zero;
+        this.eyeLeft.transform.localPosition = this.eyeLeftCrd;
+        this.eyeRight.transform.localPosition = this.eyeRightCrd;
+        this.tailBandana.transform.localPosition = this.tailBandanaCrd;
+        this.leftHand.transform.localPosition = this.leftHand.transform.localPosition + ShakeTailHandVector;
+        this.rightHand.transform.localPosition = this.rightHand.transform.localPosition + ShakeTailHandVector;
+        this.body.transform.localPosition = this.body.transform.localPosition + BodyVector;
+        this.eyeLeft.transform.localPosition = this.eyeLeft.transform.localPosition + BodyVector;
+        this.eyeRight.transform.localPosition = this.eyeRight.transform.localPosition + BodyVector;
+        this.tailBandana.transform.localPosition = this.tailBandana.transform.localPosition + BodyVector;
         if (this.mirrorTex)
         {
             Vector3 mirroredPos = this.tailBandana.transform.localPosition;
@@ -695,9 +695,9 @@ public class playerrender : MonoBehaviour
             ShakeTailHandVector = this.shakeHandOffset;
         }
         ShakeTailHandVector.z = 0;
-        this.closeHand.transform.localPosition = (Vector3)this.closeHandCrd;
-        this.farHand.transform.localPosition = (Vector3)this.farHandCrd;
-        this.tailBandana.transform.localPosition = (Vector3)this.tailBandanaCrd;
+        this.closeHand.transform.localPosition = this.closeHandCrd;
+        this.farHand.transform.localPosition = this.farHandCrd;
+        this.tailBandana.transform.localPosition = this.tailBandanaCrd;
         // Mirroring flips the rest x about the body centre before the offset is added, so the
         // offset is not mirrored.
         if (this.mirrorTex)
@@ -721,8 +721,8 @@ public class playerrender : MonoBehaviour
             this.setMirrorTex(false, this.farHand);
             this.setMirrorTex(false, this.tailBandana);
         }
-        this.closeHand.transform.localPosition = (Vector3)this.closeHand.transform.localPosition + ShakeTailHandVector;
-        this.farHand.transform.localPosition = (Vector3)this.farHand.transform.localPosition + ShakeTailHandVector;
+        this.closeHand.transform.localPosition = this.closeHand.transform.localPosition + ShakeTailHandVector;
+        this.farHand.transform.localPosition = this.farHand.transform.localPosition + ShakeTailHandVector;
     }
 
     /// <summary>
@@ -790,13 +790,13 @@ public class playerrender : MonoBehaviour
         this.player = GameObject.FindWithTag("Player");
         this.playerPhysics = (playerphysics)this.player.GetComponent("playerphysics");
         this.playerAudio = (playeraudio)this.player.GetComponent("playeraudio");
-        this.tailLeft = (GameObject)this.player.transform.Find("TailLeft").gameObject;
-        this.tailRight = (GameObject)this.player.transform.Find("TailRight").gameObject;
-        this.tailLeftEvil = (GameObject)this.player.transform.Find("TailLeftEvil").gameObject;
-        this.tailRightEvil = (GameObject)this.player.transform.Find("TailRightEvil").gameObject;
-        this.waterTail = (GameObject)this.player.transform.Find("WaterTail").gameObject;
-        this.fireTail = (GameObject)this.player.transform.Find("FireTail").gameObject;
-        this.ghostTail = (GameObject)this.player.transform.Find("GhostTail").gameObject;
+        this.tailLeft = this.player.transform.Find("TailLeft").gameObject;
+        this.tailRight = this.player.transform.Find("TailRight").gameObject;
+        this.tailLeftEvil = this.player.transform.Find("TailLeftEvil").gameObject;
+        this.tailRightEvil = this.player.transform.Find("TailRightEvil").gameObject;
+        this.waterTail = this.player.transform.Find("WaterTail").gameObject;
+        this.fireTail = this.player.transform.Find("FireTail").gameObject;
+        this.ghostTail = this.player.transform.Find("GhostTail").gameObject;
         this.ghostTail.active = false;
         this.pokerFace = GameObject.Find("PokerFace");
         this.pokerFace.renderer.enabled = false;

@@ -135,7 +135,7 @@ public class touchscript : MonoBehaviour{
 		float mass = 28f;
 		if(activeObjId == 2)
 			mass = 25f;
-		Vector3 velocity = new Vector3(s.x,s.y,(float)0);
+		Vector3 velocity = new Vector3(s.x,s.y,0);
 		velocity.Normalize();
 		// Launch speed is 0.2 * arrow length * mass along the arrow, so a 5 unit arrow with mass
 		// 28 gives speed 28.
