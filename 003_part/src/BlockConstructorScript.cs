@@ -37,8 +37,8 @@ public class BlockConstructorScript : MonoBehaviour {
 		setBlocksZ ();
 		// Recomputed because the shift moved slot 2, which the index is measured from.
 		blockIndex = (int)getCurrentBlockIndex ();
-		int num = Random.Range (3, 6);
-		for (int i = 0; i < num; i ++)
+		int starNum = Random.Range (3, 6);
+		for (int i = 0; i < starNum; i ++)
 			castStar (blocks[5].transform.position.y);
 		// Checks at most the 20 oldest stars per frame, which caps the cost of cleanup when many
 		// stars exist.

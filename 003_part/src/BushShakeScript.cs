@@ -30,31 +30,31 @@ public class BushShakeScript : MonoBehaviour
 	/// </summary>
 	public virtual void FixedUpdate()
 	{
-		float num = Time.deltaTime * angleSpeed / 4f;
-		float num4 = transform.eulerAngles.z + num;
+		float angleStep = Time.deltaTime * angleSpeed / 4f;
+		float angleZ = transform.eulerAngles.z + angleStep;
 		Vector3 eulerAngles = transform.eulerAngles;
-		eulerAngles.z = num4;
+		eulerAngles.z = angleZ;
 		transform.eulerAngles = eulerAngles;
 		// eulerAngles returns 0..360, so values over 100 are folded back, e.g. 355 gives 5, to get
 		// the distance from upright.
-		float num5 = Mathf.Abs(transform.eulerAngles.z);
-		if (!(num5 <= 100f))
+		float tilt = Mathf.Abs(transform.eulerAngles.z);
+		if (!(tilt <= 100f))
 		{
-			num5 = 360f - num5;
+			tilt = 360f - tilt;
 		}
-		if (!(num5 <= maxAngle))
+		if (!(tilt <= maxAngle))
 		{
 			angleSpeed = 0f - angleSpeed;
 		}
-		float num6 = Time.deltaTime * scaleSpeed;
-		genScale += num6;
-		float num7 = startScale * (1f - genScale);
+		float scaleStep = Time.deltaTime * scaleSpeed;
+		genScale += scaleStep;
+		float scaleX = startScale * (1f - genScale);
 		Vector3 localScale = transform.localScale;
-		localScale.x = num7;
+		localScale.x = scaleX;
 		transform.localScale = localScale;
-		float num2 = startScale * (1f - genScale);
+		float scaleY = startScale * (1f - genScale);
 		Vector3 localScale2 = transform.localScale;
-		localScale2.y = num2;
+		localScale2.y = scaleY;
 		transform.localScale = localScale2;
 		// Reverse the scale direction at either end, then clamp below to zero.
 		if (!(genScale <= maxScale) || !(genScale >= 0f))

@@ -65,13 +65,13 @@ public class DownloadMenuCameraScript : MonoBehaviour
 
 	public virtual void displayProgress()
 	{
-		float num = 0f;
+		float progress = 0f;
 		if (!RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
 		{
-			num = BundleManager.singleton.download.progress;
+			progress = BundleManager.singleton.download.progress;
 		}
 		// Progress is shown as the raw value from the download, not a percentage.
-		GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), RuntimeServices.op_Addition("Progress: ", num));
+		GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), RuntimeServices.op_Addition("Progress: ", progress));
 		if (GUI.Button(new Rect(0.25f * Screen.width, 0.6f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "STOP"))
 		{
 			BundleManager.singleton.stopDownload();

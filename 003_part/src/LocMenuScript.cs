@@ -35,21 +35,21 @@ public class LocMenuScript : MonoBehaviour
 	public virtual void setLoc(int index)
 	{
 		int length = worldObjArr.Length;
-		Vector3 vector = center - offset;
+		Vector3 startPos = center - offset;
 		// With index 1, the element before index sits one offset left of center, index sits at
 		// center, and the rest follow to the right, wrapping around the array.
 		for (int i = -1; i < length - 1; i++)
 		{
 			// Adding length keeps the modulo non-negative when i is -1.
-			int num = (i + index + length) % length;
-			worldObjArr[num].transform.position = vector + offset * (i + 1);
-			if (num == index)
+			int objIndex = (i + index + length) % length;
+			worldObjArr[objIndex].transform.position = startPos + offset * (i + 1);
+			if (objIndex == index)
 			{
-				worldObjArr[num].transform.localScale = new Vector3(1f, 1f, 1f) * activeScale;
+				worldObjArr[objIndex].transform.localScale = new Vector3(1f, 1f, 1f) * activeScale;
 			}
 			else
 			{
-				worldObjArr[num].transform.localScale = new Vector3(1f, 1f, 1f) * backScale;
+				worldObjArr[objIndex].transform.localScale = new Vector3(1f, 1f, 1f) * backScale;
 			}
 		}
 	}

@@ -25,34 +25,34 @@ public class LocMenuScriptOld : MonoBehaviour
 
 	public virtual void drawLoading()
 	{
-		float num = Screen.width / 4;
-		float num2 = Screen.height / 4;
-		float num3 = Screen.width / 2;
-		float num4 = Screen.height / 2 - num2 / 2f;
-		GUI.Button(new Rect(num3, num4, num, num2), loadingButton, style);
+		float width = Screen.width / 4;
+		float height = Screen.height / 4;
+		float x = Screen.width / 2;
+		float y = Screen.height / 2 - height / 2f;
+		GUI.Button(new Rect(x, y, width, height), loadingButton, style);
 	}
 
 	public virtual void drawLocMenu()
 	{
 		// Buttons are a quarter of the screen in each direction and stacked with gaps of 20-pixel
 		// steps.
-		int num = Screen.width / 4;
-		int num2 = Screen.height / 4;
-		int num3 = 20;
-		if (GUI.Button(new Rect(Screen.width / 2 - num / 2, Screen.height / 4 - num2 + num3, num, num2), pack1Tex, style))
+		int width = Screen.width / 4;
+		int height = Screen.height / 4;
+		int gap = 20;
+		if (GUI.Button(new Rect(Screen.width / 2 - width / 2, Screen.height / 4 - height + gap, width, height), pack1Tex, style))
 		{
 			// The chosen world id is stored before the level menu scene loads.
 			lvlManagerScript.setCurrentLocId(1);
 			Application.LoadLevel("LvlMenu");
 			loading = true;
 		}
-		if (GUI.Button(new Rect(Screen.width / 2 - num / 2, Screen.height / 4 - num2 + 4 * num3 + num2 / 2, num, num2), pack2Tex, style))
+		if (GUI.Button(new Rect(Screen.width / 2 - width / 2, Screen.height / 4 - height + 4 * gap + height / 2, width, height), pack2Tex, style))
 		{
 			lvlManagerScript.setCurrentLocId(2);
 			Application.LoadLevel("LvlMenu");
 			loading = true;
 		}
-		if (GUI.Button(new Rect(Screen.width / 2 - num / 2, Screen.height / 4 - num2 + 7 * num3 + num2, num, num2), pack3Tex, style))
+		if (GUI.Button(new Rect(Screen.width / 2 - width / 2, Screen.height / 4 - height + 7 * gap + height, width, height), pack3Tex, style))
 		{
 			lvlManagerScript.setCurrentLocId(3);
 			Application.LoadLevel("LvlMenu");

@@ -24,9 +24,9 @@ public class LogoFallDownScript : MonoBehaviour
 	public virtual void init()
 	{
 		originalPos = transform.position;
-		float num = transform.position.y + fallHeight;
+		float raisedY = transform.position.y + fallHeight;
 		Vector3 position = transform.position;
-		position.y = num;
+		position.y = raisedY;
 		transform.position = position;
 	}
 
@@ -34,10 +34,10 @@ public class LogoFallDownScript : MonoBehaviour
 	{
 		if (!stop)
 		{
-			Vector3 vector = new Vector3(0f, Time.deltaTime * g, 0f);
-			v += vector;
-			Vector3 vector2 = new Vector3(0f, Time.deltaTime * v.y, 0f);
-			transform.position = transform.position + vector2;
+			Vector3 dv = new Vector3(0f, Time.deltaTime * g, 0f);
+			v += dv;
+			Vector3 step = new Vector3(0f, Time.deltaTime * v.y, 0f);
+			transform.position = transform.position + step;
 			// On passing the rest height, snap back and reverse the speed scaled by amort; with
 			// amort 0.5, a speed of -20 becomes 10.
 			if (!(transform.position.y >= originalPos.y))

@@ -111,21 +111,21 @@ public class meltscript : MonoBehaviour
 		meltDt += Time.deltaTime;
 		// Each texture covers an equal slice of meltTime; with meltTime 1 and 4 textures, each
 		// frame lasts 0.25 s and index = floor(meltDt / 0.25).
-		float num2 = meltTime / texArr.Length;
-		int num3 = (int)Mathf.Floor(meltDt / num2);
+		float frameTime = meltTime / texArr.Length;
+		int texIndex = (int)Mathf.Floor(meltDt / frameTime);
 		// Clamp so the last texture holds once meltDt reaches or passes meltTime, instead of
 		// indexing past the array.
-		if (num3 >= texArr.Length)
+		if (texIndex >= texArr.Length)
 		{
-			num3 = texArr.Length - 1;
+			texIndex = texArr.Length - 1;
 		}
-		renderer.material.mainTexture = texArr[num3];
+		renderer.material.mainTexture = texArr[texIndex];
 		// The sound plays only when the texture index changes, not every frame.
-		if (lastInd != num3)
+		if (lastInd != texIndex)
 		{
 			Play();
 		}
-		lastInd = num3;
+		lastInd = texIndex;
 		// Once fully melted the block hides, releases the player, and pulls the player to within 3
 		// units of its x on the side they were on.
 		if (!(meltDt < meltTime))
@@ -144,10 +144,10 @@ public class meltscript : MonoBehaviour
 				}
 				else
 				{
-					float x2 = transform.position.x - 3f;
-					Vector3 position2 = player.transform.position;
-					position2.x = x2;
-					player.transform.position = position2;
+					float x = transform.position.x - 3f;
+					Vector3 position = player.transform.position;
+					position.x = x;
+					player.transform.position = position;
 				}
 			}
 		}
@@ -156,7 +156,7 @@ public class meltscript : MonoBehaviour
 	public virtual void shoot(Vector3 dir)
 	{
 		Play(1);
-		float num = 28f;
+		float baseSpeed = 28f;
 		// When the shot points into the contact surface, its vertical part is mirrored and the
 		// whole vector cut to 30%.
 		if (!(Vector3.Dot(dir, lastContactNormal) >= 0f))
@@ -168,9 +168,9 @@ public class meltscript : MonoBehaviour
 		// velocity.
 		player.transform.position = player.transform.position + lastContactNormal * 0.3f;
 		// Launch speed scales with the input length: a dir of length 5 gives speed 28.
-		float num2 = num * dir.magnitude / 5f;
+		float launchSpeed = baseSpeed * dir.magnitude / 5f;
 		dir.Normalize();
-		playerPhysics.setPlayerV(num2 * dir);
+		playerPhysics.setPlayerV(launchSpeed * dir);
 		playerPhysics.setActiveObject(null);
 	}
 
@@ -215,11 +215,11 @@ public class meltscript : MonoBehaviour
 		int layer = gameObject.layer;
 		// 512 is the mask bit for layer 9, so the raycasts only hit objects on that layer, this
 		// block included.
-		int num = 512;
+		int layerMask = 512;
 		gameObject.layer = 9;
 		// Four rays are tried in turn, from the current and previous player positions, toward the
 		// block and along the velocity; the first hit fills hitInfo.
-		if (!Physics.Raycast(player.transform.position, transform.position - player.transform.position, out hitInfo, (transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(player.transform.position, playerPhysics.getPlayerV(), out hitInfo, (transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(playerPhysics.getPrevPos(), transform.position - player.transform.position, out hitInfo, 20f * (transform.position - player.transform.position).magnitude + 0.5f, num) && !Physics.Raycast(playerPhysics.getPrevPos(), playerPhysics.getPlayerV(), out hitInfo, 20f * (transform.position - player.transform.position).magnitude + 0.5f, num))
+		if (!Physics.Raycast(player.transform.position, transform.position - player.transform.position, out hitInfo, (transform.position - player.transform.position).magnitude + 0.5f, layerMask) && !Physics.Raycast(player.transform.position, playerPhysics.getPlayerV(), out hitInfo, (transform.position - player.transform.position).magnitude + 0.5f, layerMask) && !Physics.Raycast(playerPhysics.getPrevPos(), transform.position - player.transform.position, out hitInfo, 20f * (transform.position - player.transform.position).magnitude + 0.5f, layerMask) && !Physics.Raycast(playerPhysics.getPrevPos(), playerPhysics.getPlayerV(), out hitInfo, 20f * (transform.position - player.transform.position).magnitude + 0.5f, layerMask))
 		{
 			gameObject.layer = layer;
 			return;
@@ -265,24 +265,24 @@ public class meltscript : MonoBehaviour
 			return;
 		}
 		lastContactNormal = normal;
-		Vector3 vector = playerPhysics.getPlayerV();
+		Vector3 v = playerPhysics.getPlayerV();
 		// Reflect the velocity about the contact plane by removing twice its normal part, then
 		// damp it by downP.
-		Vector3 vector2 = Vector3.Project(vector, normal);
-		Vector3 vector3 = -2f * vector2;
-		vector += vector3;
-		vector *= downP;
-		playerPhysics.setPlayerV(vector);
+		Vector3 normalPart = Vector3.Project(v, normal);
+		Vector3 reflection = -2f * normalPart;
+		v += reflection;
+		v *= downP;
+		playerPhysics.setPlayerV(v);
 		player.transform.position = player.transform.position + normal * 0.1f;
 		// Threshold speed for sticking; 11 unless forceSleepValue is positive.
-		float num = 11f;
+		float sleepSpeed = 11f;
 		if (!(forceSleepValue <= 0f))
 		{
-			num = forceSleepValue;
+			sleepSpeed = forceSleepValue;
 		}
 		// The player sticks only when slow enough, on a normal with no downward part and x under
 		// half its length; the block then becomes the active object.
-		if (!(vector.magnitude > num) && !(Vector3.Dot(normal, new Vector3(0f, 1f, 0f)) < 0f) && !(Mathf.Abs(normal.x / normal.magnitude) >= 0.5f))
+		if (!(v.magnitude > sleepSpeed) && !(Vector3.Dot(normal, new Vector3(0f, 1f, 0f)) < 0f) && !(Mathf.Abs(normal.x / normal.magnitude) >= 0.5f))
 		{
 			playerPhysics.setPlayerV(Vector3.zero);
 			playerPhysics.setActiveObject(gameObject);
@@ -303,9 +303,9 @@ public class meltscript : MonoBehaviour
 
 	public virtual void extrudePlayer()
 	{
-		// The loop condition 1 < num is false at the start, so one extrusion attempt with ray
+		// The loop condition 1 < tries is false at the start, so one extrusion attempt with ray
 		// length 1 is made.
-		for (float num = 1f; !extrudePlayer(1f) && 1f < num; num += 1f)
+		for (float tries = 1f; !extrudePlayer(1f) && 1f < tries; tries += 1f)
 		{
 		}
 	}
@@ -316,28 +316,27 @@ public class meltscript : MonoBehaviour
 	/// </summary>
 	public virtual bool extrudePlayer(float rayLength)
 	{
-		Vector3 vector = Vector3.zero;
-		Vector3 vector2 = default(Vector3);
-		vector2 = -Vector3.up * rayLength + player.transform.position;
-		vector = tryExtrude(vector2, vector);
-		vector2 = Vector3.right * rayLength + player.transform.position;
-		vector = tryExtrude(vector2, vector);
-		vector2 = -Vector3.right * rayLength + player.transform.position;
-		vector = tryExtrude(vector2, vector);
-		vector2 = Vector3.up * rayLength + player.transform.position;
-		vector = tryExtrude(vector2, vector);
+		Vector3 push = Vector3.zero;
+		Vector3 probe = -Vector3.up * rayLength + player.transform.position;
+		push = tryExtrude(probe, push);
+		probe = Vector3.right * rayLength + player.transform.position;
+		push = tryExtrude(probe, push);
+		probe = -Vector3.right * rayLength + player.transform.position;
+		push = tryExtrude(probe, push);
+		probe = Vector3.up * rayLength + player.transform.position;
+		push = tryExtrude(probe, push);
 		int result;
-		if (vector == Vector3.zero)
+		if (push == Vector3.zero)
 		{
 			result = 0;
 		}
 		else
 		{
-			Vector3 vector3 = vector;
-			float magnitude = vector3.magnitude;
-			vector3.Normalize();
-			vector3 *= magnitude + 0.6f;
-			player.transform.position = player.transform.position + vector3;
+			Vector3 move = push;
+			float magnitude = move.magnitude;
+			move.Normalize();
+			move *= magnitude + 0.6f;
+			player.transform.position = player.transform.position + move;
 			result = 1;
 		}
 		return result != 0;
@@ -345,31 +344,29 @@ public class meltscript : MonoBehaviour
 
 	public virtual Vector3 tryExtrude(Vector3 checkPoint, Vector3 s)
 	{
-		Vector3 vector = default(Vector3);
-		Vector3 vector2 = default(Vector3);
 		Vector3 direction = new Vector3(0f, 0f, -1f);
 		Vector3 origin = new Vector3(checkPoint.x, checkPoint.y, 1f);
-		float num = 2f;
-		int num2 = 1;
+		float distance = 2f;
+		int layerMask = 1;
 		RaycastHit hitInfo = default(RaycastHit);
 		// A ray from z = 1 toward -z at the probe point, on layer mask 1; an object with active id
 		// 1 there blocks this push direction.
-		if (Physics.Raycast(origin, direction, out hitInfo, num, num2))
+		if (Physics.Raycast(origin, direction, out hitInfo, distance, layerMask))
 		{
-			activeobjectinterface activeobjectinterface = (activeobjectinterface)hitInfo.collider.gameObject.GetComponent("activeobjectinterface");
-			if (activeobjectinterface != null && activeobjectinterface.getActiveObjectId() == 1)
+			activeobjectinterface hitAoi = (activeobjectinterface)hitInfo.collider.gameObject.GetComponent("activeobjectinterface");
+			if (hitAoi != null && hitAoi.getActiveObjectId() == 1)
 			{
 				return s;
 			}
 		}
 		if (!collider.bounds.Contains(checkPoint))
 		{
-			vector = collider.ClosestPointOnBounds(checkPoint);
-			vector2 = checkPoint - player.transform.position - (checkPoint - vector);
+			Vector3 closest = collider.ClosestPointOnBounds(checkPoint);
+			Vector3 candidate = checkPoint - player.transform.position - (checkPoint - closest);
 			// Keep the shorter candidate; a zero s means none has been found yet.
-			if (vector2.magnitude < s.magnitude || s == Vector3.zero)
+			if (candidate.magnitude < s.magnitude || s == Vector3.zero)
 			{
-				return vector2;
+				return candidate;
 			}
 		}
 		return s;

@@ -90,11 +90,11 @@ public class stickscript : MonoBehaviour {
 	}
 	public virtual void onPlayerCollision(Vector3 normal,float distance){
 		if (playerPhysics.getActiveObject()!=gameObject){
-			var flag=false;
+			var fromStickyWall=false;
 			// No contact sound when coming straight from another sticky wall.
 			if (playerPhysics.getActiveObject()!=null)
-			if (playerPhysics.getActiveObjectId()==2) flag=true;
-			if (!flag) Play();
+			if (playerPhysics.getActiveObjectId()==2) fromStickyWall=true;
+			if (!fromStickyWall) Play();
 		}
 		normal.Normalize();
 		lastContactNormal = normal;
