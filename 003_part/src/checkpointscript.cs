@@ -51,7 +51,6 @@ public class checkpointscript : MonoBehaviour {
 		// passed on are zero.
 		var hit = new RaycastHit();
 		var last_layer = gameObject.layer;
-		var layerMask = 1<<9;
 		gameObject.layer = 9;
 		
 		gameObject.layer = last_layer;

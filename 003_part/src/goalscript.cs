@@ -60,7 +60,6 @@ public class goalscript : MonoBehaviour
 		// The layer is switched and restored with no raycast between, so hit stays empty and the
 		// normal passed on is zero.
 		int initLayer = this.gameObject.layer;
-		int layerMask = 1<<9;
 		this.gameObject.layer = 9;
 		
 		this.gameObject.layer = initLayer;

@@ -121,8 +121,7 @@ public class gravityscript : MonoBehaviour
 
 	public virtual void manualPhysics()
 	{
-			// g is unused here; only manualA and half the player's gravity drive the motion.
-			float g = 150;
+			// Only manualA and half the player's gravity drive the motion.
 			float dt = Time.deltaTime;
 			Vector3 fall = manualA;
 			fall += playerPhysics.getPlayerG()/2;

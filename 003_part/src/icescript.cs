@@ -290,8 +290,7 @@ public class icescript : MonoBehaviour
 	public virtual bool extrudePlayer(float rayLength)
 	{
 		Vector3 result = Vector3.zero;
-		Vector3 checkPoint = default(Vector3);
-		checkPoint = -Vector3.up * rayLength + player.transform.position;
+		Vector3 checkPoint = -Vector3.up * rayLength + player.transform.position;
 		result = tryExtrude(checkPoint, result);
 		checkPoint = Vector3.right * rayLength + player.transform.position;
 		result = tryExtrude(checkPoint, result);

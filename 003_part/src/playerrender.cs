@@ -629,7 +629,6 @@ public class playerrender : MonoBehaviour
     /// </summary>
     public virtual void handsUpdateLookAtUser()
     {
-        Vector3 ShakeTailHandVector = default(Vector3);
         // This shares shakeHandOffset and shakeHandSpeed with the resting wobble in handUpdate and
         // ghostHandsMode.
         this.shakeHandOffset.y = this.shakeHandOffset.y + Time.deltaTime * this.shakeHandSpeed;
@@ -643,7 +642,7 @@ public class playerrender : MonoBehaviour
             this.shakeHandOffset.y = -this.shakeHandLimit.y;
             this.shakeHandSpeed *= -1;
         }
-        ShakeTailHandVector = this.shakeHandOffset;
+        Vector3 ShakeTailHandVector = this.shakeHandOffset;
         ShakeTailHandVector.z = 0;
         Vector3 BodyVector = new Vector3(0, -0.5F * ShakeTailHandVector.y, 0);
         // Parts are reset to their rest positions before the offset is added; adding it without

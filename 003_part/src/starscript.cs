@@ -84,7 +84,6 @@ public class starscript : MonoBehaviour {
    		// distance 0.
    		var hit	= new RaycastHit();
    		var lr			= gameObject.layer ;
-   		var mask		= 1<<9;
    		gameObject.layer= 9;
 		gameObject.layer = lr;
 		onPlayerCollision(hit.normal,hit.distance);
