@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System.Collections;
 
@@ -33,9 +32,9 @@ public class DownloadMenuCameraScript : MonoBehaviour
 		}
 		// The download button shows only while no download exists; the check is repeated inside so
 		// that a press cannot start a second one.
-		if (RuntimeServices.EqualityOperator(BundleManager.singleton.download, null) && GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "Download additional content."))
+		if (BundleManager.singleton.download == null && GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "Download additional content."))
 		{
-			if (RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
+			if (BundleManager.singleton.download == null)
 			{
 				StartCoroutine_Auto(StartDownload());
 			}
@@ -44,7 +43,7 @@ public class DownloadMenuCameraScript : MonoBehaviour
 		{
 			// Once a download exists the screen shows its progress with a STOP button, or a Play
 			// button when ready; a non-empty error shows as its own button.
-			if (!RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
+			if (BundleManager.singleton.download != null)
 			{
 				if (BundleManager.singleton.ready())
 				{
@@ -66,12 +65,12 @@ public class DownloadMenuCameraScript : MonoBehaviour
 	public virtual void displayProgress()
 	{
 		float progress = 0f;
-		if (!RuntimeServices.EqualityOperator(BundleManager.singleton.download, null))
+		if (BundleManager.singleton.download != null)
 		{
 			progress = BundleManager.singleton.download.progress;
 		}
 		// Progress is shown as the raw value from the download, not a percentage.
-		GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), RuntimeServices.op_Addition("Progress: ", progress));
+		GUI.Button(new Rect(0.25f * Screen.width, 0.3f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "Progress: " + progress);
 		if (GUI.Button(new Rect(0.25f * Screen.width, 0.6f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), "STOP"))
 		{
 			BundleManager.singleton.stopDownload();

@@ -44,7 +44,7 @@ public class lvlmanagerscript : MonoBehaviour
 	public virtual string getLvlName(object id)
 	{
 		// Scene name is lvl_<loc>_<loc>_<id>; location 0 maps to the endless scene.
-		return getCurrentLocId() != 0 ? RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lvl_", getCurrentLocId()), "_"), getCurrentLocId()), "_"), id) : "endless";
+		return getCurrentLocId() != 0 ? "lvl_" + getCurrentLocId() + "_" + getCurrentLocId() + "_" + id : "endless";
 	}
 
 	public virtual int nextLvl()
@@ -138,13 +138,13 @@ public class lvlmanagerscript : MonoBehaviour
 
 	public virtual void openLocation(int locId)
 	{
-		string key = RuntimeServices.op_Addition(RuntimeServices.op_Addition("loc_", locId), "_isOpened");
+		string key = "loc_" + locId + "_isOpened";
 		PlayerPrefs.SetInt(key, 1);
 	}
 
 	public virtual bool isLvlOpened(int locId, int lvlId)
 	{
-		string key = RuntimeServices.op_Addition(RuntimeServices.op_Addition("loc_", locId), "_lastOpenedLvl");
+		string key = "loc_" + locId + "_lastOpenedLvl";
 		int lastOpenedLvlId = PlayerPrefs.GetInt(key, 1);
 		// Nothing saved means only level 1 is open.
 		return (lvlId > lastOpenedLvlId ? 0 : 1) != 0;
@@ -152,7 +152,7 @@ public class lvlmanagerscript : MonoBehaviour
 
 	public virtual void setLvlOpened(int locId, int lvlId)
 	{
-		string key = RuntimeServices.op_Addition(RuntimeServices.op_Addition("loc_", locId), "_lastOpenedLvl");
+		string key = "loc_" + locId + "_lastOpenedLvl";
 		// Never lowers the last opened level.
 		if (isLvlOpened(locId, lvlId))
 		{
@@ -171,16 +171,16 @@ public class lvlmanagerscript : MonoBehaviour
 		{
 			return;
 		}
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lvl_", locId), "_"), locId), "_"), lvlId), "_Stars"), collectedStarsNum);
+		PlayerPrefs.SetInt("lvl_" + locId + "_" + locId + "_" + lvlId + "_Stars", collectedStarsNum);
 		if (collectedStarsNum == stateStore.getMaxStarNum())
 		{
-			PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lvl_", locId), "_"), locId), "_"), lvlId), "_StarMedal"), 1);
+			PlayerPrefs.SetInt("lvl_" + locId + "_" + locId + "_" + lvlId + "_StarMedal", 1);
 		}
 	}
 
 	public virtual int getRecordStarsNum(int locId, int lvlId)
 	{
-		return PlayerPrefs.GetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lvl_", locId), "_"), locId), "_"), lvlId), "_Stars"), 0);
+		return PlayerPrefs.GetInt("lvl_" + locId + "_" + locId + "_" + lvlId + "_Stars", 0);
 	}
 
 	public virtual void loadNextLvl()
@@ -207,12 +207,12 @@ public class lvlmanagerscript : MonoBehaviour
 
 	public virtual string getLvlName(int locId, int lvlId)
 	{
-		return RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("lvl_", locId), "_"), locId), "_"), lvlId);
+		return "lvl_" + locId + "_" + locId + "_" + lvlId;
 	}
 
 	public virtual string getLvlTimeRectordKey(int locId, int lvlId)
 	{
-		return RuntimeServices.op_Addition(getLvlName(locId, lvlId), "_TimeRecord");
+		return getLvlName(locId, lvlId) + "_TimeRecord";
 	}
 
 	public virtual float getLvlTimeRecord(int locId, int lvlId)

@@ -2,7 +2,6 @@
 // Boo.Lang.Runtime.RuntimeServices, which the scripts converted from UnityScript call.
 using System;
 using System.Collections;
-using System.Globalization;
 
 namespace UnityScript.Lang
 {
@@ -33,15 +32,6 @@ namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		public static bool EqualityOperator(object lhs, object rhs)
-		{
-			if (lhs is UnityEngine.Object || rhs is UnityEngine.Object)
-				return (UnityEngine.Object)lhs == (UnityEngine.Object)rhs;
-			if (lhs == null || rhs == null) return lhs == rhs;
-			if (IsNumber(lhs) && IsNumber(rhs)) return Convert.ToDouble(lhs) == Convert.ToDouble(rhs);
-			return lhs.Equals(rhs);
-		}
-
 		static bool IsNumber(object o) { return o is int || o is float || o is double || o is long || o is short || o is byte; }
 
 		public static bool ToBool(object value)
@@ -64,9 +54,6 @@ namespace Boo.Lang.Runtime
 			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(toType)) return Convert.ChangeType(value, toType);
 			throw new InvalidCastException("Cannot coerce " + value.GetType() + " to " + toType);
 		}
-
-		public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
-		public static string op_Addition(string lhs, object rhs) { return lhs + Convert.ToString(rhs, CultureInfo.InvariantCulture); }
 	}
 }
 
