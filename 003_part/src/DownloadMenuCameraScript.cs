@@ -56,7 +56,7 @@ public class DownloadMenuCameraScript : MonoBehaviour
 					displayProgress();
 				}
 			}
-			if (err != null && !(err == string.Empty) && GUI.Button(new Rect(0.5f * Screen.width, 0.7f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), err))
+			if (err != null && err != string.Empty && GUI.Button(new Rect(0.5f * Screen.width, 0.7f * Screen.height, 0.5f * Screen.width, 0.2f * Screen.height), err))
 			{
 			}
 		}

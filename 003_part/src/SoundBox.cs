@@ -80,7 +80,7 @@ public class SoundBox : MonoBehaviour
 	
 	public virtual void Stop ()
 	{
-		if (!(audio != null)) {
+		if (audio == null) {
 			return;
 		}
 		audio.Stop ();

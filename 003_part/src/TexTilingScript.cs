@@ -74,7 +74,7 @@ public class TexTilingScript : MonoBehaviour
 				renderer.material.mainTextureOffset = new Vector2 (((1f - xTransScale) / 2f), ((renderer.material.mainTextureOffset).y));
 				j++;
 			}
-			if (!(bCollider == null)) {
+			if (bCollider != null) {
 				bCollider.size = new Vector3 ((bCollider.size.x / xTransScale), ((bCollider.size).y), ((bCollider.size).z));
 			}
 		}
@@ -89,7 +89,7 @@ public class TexTilingScript : MonoBehaviour
 				renderer.material.mainTextureOffset = new Vector2 ((renderer.material.mainTextureOffset).x, ((1f - yTransScale) / 2f));
 				k++;
 			}
-			if (!(bCollider == null)) {
+			if (bCollider != null) {
 				bCollider.size = new Vector3 (((bCollider.size).x), ((bCollider.size).y / yTransScale), ((bCollider.size).z));
 			}
 		}

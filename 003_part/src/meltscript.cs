@@ -176,7 +176,7 @@ public class meltscript : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		if (!(other.gameObject.tag != "Player"))
+		if (other.gameObject.tag == "Player")
 		{
 			collidePlayer();
 		}
@@ -184,7 +184,7 @@ public class meltscript : MonoBehaviour
 
 	public virtual void OnTriggerStay(Collider other)
 	{
-		if (!(other.gameObject.tag != "Player"))
+		if (other.gameObject.tag == "Player")
 		{
 			collidePlayer();
 			if (!melted && bottomCollision && collider.bounds.Contains(player.transform.position))

@@ -54,7 +54,7 @@ public partial class sliderscript : UnityEngine.MonoBehaviour
 		playDefault = true;
 		if (!playDefault)
 			this.soundBox.Play(track);
-		else if (!(this.defaultClips == null) && track < this.defaultClips.Length)
+		else if (this.defaultClips != null && track < this.defaultClips.Length)
 		{
 			this.gameObject.GetComponent<AudioSource>().clip = this.defaultClips[track];
 			// defaultVolumes must have at least as many entries as defaultClips, or this indexing
