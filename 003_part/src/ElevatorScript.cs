@@ -59,16 +59,16 @@ public class ElevatorScript :  MonoBehaviour {
 		if (startAfterTouch && stop)
 			return ;
 		
-		bool toch = false;
+		bool pastBound = false;
 		if (vert)
 			if (transform.position.y < bot || transform.position.y > top)
-				toch = true;
+				pastBound = true;
 		if (horz)
 			if (transform.position.x > right || transform.position.x < left)
-				toch = true;
+				pastBound = true;
 		// Reversal happens only once the object is already past a bound, so it can overshoot by
 		// one step.
-		if (toch) {
+		if (pastBound) {
 			dir *= -1;
 			if (startAfterTouch && !stop) {
 				if (!dontStopAftertouch)

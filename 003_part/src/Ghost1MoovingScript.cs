@@ -38,14 +38,14 @@ public class Ghost1MoovingScript : MonoBehaviour {
 	
 	public virtual void FixedUpdate () {
 		
-		bool toch = false;
+		bool pastBound = false;
 		if (vert)
 			if (transform.position.y < bot || transform.position.y > top)
-				toch = true;
+				pastBound = true;
 		if (horz)
 			if (transform.position.x > right || transform.position.x < left)
-				toch = true;
-		if (toch) 
+				pastBound = true;
+		if (pastBound) 
 			dir *= -1;
 		ds = dir * speed * Time.deltaTime;
 		if (!horz)

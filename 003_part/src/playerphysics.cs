@@ -225,15 +225,15 @@ public class playerphysics : MonoBehaviour
 		// level plane.
 		if (!gameStateStore.ghostMode)
 		{
-			Vector3 position2 = transform.position;
-			position2.z = 0;
-			transform.position = position2;
+			Vector3 planePos = transform.position;
+			planePos.z = 0;
+			transform.position = planePos;
 		}
 		else
 		{
-			Vector3 position3 = transform.position;
-			position3.z = -5f;
-			transform.position = position3;
+			Vector3 ghostPos = transform.position;
+			ghostPos.z = -5f;
+			transform.position = ghostPos;
 		}
 		if (!gameStateStore.ghostMode)
 		{
@@ -498,19 +498,15 @@ public class playerphysics : MonoBehaviour
 
 	public virtual int getActiveObjectId()
 	{
-		int value2;
 		// -1 means no active object.
-		if ((activeObject == null))
+		if (activeObject == null)
 		{
-			value2 = -1;
-			return value2;
+			return -1;
 		}
 		else
 		{
-			activeobjectinterface script = ((activeobjectinterface) activeObject.GetComponent("activeobjectinterface"));
-			int value;
-			value = script.getActiveObjectId();
-			return value;
+			activeobjectinterface script = (activeobjectinterface) activeObject.GetComponent("activeobjectinterface");
+			return script.getActiveObjectId();
 		}
 	}
 

@@ -32,12 +32,12 @@ public class starscript : MonoBehaviour {
 	public virtual void Play(int track){
 		if (!gameStateStore.isSound()) return;
 		if (audio==null) gameObject.AddComponent("AudioSource");
-		var flajok	= false;
-		if (soundBox==null) flajok=true;
+		var useDefaultClips	= false;
+		if (soundBox==null) useDefaultClips=true;
 		else
-		if (soundBox.clipRefs.Length==0) flajok=true;
+		if (soundBox.clipRefs.Length==0) useDefaultClips=true;
 		// Built-in default clips are used when no SoundBox exists or its clip list is empty.
-		if (flajok){
+		if (useDefaultClips){
 			if ((defaultClips!=null)&&(track<defaultClips.Length)){
 				audio.clip	= defaultClips[track];
 				// defaultVolumes must be at least as long as defaultClips. Main fills it from
@@ -108,9 +108,9 @@ public class starscript : MonoBehaviour {
 		{
 			// The star is pushed 100 units back in z instead of being destroyed. This takes it out
 			// of the pickup radius and the trigger.
-			var zz = transform.position.z-100;
-			var pos = transform.position; pos.z = zz;
-			var posz = transform.position=pos;
+			var z = transform.position.z-100;
+			var pos = transform.position; pos.z = z;
+			transform.position=pos;
 			stateStore.collectStar();
 			// A big star counts 5 in total (1 + 4). The non-destroying path always counts 1.
 			if ( big==true )
@@ -123,9 +123,9 @@ public class starscript : MonoBehaviour {
 			return;			
 		}
 		
-		var rt = transform.position.z-100;
-		var zerz = transform.position; zerz.z = rt;
-		var ordd = transform.position=zerz;
+		var backZ = transform.position.z-100;
+		var backPos = transform.position; backPos.z = backZ;
+		transform.position=backPos;
 		stateStore.collectStar();
 		return;
 	}

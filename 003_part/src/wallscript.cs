@@ -145,11 +145,11 @@ public class wallscript : MonoBehaviour {
 		// at once.
 		player.transform.position = player.transform.position + lastContactNormal*0.3f;
 		// Speed grows with the length of dir: a length of 5 gives 28.
-		float val1 = oldSpeed*dir.magnitude/5;
+		float speed = oldSpeed*dir.magnitude/5;
 		 
 		dir.Normalize();
 		
-		playerPhysics.setPlayerV(val1*dir);
+		playerPhysics.setPlayerV(speed*dir);
 		playerPhysics.setActiveObject(null);
 		Play(2);
 	}
@@ -189,7 +189,7 @@ public class wallscript : MonoBehaviour {
 		RaycastHit hit = new RaycastHit();
 		
 		int obj_layer = gameObject.layer;
-		int LayerMask_mask = 1 << 9;
+		int layerMask = 1 << 9;
 		 
 		// объект игнорируется
 		gameObject.layer = 9;
@@ -197,18 +197,18 @@ public class wallscript : MonoBehaviour {
 		
 		//определение возможного контакта игрока и платформы
 		if (!Physics.Raycast(player.transform.position, transform.position - player.transform.position, out hit,
-		                     (transform.position - player.transform.position).magnitude + 0.5f , LayerMask_mask ))
+		                     (transform.position - player.transform.position).magnitude + 0.5f , layerMask ))
 
 		 	if (!Physics.Raycast(player.transform.position, playerPhysics.getPlayerV(), out hit, 
-			                 	(transform.position - player.transform.position).magnitude + 0.5f , LayerMask_mask )){
+			                 	(transform.position - player.transform.position).magnitude + 0.5f , layerMask )){
 
 		   		// The fallback casts start from the previous position and reach twenty times as
 		   		// far, catching fast players that crossed the surface within one frame.
 		   		if (!Physics.Raycast(playerPhysics.getPrevPos(), transform.position - player.transform.position, out hit , 
-			               	(transform.position - player.transform.position).magnitude*20 + 0.5f , LayerMask_mask )){
+			               	(transform.position - player.transform.position).magnitude*20 + 0.5f , layerMask )){
 		
 					if (!Physics.Raycast(playerPhysics.getPrevPos(), playerPhysics.getPlayerV(), out hit, 
-						              	(transform.position - player.transform.position).magnitude*20 + 0.5f , LayerMask_mask )){		
+						              	(transform.position - player.transform.position).magnitude*20 + 0.5f , layerMask )){		
 			
 						gameObject.layer = obj_layer;
 						return;

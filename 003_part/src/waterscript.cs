@@ -62,11 +62,11 @@ public class waterscript : MonoBehaviour {
 	
 	public void shoot(Vector3 dir){
 		float oldSpeed = 12;
-		float val1 = oldSpeed; 
+		float speed = oldSpeed; 
 		
 		dir.Normalize();
 		
-		playerPhysics.setPlayerV(val1*dir);
+		playerPhysics.setPlayerV(speed*dir);
 		Play();
 	}
 	
@@ -111,7 +111,7 @@ public class waterscript : MonoBehaviour {
 		RaycastHit hit = new RaycastHit();
 		
 		int obj_layer = gameObject.layer;
-		int LayerMask_mask = 1 << 9;
+		int layerMask = 1 << 9;
 		
 		// объект игнорируется
 		gameObject.layer = 9;
@@ -119,10 +119,10 @@ public class waterscript : MonoBehaviour {
 		
 		//определение возможного контакта игрока и платформы
 		 if (!Physics.Raycast(player.transform.position, transform.position - player.transform.position, out hit,
-		                     (transform.position - player.transform.position).magnitude + 0.5f , LayerMask_mask ))
+		                     (transform.position - player.transform.position).magnitude + 0.5f , layerMask ))
 
 		 	if (!Physics.Raycast(player.transform.position, playerPhysics.getPlayerV(), out hit, 
-			                 	(transform.position - player.transform.position).magnitude + 0.5f , LayerMask_mask )){
+			                 	(transform.position - player.transform.position).magnitude + 0.5f , layerMask )){
 		
 			gameObject.layer = obj_layer;
 			return;
