@@ -1184,19 +1184,19 @@ public class InGameMenuScript : MonoBehaviour
 			firstGhostMode = true;
 		}
 				
-		String Dial = "You can fly and pass through the walls in ghost mode!\nTurn it on and you'll be immortal for a one level!\n";
-		String Result1 = Dial + String.Empty + addLine;
+		String intro = "You can fly and pass through the walls in ghost mode!\nTurn it on and you'll be immortal for a one level!\n";
+		String message = intro + addLine;
 		if (lvlManager.isPointsAvaible())
 		{
-			Result1 = Dial + "You have " + points +" points" + "\n" + addLine;
+			message = intro + "You have " + points +" points" + "\n" + addLine;
 		}
 		
 		if (firstGhostMode)
 		{
-			Result1 = Dial;
+			message = intro;
 		}
 		
-		GUI.Label(new Rect(0, 0.07f * Screen.height, Screen.width, 0.3f * Screen.height), Result1, screenTextHalfSizeCenter.label);
+		GUI.Label(new Rect(0, 0.07f * Screen.height, Screen.width, 0.3f * Screen.height), message, screenTextHalfSizeCenter.label);
 		
 		
 		
