@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class JumperBangScript : MonoBehaviour
@@ -50,7 +49,7 @@ public class JumperBangScript : MonoBehaviour
 		int minIndz = 0;
 		int i;
 		float dist;
-		for (i = 0; i < Extensions.get_length(vertices); i += 2)
+		for (i = 0; i < vertices.Length; i += 2)
 		{
 			dist = Mathf.Abs(vertices[i].x - point.x);
 			if (!(dist >= minDist))
@@ -59,13 +58,13 @@ public class JumperBangScript : MonoBehaviour
 				minIndz = i;
 			}
 		}
-		Vector3[] wave = new Vector3[Extensions.get_length(vertices)];
+		Vector3[] wave = new Vector3[vertices.Length];
 		angle += Time.deltaTime * 300;
-		for (int i_1 = 0; i_1 < Extensions.get_length(vertices); i_1++)
+		for (int i_1 = 0; i_1 < vertices.Length; i_1++)
 		{
 			wave[i_1] = vertices[i_1];
 		}
-		for (int i_2 = 0; i_2 < Extensions.get_length(vertices); i_2++)
+		for (int i_2 = 0; i_2 < vertices.Length; i_2++)
 		{
 			if (i_2 % 2 == 0)
 			{
@@ -145,10 +144,10 @@ public class JumperBangScript : MonoBehaviour
 		}
 		mesh.vertices = vertices;
 		mesh.triangles = triangles;
-		uvMapping = new Vector2[Extensions.get_length(vertices)];
+		uvMapping = new Vector2[vertices.Length];
 		// width * height / width is height, so the UV step is segment size divided by height.
 		segmentSize /= width * height / width;
-		for (i = 0; i < Extensions.get_length(uvMapping); i++)
+		for (i = 0; i < uvMapping.Length; i++)
 		{
 			if (i % 2 == 0)
 			{

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class MakeWaterScript : MonoBehaviour
@@ -90,17 +89,17 @@ public class MakeWaterScript : MonoBehaviour
 	/// </summary>
 	public virtual void calmWaveStep()
 	{
-		Vector3[] wave = new Vector3[Extensions.get_length(vertices)];
+		Vector3[] wave = new Vector3[vertices.Length];
 		angle += angleSign * Time.deltaTime * 1000;
 		if (angle >= 360 || !(angle > -360))
 		{
 			angleSign *= -1f;
 		}
-		for (int i = 0; i < Extensions.get_length(vertices); i++)
+		for (int i = 0; i < vertices.Length; i++)
 		{
 			wave[i] = vertices[i];
 		}
-		for (int i = 0; i < Extensions.get_length(vertices); i++)
+		for (int i = 0; i < vertices.Length; i++)
 		{
 			// Even indices are the top-edge vertices; bottom vertices stay put.
 			if (i % 2 == 0)
@@ -119,7 +118,7 @@ public class MakeWaterScript : MonoBehaviour
 		// position.
 		vertex.x = vertex.x * -1f;
 		vertex = vertex + transform.position;
-		Vector3 midVert = vertices[Extensions.get_length(vertices) / 2];
+		Vector3 midVert = vertices[vertices.Length / 2];
 		float dist = Mathf.Abs((vertex - midVert).magnitude);
 		float res = 1;
 		// Peak amplitude is 0.1 when angle reaches 360; at angle 180 a crest is 0.05.
@@ -157,7 +156,7 @@ public class MakeWaterScript : MonoBehaviour
 		int minIndz = 0;
 		int i;
 		float dist;
-		for (i = 0; i < Extensions.get_length(vertices); i += 2)
+		for (i = 0; i < vertices.Length; i += 2)
 		{
 			dist = Mathf.Abs(vertices[i].x - point.x);
 			if (!(dist >= minDist))
@@ -166,13 +165,13 @@ public class MakeWaterScript : MonoBehaviour
 				minIndz = i;
 			}
 		}
-		Vector3[] wave = new Vector3[Extensions.get_length(vertices)];
+		Vector3[] wave = new Vector3[vertices.Length];
 		angle += Time.deltaTime * 300;
-		for (int i_1 = 0; i_1 < Extensions.get_length(vertices); i_1++)
+		for (int i_1 = 0; i_1 < vertices.Length; i_1++)
 		{
 			wave[i_1] = vertices[i_1];
 		}
-		for (int i_2 = 0; i_2 < Extensions.get_length(vertices); i_2++)
+		for (int i_2 = 0; i_2 < vertices.Length; i_2++)
 		{
 			if (i_2 % 2 == 0)
 			{
@@ -263,10 +262,10 @@ public class MakeWaterScript : MonoBehaviour
 		}
 		mesh.vertices = vertices;
 		mesh.triangles = triangles;
-		uvMapping = new Vector2[Extensions.get_length(vertices)];
+		uvMapping = new Vector2[vertices.Length];
 		// Turns segment size into a UV step so u runs from 0 to 1 across the strip.
 		segmentSize /= width;
-		for (i = 0; i < Extensions.get_length(uvMapping); i++)
+		for (i = 0; i < uvMapping.Length; i++)
 		{
 			if (i % 2 == 0)
 			{

@@ -46,7 +46,7 @@ public partial class sliderscript : UnityEngine.MonoBehaviour
 		
 		if (this.soundBox == null)
 			playDefault = true;
-		else if (UnityScript.Lang.Extensions.get_length(this.soundBox.clipRefs) == 0)
+		else if (this.soundBox.clipRefs.Length == 0)
 			playDefault = true;
 
 		// This overrides the checks above, so the default clips always play and soundBox is never

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's script runtimes: UnityScript.Lang (Array, Extensions) and
+// Stand-in for the Unity engine's script runtimes: UnityScript.Lang (Array) and
 // Boo.Lang.Runtime.RuntimeServices, which the scripts converted from UnityScript call.
 using System;
 using System.Collections;
@@ -20,11 +20,6 @@ namespace UnityScript.Lang
 		}
 		public int Push(object value) { InnerList.Add(value); return Count; }
 		public void Add(object value) { InnerList.Add(value); }
-	}
-
-	public static class Extensions
-	{
-		public static int get_length(this System.Array a) { return a.Length; }
 	}
 }
 
