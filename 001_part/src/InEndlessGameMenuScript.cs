@@ -90,14 +90,14 @@ public class InEndlessGameMenuScript : MonoBehaviour {
 		
 		soundBox = (SoundBoxSharpScript)gameObject.GetComponent("SoundBoxSharpScript");
 		
-		int standardRefHeight = 1500;
+		int maxHeight = 1500;
 		
 		// The text skin is chosen by screen height: below 550, below 1500, or 1500 and up.
 		if (Screen.height < 550) {
 			screenTextSkin = screenTextSkinSmall;
 			screenTextHalfSize = screenTextHalfSizeSmall;
 		} else
-			if (Screen.height < standardRefHeight) {
+			if (Screen.height < maxHeight) {
 				screenTextSkin = screenTextSkinBig;
 				screenTextHalfSize = screenTextHalfSizeBig;
 			} else {

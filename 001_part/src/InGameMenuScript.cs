@@ -173,12 +173,12 @@ public class InGameMenuScript : MonoBehaviour
 		soundBox = (SoundBoxSharpScript)this.gameObject.GetComponent("SoundBoxSharpScript");
 
 		
-		int size1 = 550;
-		int size2 = 1500;
+		int minHeight = 550;
+		int maxHeight = 1500;
 		
 		Debug.Log(Screen.height);
 		
-		if (Screen.height < size1)
+		if (Screen.height < minHeight)
 		{
 			Debug.Log("small");
 			screenTextSkin = screenTextSkinSmall;
@@ -186,7 +186,7 @@ public class InGameMenuScript : MonoBehaviour
 			screenTextMiddleSkin = screenTextMiddleSkinSmall;
 			
 		}
-		else if (Screen.height < size2)
+		else if (Screen.height < maxHeight)
 		{
 			Debug.Log("big");
 			screenTextSkin = screenTextSkinBig;

@@ -81,7 +81,7 @@ public class StoreItemList : MonoBehaviour
 		#region Screen types depending on 
 		// Heights below 550 use the Small skins, 550..1499 use Big, and 1500 or more use IPad3.
 		// For example, a height of 1536 picks IPad3.
-		int middleResoultion = 1300 + 200;
+		int maxHeight = 1500;
 
 		if( Screen.height < 550 ) {
 			screenTextSkin = screenTextSkinSmall;
@@ -93,7 +93,7 @@ public class StoreItemList : MonoBehaviour
 			screenTextMiddleSkin = screenTextMiddleSkinSmall;	
 		}
 		else
-			if( Screen.height < middleResoultion) {
+			if( Screen.height < maxHeight) {
 				screenTextSkin = screenTextSkinBig;
 				
 				screenTextHalfSize = screenTextHalfSizeBig;		
